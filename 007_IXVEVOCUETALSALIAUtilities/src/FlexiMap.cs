@@ -1,0 +1,15 @@
+using System.Collections;
+
+namespace IXVEVO.CUE.TALSALIA.Utilities
+{
+	/// <summary>
+	/// A Hashtable whose values are object[]; adding an existing array shares it under another key.
+	/// </summary>
+	public class FlexiMap : Hashtable
+	{
+		public void Add(string key, params object[] values)
+		{
+			base.Add(key, values);
+		}
+	}
+}
