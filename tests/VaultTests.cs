@@ -1,0 +1,116 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using IXVEVO.CUE.TALSALIA.AssetVault;
+using IXVEVO.CUE.TALSALIA.Utilities;
+using Microsoft.Win32;
+using Xunit;
+
+/// <summary>
+/// Points the vault at a fresh folder (and its settings at their defaults) for one test.
+/// </summary>
+public class VaultScope : IDisposable
+{
+	public readonly string Dir = Path.Combine(Path.GetTempPath(), "vt" + Guid.NewGuid().ToString("N"));
+	public readonly Vault Vault = Vault.Instance;
+
+	public VaultScope()
+	{
+		Directory.CreateDirectory(Dir);
+		Utils.SetHkcuValue("Vault Directory", Path.Combine(Dir, "vault"));
+	}
+
+	public string Picture(string name, string text)
+	{
+		string path = Path.Combine(Dir, name);
+		File.WriteAllText(path, text);
+		return path;
+	}
+
+	public void Refresh(params string[] paths)
+	{
+		Vault.RefreshVault(paths);
+		while (Vault.BusyRefreshing)
+			Thread.Sleep(10);
+	}
+
+	public void Dispose()
+	{
+		using (RegistryKey k = Registry.CurrentUser.CreateSubKey(@"Software\MellaDor\DigitalImaging\Plus\Protect Tab"))
+			foreach (string name in new[] { "Vault Directory", "Vault Active", "Vault Keeps Orphans" })
+				k.DeleteValue(name, false);
+		Directory.Delete(Dir, true);
+	}
+}
+
+[Collection("settings")]
+public class VaultTests
+{
+	[Fact]
+	public void RefreshCopiesNewPicturesAndKeepsTheFirstOriginal()
+	{
+		using (VaultScope s = new VaultScope())
+		{
+			string a = s.Picture("a.jpg", "first"), b = s.Picture("b.jpg", "bee");
+			s.Refresh(a);
+			File.WriteAllText(a, "edited later");
+			s.Refresh(a, b);
+			Assert.Equal("first", File.ReadAllText(s.Vault.GetVaultFileNameOfAsset(a)));
+			Assert.Equal("bee", File.ReadAllText(s.Vault.GetVaultFileNameOfAsset(b)));
+			Assert.Equal(2, s.Vault.VaultFileCount);
+			Assert.Equal(8, s.Vault.Size);
+			Assert.Equal(100, s.Vault.PercentDone);
+			Assert.True(File.Exists(Path.Combine(Path.Combine(s.Dir, "vault"), "assetFiles.settings")));
+		}
+	}
+
+	[Fact]
+	public void OrphansAreKeptOrDroppedAsSet()
+	{
+		using (VaultScope s = new VaultScope())
+		{
+			string a = s.Picture("a.jpg", "a"), b = s.Picture("b.jpg", "b");
+			s.Refresh(a, b);
+			string copyOfA = s.Vault.GetVaultFileNameOfAsset(a);
+			s.Refresh(b);
+			Assert.Equal(new[] { a, b }, s.Vault.AssetPaths.OrderBy(p => p));
+			s.Vault.KeepingOrphans = false;
+			s.Refresh(b);
+			Assert.Null(s.Vault.GetVaultFileNameOfAsset(a));
+			Assert.False(File.Exists(copyOfA));
+			Assert.Equal(new[] { b }, s.Vault.AssetPaths);
+		}
+	}
+
+	[Fact]
+	public void InactiveVaultTakesNoCopies()
+	{
+		using (VaultScope s = new VaultScope())
+		{
+			s.Vault.Active = false;
+			s.Refresh(s.Picture("a.jpg", "a"));
+			Assert.Equal(0, s.Vault.VaultFileCount);
+		}
+	}
+
+	[Fact]
+	public void RestoreVaultFileTakesTheCopyBackFromABackupsVaultFolder()
+	{
+		using (VaultScope s = new VaultScope())
+		{
+			string a = s.Picture("a.jpg", "original"), b = s.Picture("b.jpg", "b");
+			s.Refresh(a, b);
+			// A backup's vault folder: the index files and the copies of the pictures backed up.
+			string backup = Directory.CreateDirectory(Path.Combine(s.Dir, "backup")).FullName;
+			foreach (string f in new[] { "assetFiles.settings", "vaultFiles.settings", Path.GetFileName(s.Vault.GetVaultFileNameOfAsset(a)) })
+				File.Copy(Path.Combine(s.Vault.VaultDir, f), Path.Combine(backup, f));
+			s.Vault.Clear();
+			Assert.Equal(0, s.Vault.VaultFileCount);
+			s.Vault.RestoreVaultFile(backup, a);
+			s.Vault.RestoreVaultFile(backup, b);
+			Assert.Equal("original", File.ReadAllText(s.Vault.GetVaultFileNameOfAsset(a)));
+			Assert.Null(s.Vault.GetVaultFileNameOfAsset(b));
+		}
+	}
+}
