@@ -186,11 +186,11 @@ namespace IXVEVO.CUE.TALSALIA.Utilities
 		private static extern int LoadString(IntPtr module, int id, StringBuilder buffer, int size);
 
 		/// <summary>
-		/// A string resource of a Windows module; "" when the module is missing (always so where there is no Windows).
+		/// A string resource of a Windows module; "" when the module is missing or there is no Windows loader.
 		/// </summary>
 		public static string LoadResourceString(string moduleFile, int resourceId)
 		{
-			if (!File.Exists(moduleFile))
+			if (!File.Exists(moduleFile) || Environment.OSVersion.Platform != PlatformID.Win32NT)
 				return "";
 			IntPtr module = LoadLibraryEx(moduleFile, IntPtr.Zero, 2);	// LOAD_LIBRARY_AS_DATAFILE
 			if (module == IntPtr.Zero)
