@@ -31,6 +31,11 @@ public class VaultScope : IDisposable
 	public void Refresh(params string[] paths)
 	{
 		Vault.RefreshVault(paths);
+		Wait();
+	}
+
+	public void Wait()
+	{
 		while (Vault.BusyRefreshing)
 			Thread.Sleep(10);
 	}
@@ -44,7 +49,7 @@ public class VaultScope : IDisposable
 	}
 }
 
-[Collection("settings")]
+[Collection("Settings")]
 public class VaultTests
 {
 	[Fact]
