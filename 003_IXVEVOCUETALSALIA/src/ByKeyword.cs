@@ -40,6 +40,12 @@ namespace IXVEVO.CUE.TALSALIA
 		public bool _bSearchActive = false;
 		public string[] _strKeywords = null;
 
+		public ByKeyword()
+		{
+			InitializeComponent();
+			LoadControlStrings();
+			GallerySkin.SkinChanged += new SkinChangedHandler(GallerySkin_SkinChanged);
+		}
 
 		/// <summary>
 		/// Runs only once per user. A missing "KWSettings" value under the HKCU key means the
