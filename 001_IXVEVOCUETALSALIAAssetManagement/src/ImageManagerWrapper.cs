@@ -13,9 +13,6 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 		{
 			try
 			{
-				// The catalog is a COM object and needs a single-threaded apartment. Setting the
-				// apartment state only takes effect before the thread first enters COM.
-				System.Threading.Thread.CurrentThread.ApartmentState = System.Threading.ApartmentState.STA;
 				// This instance is separate from the singleton proxy's catalog object. It points
 				// the catalog at a database directory and activates it.
 				imageManagerComObject = new ImageMgrClass();
@@ -32,7 +29,6 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 		{
 			try
 			{
-				System.Threading.Thread.CurrentThread.ApartmentState = System.Threading.ApartmentState.STA;
 				imageManagerComObject = new ImageMgrClass();
 				imageManagerComObject.Init();
 				//Use the supplied catalog directory.
