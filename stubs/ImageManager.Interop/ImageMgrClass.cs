@@ -248,7 +248,10 @@ namespace IXVEVO.CUE.ImageManager.Interop
 							f[142] = im.Height;
 						}
 					}
-					catch (Exception) { }
+					catch (Exception)
+					{
+						f[141] = f[142] = 0;	// not a picture: no size
+					}
 				}
 			}
 			S.Save();
