@@ -34,6 +34,13 @@ namespace IXVEVO.CUE.TALSALIA
       public GPSPoint _GPS;
       #endregion
 
+      public ByPlace()
+      {
+         InitializeComponent();
+         LoadControlStrings();
+         GallerySkin.SkinChanged += new SkinChangedHandler(GallerySkin_SkinChanged);
+      }
+
       #region PreDefinedSettings
       //**********************
       // PreDefinedSettings

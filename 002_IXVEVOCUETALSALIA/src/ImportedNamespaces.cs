@@ -1,0 +1,4 @@
+// The namespace that AssignPlace.cs only imports.
+namespace IXVEVO.CUE.TALSALIA.Msg
+{
+}
