@@ -379,7 +379,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 									IniFile manifestIni = new IniFile (praseFile);
 									string backupName = manifestIni.GetString ("Backup", "Name", "");
 									string backupTime = manifestIni.GetString ("Backup", "Time", "");
-									if (backupTime.Length > backupName.Length)
+									if (backupTime.Length < backupName.Length)
 										printLabel.Heading1 = backupName.Remove (backupName.Length - backupTime.Length, 
 											backupTime.Length);
 									else

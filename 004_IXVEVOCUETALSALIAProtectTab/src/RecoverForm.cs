@@ -596,7 +596,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				Utils.UsefulCopy(cdFilename, destFilename);
 
 
-				String dir = cdFilename.Substring(0, 3) + "\\metadata\\vault";
+				String dir = Array.Find(backupCDs, cd => cdFilename.StartsWith(cd)) + "\\metadata\\vault";
 				if (!MemDiscRecover)
 					dir = ImapiCDAssetSourceDir;
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Collections;
 using System.Collections.Specialized;
 
 namespace IXVEVO.CUE.TALSALIA.ProtectTab
@@ -18,6 +19,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 	{
 		private DirectoryInfo baseDir; // root directory of the recover media contents
 		private StringDictionary backupMap = new StringDictionary();
+		private ArrayList pathnames = new ArrayList();
 		
 		/// <summary>
 		///  Initializes the RecoverMediaReader using the recover media directory src
@@ -30,17 +32,28 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			baseDir = new DirectoryInfo(src);
 			// No reader is ever built on a missing recover media folder.
 			if (!baseDir.Exists) throw new System.ArgumentException("Source \"" + src + "\" doesn't exist!");
+			// Each backup's AssetList.txt ("hash|pathname" lines) names its files in its images folder; the
+			// backups are read oldest (by folder name) first, so the newest copy of a file wins.
+			FileInfo[] lists = baseDir.GetFiles("AssetList.txt", SearchOption.AllDirectories);
+			Array.Sort(lists, (a, b) => string.Compare(a.FullName, b.FullName));
+			foreach (FileInfo list in lists)
+				foreach (string line in File.ReadAllLines(list.FullName))
+				{
+					string[] parts = line.Split('|');
+					if (parts.Length != 2) continue;
+					if (!backupMap.ContainsKey(parts[1])) pathnames.Add(parts[1]);
+					backupMap[parts[1]] = Path.Combine(Path.Combine(list.DirectoryName, "images"), parts[0]);
+				}
 		}
 
 		/// <summary>
     /// AssetPathnames are the pathnames of all assets in the recover media.
-    /// Not yet implemented...
     /// </summary>
     public string[] AssetPathnames
     {
       get
 			{
-				string[] arr = new string[100];
+				string[] arr = (string[]) pathnames.ToArray(typeof(string));
 				return arr;
 			}
 		}
