@@ -14,6 +14,8 @@ using IXVEVO.CUE.TALSALIA.Utilities;
 
 namespace IXVEVO.CUE.TALSALIA.ProtectTab
 {
+	public delegate bool GetDiscCallback();
+
 	public abstract class BackupDisc
 	{
 		/// <summary>
@@ -80,7 +82,6 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 
 
 		// Members to be overridden by child BackupDisc objects.
-		public delegate void GetDiscCallback();
 		
 		
 		public GetDiscCallback GetDisc;

@@ -113,6 +113,20 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 		bool ready = false;
 		private bool ejectedFinishedCD;
 
+		public BackupForm()
+		{
+			// Required for Windows Form Designer support
+			InitializeComponent();
+
+			gstr = GString.Instance;
+			// The bar's slice of each task (IncrementProgressBar): started, scanning, erasing, slide show, encoding,
+			// preparing, premastering, burning, after the burn, finished.
+			ranges = new int[] { 0, 2, 5, 8, 10, 25, 35, 45, 90, 98, 100 };
+			backupCDStats = new BackupCDStatsCalculator();
+			backupStats = backupCDStats;
+			doRealBackup = (int) Utils.GetHkcuValue( @"Fake Backup with Selection", 0 ) == 0;
+		}
+
 		private void InitializeTextAndWhatnot()
 		{
 			double dEstimatedSecondsToWriteCd;

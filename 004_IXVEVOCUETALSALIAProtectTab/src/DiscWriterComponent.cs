@@ -128,6 +128,10 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 
 		private void GatherWritables()
 		{
+			writables = null;
+			System.Threading.Thread gatherer = new System.Threading.Thread( new System.Threading.ThreadStart( UpdateWritablesInTheBackground ) );
+			gatherer.IsBackground = true;
+			gatherer.Start();
 		}
 
 		/// <summary>

@@ -494,8 +494,16 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			long totalBytes = 0;
 			foreach( AssetPlusSize aps in assetsPlusSizesToBackup )
 				totalBytes += aps.size;
-			int cdCount = (int) (totalBytes / 650000000);
+			int cdCount = (int) (totalBytes / maxBytesPerCd) + 1;
 			ArrayList[] backupSets = new ArrayList[cdCount];
+			for ( int i = 0; i < cdCount; i++ )
+				backupSets[i] = new ArrayList();
+			totalBytes = 0;
+			foreach( AssetPlusSize aps in assetsPlusSizesToBackup )
+			{
+				backupSets[Math.Min( (int) (totalBytes / maxBytesPerCd), cdCount - 1 )].Add( aps.asset );
+				totalBytes += aps.size;
+			}
 			return backupSets;
 		}
 

@@ -828,7 +828,9 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 					assetsPerCd[ cd ] = new ArrayList();
 				int next = 0;
 				for( int i = 0; i < aps.Length; i++ )
-					if( FileType.IsAudio( aps[ i ].asset.Filename ) )
+					if( Incremental && aps[ i ].asset.Archive )
+						continue;
+					else if( FileType.IsAudio( aps[ i ].asset.Filename ) )
 						AddAssetFile( aps[ i ].asset.Filename );
 					else if( aps[ i ].size > assetBackupSizeLimit )
 						overSizedAssets.Add( aps[ i ].asset );
@@ -900,14 +902,16 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 					int startTime = Environment.TickCount;
 					ImageManagerProxy imageProxy = ImageManagerProxy.Instance;
 					int[] sizes = imageProxy.AllFileSizes;
+					bool[] archives = imageProxy.AllArchives;
 					imageProxy.Close();
 					if( assetCountAtLastTally != sizes.Length )
 					{
 						lastCdRecount = Environment.TickCount;
 						assetCountAtLastTally = sizes.Length;
 						long totalBytes = 0;
-						foreach( int size in sizes )
-							totalBytes += size;
+						for( int i = 0; i < sizes.Length; i++ )
+							if( !Incremental || !archives[ i ] )
+								totalBytes += sizes[ i ];
 						// The count is the ceiling of total bytes over maxBytesPerCd. For example,
 						// 250,000,000 bytes at 90,000,000 per CD gives 2 with a remainder, so 3
 						// CDs. The sum is kept in a long so that many int-sized files cannot
@@ -973,7 +977,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 						// Releasing the COM object here frees the disc core as soon as the
 						// property is cleared, rather than at garbage collection. Reset,
 						// ResetCurrentCD, Dispose and the finalizer all use this path.
-						int refCount = Marshal.ReleaseComObject( memDisc );
+						int refCount = Marshal.IsComObject( memDisc ) ? Marshal.ReleaseComObject( memDisc ) : 0;
 						Trace( "*** Marshal.ReleaseComObject(memDisc) returned a {0} ref count ***", refCount );
 						memDisc = null;
 					}
@@ -1363,6 +1367,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 					{
 						Trace( "Burning finished, so now setting the current task to finished" );
 						message = gstr["pt.FinishedCdXofX", CurrentCD, CdCount ];
+						MarkCurrentCollectionAsBackedUp();
 						currentTask = BackupTask.Finished;
 						break;
 					}
@@ -1651,6 +1656,15 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 
 		public override void EmptyBuffer()
 		{
+		}
+
+		/// <summary>
+		/// Sets the archive bit of the current disc's pictures once it is burned.
+		/// </summary>
+		public override void MarkCurrentCollectionAsBackedUp()
+		{
+			foreach( AssetInfoProxy asset in currentAssetList )
+				asset.Archive = true;
 		}
 
 		public override int CDsNeeded

@@ -49,7 +49,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
                     if ( memDisc != null ) {
                         // This returns the remaining reference count. Clearing the field lets the
                         // next Disc access create and start a new component.
-                        int refCount = System.Runtime.InteropServices.Marshal.ReleaseComObject( memDisc );
+                        int refCount = System.Runtime.InteropServices.Marshal.IsComObject( memDisc ) ? System.Runtime.InteropServices.Marshal.ReleaseComObject( memDisc ) : 0;
                         if ( verbose ) 
                             Trace( "*** Marshal.ReleaseComObject(memDisc) returned a {0} ref count ***", refCount );
                         memDisc = null;

@@ -1,0 +1,232 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Threading;
+using AxDSK_WRITLib;
+using IXVEVO.CUE.hpodai.interop;
+using IXVEVO.CUE.hpodmpv_md.interop;
+using IXVEVO.CUE.TALSALIA.AssetManagement;
+using IXVEVO.CUE.TALSALIA.AssetVault;
+using IXVEVO.CUE.TALSALIA.ProtectTab;
+using IXVEVO.CUE.TALSALIA.Utilities;
+using Microsoft.Win32;
+using Xunit;
+
+/// <summary>
+/// A catalog of pictures (BMPs of 396,054 bytes), a vault holding their originals and a blank disc in the one drive
+/// folder of "Disc Drives", all in a temp folder; the settings it changes are removed afterwards.
+/// </summary>
+public class BackupScope : CatalogScope
+{
+	static readonly string[] Settings = { "Disc Drives", "Vault Directory", "maxBytesPerCd", "Last Backup Time", "Last Backup Name",
+		"Last Incremental Backup Time", "Last Incremental Backup Name" };
+	public readonly string Drive;
+
+	public BackupScope(int pictures)
+	{
+		Drive = Path.Combine(Dir, "drive");
+		Directory.CreateDirectory(Drive);
+		Utils.SetHkcuValue("Disc Drives", Drive);
+		Utils.SetHkcuValue("Vault Directory", Path.Combine(Dir, "vault"));
+		if (Environment.GetEnvironmentVariable("temp") == null)
+			Environment.SetEnvironmentVariable("temp", Path.GetTempPath());
+		AddPictures(pictures);
+	}
+
+	public string[] AddPictures(int count)
+	{
+		string[] names = Enumerable.Range(Proxy.AllAssets.Length, count).Select(i => "p" + i + ".bmp").ToArray();
+		foreach (string name in names)
+			using (Bitmap b = new Bitmap(400, 330, PixelFormat.Format24bppRgb))
+				b.Save(Path.Combine(Dir, name), ImageFormat.Bmp);
+		string[] paths = Add(names).Select(a => a.Pathname).ToArray();
+		Vault.Instance.RefreshVault(Proxy.AssetFullPathList);
+		while (Vault.Instance.BusyRefreshing)
+			Thread.Sleep(10);
+		return paths;
+	}
+
+	/// <summary>Takes the disc out (keeping it as drive + n) and puts a blank one in.</summary>
+	public void NewBlankDisc(int n)
+	{
+		Directory.Move(Drive, Drive + n);
+		Directory.CreateDirectory(Drive);
+	}
+
+	/// <summary>The original files of the pictures on a Memories Disc, as its album manifest lists them.</summary>
+	public static string[] DiscPictures(string drive)
+	{
+		IHPODAlbumInfo album = new HPODAlbumInfoClass();
+		new HPODAIMapperClass().extractFromManifestAbsolutized(Path.Combine(drive, "MEMDISC", "ALBUM_A", "ALBUM.PVM"), album);
+		IHPODAIStillAudio[] stills = Enumerable.Range(1, album.ForegroundAssetList.Count).Select(i => (IHPODAIStillAudio) album.ForegroundAssetList[i]).ToArray();
+		Assert.All(stills, a => Assert.Equal(File.ReadAllBytes(a.StillOriginalFile), File.ReadAllBytes(a.StillSourceFile)));
+		return stills.Select(a => a.StillOriginalFile).OrderBy(p => p).ToArray();
+	}
+
+	/// <summary>Writes the engine's next disc as BackupForm's Write button and task timer do.</summary>
+	public static void WriteDisc(BackupDisc disc)
+	{
+		disc.ReInit();
+		disc.StartNextTask();
+		disc.AddCurrentCDAssets();
+		if (disc.CurrentTask == BackupTask.ScanningAssets)
+			disc.StartNextTask();
+		disc.SaveBackupTime();
+		for (int tick = 0; disc.CurrentTask != BackupTask.Finished; tick++)
+		{
+			Assert.True(tick < 500 && !disc.Croaked, disc.CurrentTask + " " + disc.Message);
+			if (disc.CompletedCurrentTask)
+				disc.StartNextTask();
+			Thread.Sleep(20);
+		}
+	}
+
+	public new void Dispose()
+	{
+		using (RegistryKey k = Registry.CurrentUser.CreateSubKey(@"Software\MellaDor\DigitalImaging\Plus\Protect Tab"))
+			foreach (string name in Settings)
+				k.DeleteValue(name, false);
+		base.Dispose();
+	}
+}
+
+[Collection("Settings")]
+public class BackupTests
+{
+	[Fact]
+	public void FullBackupPutsPicturesDataAndOriginalsOnTheDiscAndMarksThemBackedUp()
+	{
+		using (BackupScope s = new BackupScope(3))
+		{
+			MemDiscBackupDisc disc = new MemDiscBackupDisc { Incremental = false };
+			BackupScope.WriteDisc(disc);
+			Assert.Equal(s.Proxy.AssetFullPathList.OrderBy(p => p), BackupScope.DiscPictures(s.Drive));
+			string metadata = Path.Combine(s.Drive, "metadata");
+			foreach (string file in new[] { "ImageCatalog.mdb", "Manifest.ini", "vault/assetFiles.settings", "vault/vaultFiles.settings" })
+				Assert.True(File.Exists(Path.Combine(metadata, file)), file);
+			using (FileStream data = File.OpenRead(Path.Combine(metadata, "AssetData.bin")))
+				Assert.Equal(3, ((AssetData[]) new BinaryFormatter().Deserialize(data)).Length);
+			Assert.Equal(3, Directory.GetFiles(Path.Combine(metadata, "vault"), "*.orig").Length);
+			Assert.All(s.Proxy.AllAssets, a => Assert.True(a.Archive));
+			Assert.Equal(disc.BackupTime, BackupDisc.LastBackupTime);
+			Assert.Equal(disc.ToString(), BackupDisc.LastFullBackupName);
+		}
+	}
+
+	[Fact]
+	public void IncrementalBackupWritesOnlyThePicturesAddedSinceTheLastBackup()
+	{
+		using (BackupScope s = new BackupScope(2))
+		{
+			BackupScope.WriteDisc(new MemDiscBackupDisc { Incremental = false });
+			Assert.Equal(0, new BackupCDStatsCalculator().IncrementalBackupAssetCount);
+			string[] added = s.AddPictures(1);
+			Assert.Equal(1, new BackupCDStatsCalculator().IncrementalBackupAssetCount);
+			s.NewBlankDisc(1);
+			MemDiscBackupDisc disc = new MemDiscBackupDisc();
+			BackupScope.WriteDisc(disc);
+			Assert.Equal(added, BackupScope.DiscPictures(s.Drive));
+			Assert.Equal(disc.BackupTime, BackupDisc.LastIncrementalBackupTime);
+			Assert.Equal(disc.ToString(), BackupDisc.LastIncrementalBackupName);
+		}
+	}
+
+	[Fact]
+	public void ABackupLargerThanADiscAsksForABlankDiscForTheNextOne()
+	{
+		using (BackupScope s = new BackupScope(4))
+		{
+			Utils.SetHkcuValue("maxBytesPerCd", 1);
+			int asked = 0;
+			MemDiscBackupDisc disc = new MemDiscBackupDisc { Incremental = false };
+			disc.GetDisc = () => { s.NewBlankDisc(++asked); return false; };
+			BackupScope.WriteDisc(disc);
+			Assert.Equal(2, disc.CdCount);
+			Assert.Equal(0, asked);
+			BackupScope.WriteDisc(disc);
+			Assert.Equal(1, asked);
+			Assert.Equal(s.Proxy.AssetFullPathList.OrderBy(p => p),
+				BackupScope.DiscPictures(s.Drive + "1").Concat(BackupScope.DiscPictures(s.Drive)).OrderBy(p => p));
+			Assert.False(disc.StartNextTask());
+		}
+	}
+
+	[Fact]
+	public void WithoutADiscItAsksForOneAndCancelLeavesTheMarksAsTheyWere()
+	{
+		using (BackupScope s = new BackupScope(1))
+		{
+			Directory.Delete(s.Drive);
+			bool asked = false;
+			MemDiscBackupDisc disc = new MemDiscBackupDisc { Incremental = false };
+			disc.GetDisc = () => { asked = true; return false; };
+			disc.ReInit();
+			disc.StartNextTask();
+			disc.AddCurrentCDAssets();
+			disc.StartNextTask();
+			Assert.True(asked);
+			Assert.False(disc.CompletedCurrentTask);
+			Directory.CreateDirectory(s.Drive);
+			while (disc.CurrentTask != BackupTask.Burning)
+				if (disc.CompletedCurrentTask)
+					disc.StartNextTask();
+			disc.CancelProcess();
+			Assert.False(s.Proxy.AllAssets[0].Archive);
+		}
+	}
+
+	[Fact]
+	public void ImapiEngineStagesTheBackupSetAndTheWriterPutsItOnTheDisc()
+	{
+		using (BackupScope s = new BackupScope(2))
+		{
+			ImapiBackupDisc disc = new ImapiBackupDisc { Incremental = false, AvailableDiscSpace = 650000000 };
+			AxDSK_WRIT writer = new AxDSK_WRIT { Drive = s.Drive };
+			int burned = -1;
+			writer.NotifyBurnComplete += (o, e) => { if ((burned = e.status) == 0) disc.MarkCurrentCollectionAsBackedUp(); };
+			disc.OnBackupFinished += (o, e) => { writer.Folder = disc.TempRootDir; writer.Write(); };
+			Assert.Equal(2, disc.GenerateBackupSets()[0].Count);
+			Assert.Equal(1, disc.CDsNeeded);
+			disc.AddCurrentCDAssets();
+			Assert.Equal(0, burned);
+			string set = Path.Combine(s.Drive, "IXVEVO Image Zone Backups", Path.GetFileName(disc.TempDir));
+			foreach (string file in new[] { "AssetList.bin", "AssetData.bin", "Manifest.ini", "ImageCatalog.mdb", "pages/index.html" })
+				Assert.True(File.Exists(Path.Combine(set, file)), file);
+			Assert.Equal(2, Directory.GetFiles(Path.Combine(set, "images"), "*.orig").Length);
+			Assert.True(disc.BackupCompleted);
+			Assert.All(s.Proxy.AllAssets, a => Assert.True(a.Archive));
+			writer.Write();
+			Assert.Equal((int) HRESULT.IMAPI_E_DISCFULL, writer.Status((int) WriteStatusType.WriteStatusType_Burn));
+			Assert.Equal(writer.JDMTotalDataBlocks, writer.JDMUsedDataBlocks);
+			disc.EmptyBuffer();
+		}
+	}
+
+	[Fact]
+	public void RulesDiscCountsBlocksAndWritableDrives()
+	{
+		using (BackupScope s = new BackupScope(3))
+		{
+			s.Proxy.AllAssets[0].Archive = true;
+			BackupCDStatsCalculator stats = new BackupCDStatsCalculator(1000000);
+			Assert.Equal(new long[] { 3, 3 * 396054, 2 }, new long[] { stats.FullBackupAssetCount, stats.FullBackupByteCount, stats.FullBackupCDsNeeded });
+			Assert.Equal(new long[] { 2, 2 * 396054, 1 }, new long[] { stats.IncrementalBackupAssetCount, stats.IncrementalBackupByteCount, stats.IncrementalBackupCDsNeeded });
+
+			File.WriteAllBytes(Path.Combine(s.Dir, "5000"), new byte[5000]);
+			CDImageBuilder builder = new CDImageBuilder(10000, Path.Combine(s.Dir, "image"), 2048);
+			Assert.True(builder.AddFile(Path.Combine(s.Dir, "5000"), "a/one"));
+			Assert.False(builder.AddFile(Path.Combine(s.Dir, "5000"), "a/two"));
+			Assert.Equal(new long[] { 6144, 61 }, new long[] { builder.BytesUsed, builder.PercentFull });
+			Assert.True(File.Exists(Path.Combine(s.Dir, "image", "a", "one")));
+
+			DiscWriterComponent writers = new DiscWriterComponent(new Container());
+			for (int i = 0; !writers.LiveData && i < 500; i++)
+				Thread.Sleep(10);
+			Assert.Contains(s.Drive, writers.WritableDrives);
+		}
+	}
+}
