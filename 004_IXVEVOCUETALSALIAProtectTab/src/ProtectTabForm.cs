@@ -109,7 +109,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 		/// </summary>
 		public int GetTextWidth( string text, Font font )
 		{
-			Graphics g = this.CreateGraphics();
+			System.Drawing.Graphics g = this.CreateGraphics();
 			int width = 0;
 			int indexInText = 0;
 			int lengthToProcess;
@@ -242,6 +242,14 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 		private Color textSelectedColor;
 		private int lastTick;
 		private ArrayList panels = new ArrayList();
+
+		public ProtectTabForm()
+		{
+			gstr = GString.Instance;
+			InitializeComponent();
+			autoplayDisabler = new AutoplayDisabler();
+			LoadText();
+		}
 
         #region required designer code
         /// <summary>
@@ -1034,6 +1042,9 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 		#region Event Handlers
 		private void ProtectTabForm_Load(object sender, System.EventArgs e)
 		{
+			// Shown on its own (Main), the form gets no Activate: its panel list is filled here.
+			AddPanels();
+			ShowSummaryPanel();
 			StartAssetVaultRefresh();
 		}
 

@@ -99,6 +99,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 		{
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
+			InitializeFormText();
 		}
 		private void UpdateStatusValuesWaitCallback(object statusObject)
 		{
