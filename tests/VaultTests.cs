@@ -1,9 +1,17 @@
 using System;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
+using IXVEVO.CUE.Gallery.Framework.Tray;
+using IXVEVO.CUE.ImageManager.Interop;
+using IXVEVO.CUE.TALSALIA.AssetManagement;
 using IXVEVO.CUE.TALSALIA.AssetVault;
+using IXVEVO.CUE.TALSALIA.ProtectTab;
 using IXVEVO.CUE.TALSALIA.Utilities;
+using IXVEVO.CUE.hpodai.interop;
 using Microsoft.Win32;
 using Xunit;
 
@@ -117,5 +125,84 @@ public class VaultTests
 			Assert.Equal("original", File.ReadAllText(s.Vault.GetVaultFileNameOfAsset(a)));
 			Assert.Null(s.Vault.GetVaultFileNameOfAsset(b));
 		}
+	}
+}
+
+public class TrayPicture : IXVEVO.CUE.Gallery.Interfaces.IGalleryImage
+{
+	public string FileName { get; set; }
+}
+
+/// <summary>
+/// The vault's jobs on the Protect tab: revert to original, restore deleted images, free up space.
+/// </summary>
+[Collection("Settings")]
+public class VaultJobsTests : IDisposable
+{
+	readonly CatalogScope catalog = new CatalogScope();
+	readonly VaultScope vault = new VaultScope();
+	readonly AssetInfoProxy[] p;
+
+	public VaultJobsTests()
+	{
+		p = catalog.Add("a.png", "b.png");
+		vault.Refresh(catalog.Proxy.AssetFullPathList);
+	}
+
+	public void Dispose()
+	{
+		vault.Dispose();
+		catalog.Dispose();
+	}
+
+	static string Said(Control panel) => panel.Controls.Find("labelResult", true)[0].Text;
+
+	[Fact]
+	public void RevertPutsTheOriginalBackAndUpdatesTheCatalog()
+	{
+		string a = p[0].Pathname;
+		byte[] original = File.ReadAllBytes(a);
+		using (Bitmap edited = new Bitmap(40, 30))
+			edited.Save(a, ImageFormat.Png);
+		ItemTray tray = new ItemTray();
+		tray.AddToTray(new TrayPicture { FileName = a });
+		tray.AddToTray(new TrayPicture { FileName = Path.Combine(catalog.Dir, "new.png") });
+		RestoreOriginalPanel panel = new RestoreOriginalPanel { Tray = tray, RestoreDeleted = false };
+		panel.RestoreOriginals();
+		Assert.Equal(original, File.ReadAllBytes(a));
+		Assert.Equal(new[] { 4, original.Length }, new[] { p[0].Width, p[0].FileSize });
+		Assert.StartsWith("1 images restored", Said(panel));
+		Assert.Contains("new.png", Said(panel));
+	}
+
+	[Fact]
+	public void RestoreDeletedWritesTheChosenPicturesBackIntoTheCatalog()
+	{
+		string b = p[1].Pathname;
+		IHPODAIAssetList gone = new HPODAIAssetListClass();
+		gone.AddStillAudio(tagHPODAssetType.HPODAssetImage, b, b, "", "", true, "", true, "", 0, null, null, null, null);
+		new ImageMgrClass().UpdateCatalog(2, gone);
+		File.Delete(b);
+		RestoreOriginalPanel panel = new RestoreOriginalPanel { RestoreDeleted = true };
+		CheckedListBox list = (CheckedListBox)panel.Controls.Find("listDeleted", true)[0];
+		Assert.Equal(new object[] { b }, list.Items.Cast<object>());
+		list.SetItemChecked(0, true);
+		panel.RestoreCheckedDeleted();
+		Assert.True(File.Exists(b));
+		Assert.Equal(new[] { "a.png", "b.png" }, catalog.Proxy.AllAssets.Select(x => x.Filename));
+		Assert.Empty(list.Items);
+	}
+
+	[Fact]
+	public void FreeUpSpaceDeletesTheOriginalsOfBackedUpPictures()
+	{
+		p[0].Archive = true;
+		RevertPanel panel = new RevertPanel();
+		panel.UpdateUsage();
+		Assert.Contains("2 original images", panel.Controls.Find("labelUsage", true)[0].Text);
+		panel.DeleteBackedUpOriginals();
+		Assert.Null(vault.Vault.GetVaultFileNameOfAsset(p[0].Pathname));
+		Assert.NotNull(vault.Vault.GetVaultFileNameOfAsset(p[1].Pathname));
+		Assert.Contains("1 original images", panel.Controls.Find("labelUsage", true)[0].Text);
 	}
 }
