@@ -201,6 +201,7 @@ public class VaultJobsTests : IDisposable
 		panel.UpdateUsage();
 		Assert.Contains("2 original images", panel.Controls.Find("labelUsage", true)[0].Text);
 		panel.DeleteBackedUpOriginals();
+		vault.Refresh(catalog.Proxy.AssetFullPathList);
 		Assert.Null(vault.Vault.GetVaultFileNameOfAsset(p[0].Pathname));
 		Assert.NotNull(vault.Vault.GetVaultFileNameOfAsset(p[1].Pathname));
 		Assert.Contains("1 original images", panel.Controls.Find("labelUsage", true)[0].Text);

@@ -149,23 +149,22 @@ namespace IXVEVO.CUE.TALSALIA.AssetVault
 		}
 
 		/// <summary>
-		/// Deletes the copies of the listed pictures.
+		/// Deletes the copies of the listed pictures (to free up space); the index keeps the pictures,
+		/// so that a refresh does not copy them again.
 		/// </summary>
 		public void Remove(string[] assetPaths)
 		{
-			lock (this)
-			{
-				Hashtable index = ReadIndex(VaultDir);
-				foreach (string path in assetPaths)
-					if (index.Contains(path))
-						Drop(VaultDir, index, path);
-				WriteIndex(VaultDir, index);
-			}
+			foreach (FileInfo fi in GetVaultFilesForAssetList(assetPaths))
+				fi.Delete();
 		}
 
 		public void Clear()
 		{
-			Remove(AssetPaths);
+			lock (this)
+			{
+				Remove(AssetPaths);
+				WriteIndex(VaultDir, new Hashtable());
+			}
 		}
 
 		/// <summary>
@@ -175,13 +174,13 @@ namespace IXVEVO.CUE.TALSALIA.AssetVault
 		{
 			get
 			{
+				string dir = VaultDir;
+				ArrayList paths = new ArrayList();
 				lock (this)
-				{
-					ICollection paths = ReadIndex(VaultDir).Keys;
-					string[] list = new string[paths.Count];
-					paths.CopyTo(list, 0);
-					return list;
-				}
+					foreach (DictionaryEntry e in ReadIndex(dir))
+						if (File.Exists(Path.Combine(dir, (string)e.Value)))
+							paths.Add(e.Key);
+				return (string[])paths.ToArray(typeof(string));
 			}
 		}
 
@@ -198,7 +197,7 @@ namespace IXVEVO.CUE.TALSALIA.AssetVault
 
 		public int VaultFileCount
 		{
-			get { return GetVaultFilesForAssetList(AssetPaths).Length; }
+			get { return AssetPaths.Length; }
 		}
 
 		/// <summary>
