@@ -56,13 +56,10 @@ namespace IXVEVO.CUE.Gallery.GallerySkinning
 			return bmp;
 		}
 
-		/// <summary>Gives parent and the containers under it the scheme's background.</summary>
+		/// <summary>Gives parent the scheme's background, which every child control without its own colour takes.</summary>
 		public void setAttributesForAllChildcontrols(string scheme, Control parent)
 		{
 			parent.BackColor = BackColorOf(scheme);
-			foreach (Control c in parent.Controls)
-				if (c is ScrollableControl || c is Splitter)
-					setAttributesForAllChildcontrols(scheme, c);
 		}
 	}
 }

@@ -15,9 +15,7 @@ using IXVEVO.CUE.hpodai.interop;
 using IXVEVO.CUE.ImageManager.Interop;
 using IXVEVO.CUE.TALSALIA;
 using IXVEVO.CUE.TALSALIA.AssetManagement;
-#if PROTECT
 using IXVEVO.CUE.TALSALIA.ProtectTab;
-#endif
 using IXVEVO.CUE.TALSALIA.Utilities;
 
 namespace IXVEVO.CUE.Gallery.Host
@@ -40,11 +38,7 @@ namespace IXVEVO.CUE.Gallery.Host
 		public readonly ItemTray Tray = new ItemTray();
 		GallerySkin skin = new GallerySkin("Default");
 		ByKeyword byKeyword;
-#if PROTECT
 		ByPlace byPlace;
-#else
-		Control byPlace = new Panel();
-#endif
 		IGalleryComponent protectTab;
 		bool protectShowing, syncing;
 
@@ -56,13 +50,9 @@ namespace IXVEVO.CUE.Gallery.Host
 			Tray.TrayChanged += new EventHandler(Tray_TrayChanged);
 			Tray.TrayStateChanged += new EventHandler(Tray_TrayStateChanged);
 			byKeyword = new ByKeyword();
-#if PROTECT
 			byPlace = new ByPlace();
-#endif
 			byKeyword.SetTray(Tray);
-#if PROTECT
 			byPlace.SetTray(Tray);
-#endif
 			byKeyword.Dock = byPlace.Dock = DockStyle.Top;
 			myImagesControls.Controls.AddRange(new Control[] { byPlace, byKeyword, removeButton, addButton });
 			foreach (Control panel in new Control[] { byKeyword, byPlace })
@@ -248,6 +238,7 @@ namespace IXVEVO.CUE.Gallery.Host
 				workArea.Controls.Add(pictures);
 			}
 			SetTitleBar("My Images");
+			Tray.SetTrayState(false);
 			RefreshList();
 		}
 
@@ -258,9 +249,7 @@ namespace IXVEVO.CUE.Gallery.Host
 			workArea.Controls.Remove(pictures);
 			if (protectTab == null)
 			{
-#if PROTECT
 				protectTab = new ProtectTabForm();
-#endif
 				protectTab.RestoreState();
 				protectTab.SetTray(Tray);
 			}
@@ -283,57 +272,53 @@ namespace IXVEVO.CUE.Gallery.Host
 			ShowProtect("");
 		}
 
+		/// <summary>A dialog: body over its OK (and Cancel) buttons.</summary>
+		Form Dialog(string text, Control body, Size size, params DialogResult[] results)
+		{
+			Form dlg = new Form();
+			FlowLayoutPanel buttons = new FlowLayoutPanel();
+			buttons.FlowDirection = FlowDirection.RightToLeft;
+			buttons.Dock = DockStyle.Bottom;
+			buttons.Height = 32;
+			foreach (DialogResult result in results)
+			{
+				Button b = new Button();
+				b.Text = result.ToString();
+				b.DialogResult = result;
+				buttons.Controls.Add(b);
+			}
+			dlg.CancelButton = (IButtonControl)buttons.Controls[0];
+			dlg.AcceptButton = (IButtonControl)buttons.Controls[results.Length - 1];
+			body.Dock = DockStyle.Fill;
+			dlg.Controls.AddRange(new Control[] { body, buttons });
+			dlg.ClientSize = new Size(size.Width, size.Height + buttons.Height);
+			dlg.Text = text;
+			dlg.FormBorderStyle = FormBorderStyle.FixedDialog;
+			dlg.StartPosition = FormStartPosition.CenterParent;
+			return dlg;
+		}
+
 		private void Preferences_Click(object sender, EventArgs e)
 		{
-			using (Form dlg = new Form())
-#if PROTECT
+			TabControl tabs = new TabControl();
 			using (ProtectPreferencesForm prefs = new ProtectPreferencesForm())
-#else
-			using (Form prefs = new Form())
-#endif
+			using (Form dlg = Dialog("Preferences", tabs, new Size(500, 280), DialogResult.Cancel, DialogResult.OK))
 			{
-				TabControl tabs = new TabControl();
-				Button ok = new Button(), cancel = new Button();
-				ok.Text = "OK";
-				cancel.Text = "Cancel";
-				ok.DialogResult = DialogResult.OK;
-				cancel.DialogResult = DialogResult.Cancel;
-				ok.Location = new Point(330, 290);
-				cancel.Location = new Point(415, 290);
-				tabs.SetBounds(4, 4, 492, 280);
-				dlg.Controls.AddRange(new Control[] { tabs, ok, cancel });
-				dlg.AcceptButton = ok;
-				dlg.CancelButton = cancel;
-				dlg.Text = "Preferences";
-				dlg.ClientSize = new Size(500, 320);
-				dlg.FormBorderStyle = FormBorderStyle.FixedDialog;
-#if PROTECT
 				((IPreference)prefs).Activate(tabs, skin);
 				if (dlg.ShowDialog(this) == DialogResult.OK)
 				{
-					prefs.UpdateData();
+					((IPreference)prefs).UpdateData();
 					if (protectShowing)
 						ShowProtect("");
 				}
-#endif
 			}
 		}
 
 		private void About_Click(object sender, EventArgs e)
 		{
-			using (Form dlg = new Form())
-			{
-#if PROTECT
-				AboutProtectTab about = new AboutProtectTab();
-#else
-				Control about = new Panel();
-#endif
-				dlg.ClientSize = about.Size;
-				dlg.Controls.Add(about);
-				dlg.Text = "About";
-				dlg.FormBorderStyle = FormBorderStyle.FixedDialog;
+			AboutProtectTab about = new AboutProtectTab();
+			using (Form dlg = Dialog("About", about, about.Size, DialogResult.OK))
 				dlg.ShowDialog(this);
-			}
 		}
 
 		protected override void OnClosing(CancelEventArgs e)
