@@ -229,4 +229,17 @@ public class BackupTests
 			Assert.Contains(s.Drive, writers.WritableDrives);
 		}
 	}
+
+	[Fact]
+	public void ProgressEnhancerLeavesRoomForFinishingAndNotifiesAtMostOnceASecond()
+	{
+		ProgressEnhancer enhancer = new ProgressEnhancer(0.25, 0, 10);
+		int notices = 0;
+		enhancer.OnProgressEvent += (o, e) => notices++;
+		enhancer.IncomingProgressEvent(0, 100);
+		Assert.Equal(1250, enhancer.EstimatedTotalTime.TotalMilliseconds);
+		enhancer.IncomingProgressEvent(60, 100);
+		Assert.Equal(48, enhancer.CurrentProgressPercentage);
+		Assert.Equal(1, notices);
+	}
 }

@@ -950,7 +950,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 
 			if ( backupDisc.WorkInProgress )
 			{
-				labelEstimatedTimeLeft.Text = gstr["elapsed"] + " " + Utils.SecsToHms( backupDisc.TimeElapsed );
+				labelEstimatedTimeLeft.Text = gstr["elapsed"] + " " + Utils.SecsToHms( backupDisc.TimeElapsed / 1000 );
 				Application.DoEvents();
 				if ( verbose )
 					Trace( @"Work in progress: {0}", backupDisc.CurrentTask.ToString() );

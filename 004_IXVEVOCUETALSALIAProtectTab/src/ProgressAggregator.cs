@@ -13,6 +13,10 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
         }
         public void Add(ProgressItem pi)
         {
+            ProgressItem[] items = new ProgressItem[progressItems.Length + 1];
+            progressItems.CopyTo(items, 0);
+            items[progressItems.Length] = pi;
+            progressItems = items;
         }
         public void UpdateProgress(ProgressItem Sender, int value)
         {
@@ -120,7 +124,10 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
                 // This throws rather than clamping. When narrowing a range, set Minimum and
                 // Maximum before Value.
                 if (this.minimum <= value && value <= this.maximum)
+                {
                     this.currentValue = value;
+                    aggregator.UpdateProgress(this, value);
+                }
                 else
                     throw new ArgumentException(string.Format("value out of range!   {0} is outside the Minimum/Maximum range of {1} to {2}.",value, minimum, maximum));
             }

@@ -56,8 +56,27 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
             }
         }
 
+        /// <summary>
+        /// Takes a progress report of the underlying task and passes on the enhanced progress (at most once a second).
+        /// </summary>
         public void IncomingProgressEvent(long completed, long total)
         {
+            if (timeOfFirstProgressEvent == DateTime.MinValue)
+                timeOfFirstProgressEvent = DateTime.Now;
+            if (completed >= total)
+            {
+                if (timeOfFirst100PercentProgressEvent == DateTime.MinValue)
+                    timeOfFirst100PercentProgressEvent = DateTime.Now;
+                timeOfLast100PercentProgressEvent = DateTime.Now;
+            }
+            completedSteps = completed;
+            totalSteps = total;
+            currentProgressValue = Math.Max(currentProgressValue, CurrentProgressPercentage);
+            BackupProgressEventArgs args = new BackupProgressEventArgs();
+            args.currentStep = completed;
+            args.totalSteps = total;
+            args.currentTaskPercentage = currentProgressValue;
+            SendProgressNotification(args);
         }
 
 
@@ -101,7 +120,8 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
         {
             get
             {
-				throw new Exception("todo!");
+				TimeSpan left = EstimatedTotalTime - TimeSpentThusFar;
+				return left > TimeSpan.Zero ? left : TimeSpan.Zero;
             }
         }
 
@@ -109,8 +129,12 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
         {
             get
             {
-                // This is always 100, whatever steps have been reported.
-                return 100;
+                // By the steps until the task first reports 100% (the total stretched by the fudge factor, leaving room
+                // for what follows), by the clock after that.
+                double done = timeOfFirst100PercentProgressEvent == DateTime.MinValue
+                    ? (totalSteps == 0 ? 0 : completedSteps / (totalSteps * (1 + linearFudgeFactor)))
+                    : TimeSpentThusFar.TotalMilliseconds / Math.Max(1, EstimatedTotalTime.TotalMilliseconds);
+                return progressMin + (int)((progressMax - progressMin) * Math.Min(1.0, done));
             }
         }
 
@@ -118,10 +142,14 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
         {
             get
             {
-				// The total is reported as the elapsed time, so it always equals TimeSpentThusFar.
-				long t = this.TimeSpentThusFar.Ticks;
-				TimeSpan ret = new TimeSpan(t);
-				return ret;
+				// The time to the first 100% report (or, until then, the time per step so far, millisecondsPerStep before
+				// any) stretched by the fudge factor, plus the overhead (milliseconds).
+				double ms;
+				if (timeOfFirst100PercentProgressEvent != DateTime.MinValue)
+					ms = (timeOfFirst100PercentProgressEvent - timeOfFirstProgressEvent).TotalMilliseconds;
+				else
+					ms = totalSteps * (completedSteps > 0 ? TimeSpentThusFar.TotalMilliseconds / completedSteps : milliSecondsPerStep);
+				return TimeSpan.FromMilliseconds(ms * (1 + linearFudgeFactor) + overheadFudgeValue);
             }
         }
 	}
