@@ -167,7 +167,7 @@ namespace IXVEVO.CUE.TALSALIA
 			// localized strings
 			LabelText = LoadResourceString("BP.ByPlaceTitle","By Place");
 			this._Search.Text = LoadResourceString("BP.SearchCttrl2Text","Search by place");
-			this._Assign.Text = LoadResourceString("BP.AssignCtrl2Text","Assign by keyword");
+			this._Assign.Text = LoadResourceString("BP.AssignCtrl2Text","Assign by place");
 			this._ViewDetails.Text = LoadResourceString("BP.ViewCtrlText","View assignments");
 			this._ClearSearch.Text = LoadResourceString("BP.ClearCtrl2Text","Clear Search");
 			this._TellMore.Text = LoadResourceString("BP.TellMeCtrlText","Tell Me More");
