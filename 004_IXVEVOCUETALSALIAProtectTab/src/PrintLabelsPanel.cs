@@ -348,7 +348,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 						int index = 0;
 						foreach(string recoverSourcePath in recoverSourcePaths)
 						{
-							IniFile manifestIni = new IniFile (Path.Combine(recoverSourcePath, "manifest.ini"));
+							IniFile manifestIni = new IniFile (Path.Combine(recoverSourcePath, "Manifest.ini"));
 							string backupName = manifestIni.GetString ("Backup", "Name", "");
 							string backupType = manifestIni.GetString ("Backup", "Backup Type", "");
 							// Each entry is "name|type". Missing keys give empty parts, so the '|'
@@ -373,7 +373,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 							{
 								// i follows the same element as dataPath. It can advance only here
 								// because this branch is taken on every pass or on none.
-								string praseFile = Path.Combine (recoverSourcePaths[i++],"manifest.ini");
+								string praseFile = Path.Combine (recoverSourcePaths[i++],"Manifest.ini");
 								if (File.Exists (praseFile))
 								{
 									IniFile manifestIni = new IniFile (praseFile);
@@ -391,7 +391,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 								}
 							}
 							
-							string thumbnailPath = Path.Combine (dataPath, "Thumbs");
+							string thumbnailPath = Path.Combine (dataPath, "thumbs");
 							if (Directory.Exists (thumbnailPath))
 							{
 								foreach (string thumbnailFilename in Directory.GetFiles (thumbnailPath))

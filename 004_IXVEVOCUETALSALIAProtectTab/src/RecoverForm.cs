@@ -1030,7 +1030,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				stream.Close();
 				foreach(AssetPlusSize info in thisFileNames) 
 				{
-					info.recoverPath = dInfo.FullName + "\\images";
+					info.recoverPath = Path.Combine(dInfo.FullName, "images");
 					assetFileNames.Add(info.RecoverFilePath + "|" + info.assetPath);
 					if (Utils.Verbose)
 						Trace("Added {0} to the thumb panel.", info.RecoverFilePath);
