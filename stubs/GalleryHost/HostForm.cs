@@ -349,6 +349,8 @@ namespace IXVEVO.CUE.Gallery.Host
 				else
 					folder = Path.GetFullPath(args[i]);
 			Directory.SetCurrentDirectory(Path.GetDirectoryName(Application.ExecutablePath));
+			// A plug-in's error is shown, not fatal to the host.
+			Application.ThreadException += delegate(object s, System.Threading.ThreadExceptionEventArgs e) { MessageBox.Show(e.Exception.Message, "Gallery"); };
 			HostForm host = new HostForm();
 			if (folder != null)
 				host.AddFolder(folder);
