@@ -1236,6 +1236,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			Application.DoEvents();
 			buttonCancel.Text = gstr["cancel"];
 			buttonWrite.Hide();
+			buttonWrite.Enabled = true;	// for the next disc or a retry, when it shows again
 			buttonNext.Visible = !buttonWrite.Visible;
 			progressBar1.Show();
 			labelEstimatedTimeLeft.Show();
