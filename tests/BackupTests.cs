@@ -20,7 +20,7 @@ using Xunit;
 /// A catalog of pictures (BMPs of 396,054 bytes), a vault holding their originals and a blank disc in the one drive
 /// folder of "Disc Drives", all in a temp folder; the settings it changes are removed afterwards.
 /// </summary>
-public class BackupScope : CatalogScope
+public class BackupScope : CatalogScope, IDisposable
 {
 	static readonly string[] Settings = { "Disc Drives", "Vault Directory", "maxBytesPerCd", "Last Backup Time", "Last Backup Name",
 		"Last Incremental Backup Time", "Last Incremental Backup Name" };
@@ -171,9 +171,10 @@ public class BackupTests
 			Assert.True(asked);
 			Assert.False(disc.CompletedCurrentTask);
 			Directory.CreateDirectory(s.Drive);
-			while (disc.CurrentTask != BackupTask.Burning)
+			for (int tick = 0; disc.CurrentTask != BackupTask.Burning && tick < 500; tick++, Thread.Sleep(20))
 				if (disc.CompletedCurrentTask)
 					disc.StartNextTask();
+			Assert.Equal(BackupTask.Burning, disc.CurrentTask);
 			disc.CancelProcess();
 			Assert.False(s.Proxy.AllAssets[0].Archive);
 		}
