@@ -118,18 +118,21 @@ public class BackupTests
 	}
 
 	[Fact]
-	public void IncrementalBackupWritesOnlyThePicturesAddedSinceTheLastBackup()
+	public void IncrementalBackupWritesOnlyThePicturesAddedOrChangedSinceTheLastBackup()
 	{
 		using (BackupScope s = new BackupScope(2))
 		{
 			BackupScope.WriteDisc(new MemDiscBackupDisc { Incremental = false });
 			Assert.Equal(0, new BackupCDStatsCalculator().IncrementalBackupAssetCount);
+			string changed = Path.Combine(s.Dir, "p0.bmp");
+			File.SetLastWriteTime(changed, DateTime.Now.AddMinutes(1));
+			s.Add("p0.bmp");
 			string[] added = s.AddPictures(1);
-			Assert.Equal(1, new BackupCDStatsCalculator().IncrementalBackupAssetCount);
+			Assert.Equal(2, new BackupCDStatsCalculator().IncrementalBackupAssetCount);
 			s.NewBlankDisc(1);
 			MemDiscBackupDisc disc = new MemDiscBackupDisc();
 			BackupScope.WriteDisc(disc);
-			Assert.Equal(added, BackupScope.DiscPictures(s.Drive));
+			Assert.Equal(added.Prepend(changed).OrderBy(p => p), BackupScope.DiscPictures(s.Drive));
 			Assert.Equal(disc.BackupTime, BackupDisc.LastIncrementalBackupTime);
 			Assert.Equal(disc.ToString(), BackupDisc.LastIncrementalBackupName);
 		}

@@ -220,7 +220,8 @@ namespace IXVEVO.CUE.ImageManager.Interop
 					return (int) e.Key;
 			return 0;
 		}
-		/// <summary>Mode 1 adds each file of the list not yet in the catalog with its file fields; mode 2 removes them.</summary>
+		/// <summary>Mode 1 adds each file of the list not yet in the catalog with its file fields, and brings those of a
+		/// file changed since it was cataloged up to date (no longer backed up); mode 2 removes them.</summary>
 		public void UpdateCatalog(int mode, object assetList)
 		{
 			IHPODAIAssetList list = (IHPODAIAssetList) assetList;
@@ -233,13 +234,18 @@ namespace IXVEVO.CUE.ImageManager.Interop
 					Images.Remove(id);
 					S.Selection.Remove(id);
 				}
-				else if (mode == Add && id == 0)
+				else if (mode == Add && (id == 0 || !File.GetLastWriteTime(path).Equals(Get(id, 114))))
 				{
 					FileInfo fi = new FileInfo(path);
-					Hashtable f = Pic(NewImage(path));
+					Hashtable f = Pic(id == 0 ? NewImage(path) : id);
 					f[Constants.IFLD_FILE_SIZE] = (int) fi.Length;
-					f[114] = f[121] = fi.LastWriteTime;
-					f[123] = (short) 1;
+					f[114] = fi.LastWriteTime;
+					if (id == 0)
+					{
+						f[121] = fi.LastWriteTime;
+						f[123] = (short) 1;
+					}
+					f[Constants.IFLD_ARCHIVE] = (short) 0;
 					try
 					{
 						using (Image im = Image.FromFile(path))
