@@ -126,11 +126,6 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				RestoreOriginals();
 		}
 
-		private void RestoreOriginalPanel_VisibleChanged(object sender, System.EventArgs e)
-		{
-			titlePanel.BackColor = titleLabel.BackColor = Color.FromArgb(148, 162, 181);
-			titleLabel.ForeColor = Color.White;
-		}
 
 		#region Designer generated code
 		private void InitializeComponent()
@@ -190,7 +185,6 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			// RestoreOriginalPanel
 			// 
 			this.Name = "RestoreOriginalPanel";
-			this.VisibleChanged += new System.EventHandler(this.RestoreOriginalPanel_VisibleChanged);
 			this.menuPanel.ResumeLayout(false);
 			this.workPanel.ResumeLayout(false);
 			this.ResumeLayout(false);

@@ -34,12 +34,6 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			StartRestoreFromCD();
 		}
 
-		private void RestoreSummaryPanel_VisibleChanged(object sender, System.EventArgs e)
-		{
-			// The skin repaints every container, so the title bar colours are reapplied.
-			titlePanel.BackColor = titleLabel.BackColor = System.Drawing.Color.FromArgb(148, 162, 181);
-			titleLabel.ForeColor = System.Drawing.Color.White;
-		}
 
 		#region Component Designer generated code
 		private void InitializeComponent()
@@ -75,7 +69,6 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			// RestoreSummaryPanel
 			// 
 			this.Name = "RestoreSummaryPanel";
-			this.VisibleChanged += new System.EventHandler(this.RestoreSummaryPanel_VisibleChanged);
 			this.menuPanel.ResumeLayout(false);
 		}
 		#endregion
