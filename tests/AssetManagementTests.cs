@@ -230,7 +230,7 @@ public class AssetManagementTests
 	}
 
 	[Fact]
-	public void SearchesCombineAndTheWholeCatalogListsClearThem()
+	public void SearchesCombineAndTheWholeCatalogListsKeepThem()
 	{
 		using (CatalogScope s = new CatalogScope())
 		{
@@ -244,7 +244,7 @@ public class AssetManagementTests
 			Assert.Equal(new[] { p[0].ID }, CatalogScope.Ids(s.Proxy.DisplayAssets));
 			Assert.Equal(2, s.Proxy.AssetFullPathList.Length);
 			Assert.Equal(2, s.Proxy.AllAssets.Length);
-			Assert.Equal(2, s.Proxy.DisplayAssets.Length);
+			Assert.Equal(new[] { p[0].ID }, CatalogScope.Ids(s.Proxy.DisplayAssets));
 		}
 	}
 

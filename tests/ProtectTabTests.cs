@@ -355,13 +355,16 @@ public class ProtectTabTests : IDisposable, IGalleryFramework
 	public void MainOpensTheTabOnItsOwnWithTheSummary()
 	{
 		bool summary = false, backup = true;
+		string status = "";
 		EventHandler idle = delegate
 		{
 			ProtectTabForm tab = Application.OpenForms.OfType<ProtectTabForm>().FirstOrDefault();
 			if (tab != null && tab.Visible)
 			{
 				summary = Find<Control>(tab, "summaryPanel1").Visible;
-				backup = Find<Control>(tab, "backupProgressPanel1").Visible;
+				Control page = Find<Control>(tab, "backupProgressPanel1");
+				backup = page.Visible;
+				status = Find<Label>(page, "labelSummary").Text;
 				tab.Close();
 			}
 		};
@@ -376,6 +379,7 @@ public class ProtectTabTests : IDisposable, IGalleryFramework
 		}
 		Assert.True(summary);
 		Assert.False(backup);
+		Assert.Equal(gstr["Backup .Text.Dialog box screen 6 right side.98"], status);
 	}
 
 	[Fact]

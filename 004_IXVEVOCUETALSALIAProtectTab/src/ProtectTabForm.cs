@@ -1042,8 +1042,9 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 		#region Event Handlers
 		private void ProtectTabForm_Load(object sender, System.EventArgs e)
 		{
-			// Shown on its own (Main), the form gets no Activate: its panel list is filled here.
+			// Shown on its own (Main), the form gets no Activate: its panel list is filled and its backup page set here.
 			AddPanels();
+			backupProgressPanel1.Activate();
 			ShowSummaryPanel();
 			StartAssetVaultRefresh();
 		}

@@ -439,16 +439,10 @@ namespace IXVEVO.CUE.ImageManager.Interop
 		{
 			S.Values[field] = Coerce(field, value);
 		}
-		/// <summary>Drops the range or value on the field; LSTO_RESULT_SET drops every criterion, groups too.</summary>
+		/// <summary>Drops the range or value on the field; the LSTO_RESULT_SET lists cover every picture, so it keeps the search.</summary>
 		public void ClearSearch(int field)
 		{
 			Store s = S;
-			if (field == Constants.LSTO_RESULT_SET)
-			{
-				s.Ranges.Clear();
-				s.Values.Clear();
-				s.SearchGroups.Clear();
-			}
 			s.Ranges.Remove(field);
 			s.Values.Remove(field);
 		}
