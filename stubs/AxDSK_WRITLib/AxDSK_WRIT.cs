@@ -128,7 +128,6 @@ namespace AxDSK_WRITLib
 	public class _DDSK_WRITEvents_NotifyEraseCompleteEvent
 	{
 		public int status;
-		public _DDSK_WRITEvents_NotifyEraseCompleteEvent(int status) { this.status = status; }
 	}
 
 	public class _DDSK_WRITEvents_NotifyPreparingBurnEvent

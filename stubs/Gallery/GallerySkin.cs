@@ -11,7 +11,6 @@ namespace IXVEVO.CUE.Gallery.GallerySkinning
 
 	public interface ISkinnable
 	{
-		void OnSkinChanged(GallerySkin newSkin);
 	}
 
 	public class GallerySkin
@@ -32,7 +31,7 @@ namespace IXVEVO.CUE.Gallery.GallerySkinning
 				SkinChanged(this, EventArgs.Empty);
 		}
 
-		public Color BackColorOf(string scheme)
+		private Color BackColorOf(string scheme)
 		{
 			return scheme.IndexOf("Control") >= 0 ? Color.FromArgb(214, 222, 235) : Color.White;
 		}

@@ -27,7 +27,7 @@ namespace IXVEVO.CUE.hpodai.interop
 	public interface IHPODAIStillAudio : IHPODAIBase
 	{
 		tagHPODAssetType AssetType { get; }
-		string StillSourceFile { get; set; }
+		string StillSourceFile { get; }
 		string StillOriginalFile { get; set; }
 	}
 
@@ -55,20 +55,15 @@ namespace IXVEVO.CUE.hpodai.interop
 	public class HPODAIStillAudioClass : IHPODAIStillAudio, IHPODAIVideoAudio, S.IHPODAIBase
 	{
 		tagHPODAssetType assetType;
-		public HPODAIStillAudioClass() { }
-		public HPODAIStillAudioClass( tagHPODAssetType type, string source, string original, string audioSource, string audioOriginal )
+		public HPODAIStillAudioClass( tagHPODAssetType type, string source, string original )
 		{
 			assetType = type;
 			StillSourceFile = source;
 			StillOriginalFile = original;
-			AudioSourceFile = audioSource;
-			AudioOriginalFile = audioOriginal;
 		}
 		public tagHPODAssetType AssetType { get { return assetType; } }
-		public string StillSourceFile { get; set; }
+		public string StillSourceFile { get; }
 		public string StillOriginalFile { get; set; }
-		public string AudioSourceFile { get; set; }
-		public string AudioOriginalFile { get; set; }
 		public string VisualSourceFile { get { return StillSourceFile; } }
 		public string VisualOriginalFile { get { return StillOriginalFile; } }
 		public tagHPODAssetTypeGroup GetAssetTypeGroup()
@@ -86,7 +81,7 @@ namespace IXVEVO.CUE.hpodai.interop
 		public void AddStillAudio( tagHPODAssetType assetType, string stillSourceFile, string stillOriginalFile, string audioSourceFile, string audioOriginalFile,
 			bool stillIsCopy, string stillCaption, bool audioIsCopy, string audioCaption, int duration, object arg11, object arg12, object arg13, object arg14 )
 		{
-			items.Add( new HPODAIStillAudioClass( assetType, stillSourceFile, stillOriginalFile, audioSourceFile, audioOriginalFile ) );
+			items.Add( new HPODAIStillAudioClass( assetType, stillSourceFile, stillOriginalFile ) );
 		}
 		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
 	}
