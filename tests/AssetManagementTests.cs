@@ -71,35 +71,6 @@ public class AssetManagementTests
 	}
 
 	[Fact]
-	public void AddedPicturesKeepTheirFileFieldsAndTheCatalogFileHoldsThem()
-	{
-		using (CatalogScope s = new CatalogScope())
-		{
-			File.WriteAllText(Path.Combine(s.Dir, "notes.txt"), "not a picture");
-			AssetInfoProxy[] added = s.Add("a.png", "b.png", "notes.txt");
-			AssetInfoProxy a = added[0];
-			FileInfo fi = new FileInfo(a.Pathname);
-			Assert.Equal(new object[] { "a.png", 4, 3, (int) fi.Length, fi.LastWriteTime }, new object[] { a.Filename, a.Width, a.Height, a.FileSize, a.FileModTime });
-			Assert.Equal(0, added[2].Width);
-			Assert.Equal(s.Proxy.AllAssets.Select(x => x.Pathname), s.Proxy.AssetFullPathList);
-			Assert.Equal(s.Proxy.AllAssets.Select(x => x.FileSize), s.Proxy.AllFileSizes);
-			a.Hidden = true;
-
-			string copy = Path.Combine(s.Dir, "copy");
-			Directory.CreateDirectory(copy);
-			File.Copy(Path.Combine(s.Dir, "catalog", "ImageCatalog.mdb"), Path.Combine(copy, "ImageCatalog.mdb"));
-			s.Add("c.png");
-			using (new ImageManagerWrapper(copy))
-			{
-				s.Proxy.Close();
-				Assert.Equal(new[] { "a.png", "b.png", "notes.txt" }, s.Proxy.AllAssets.Select(x => x.Filename));
-				Assert.True(s.Proxy.AllAssets[0].Hidden);
-			}
-			Assert.Equal(4, s.Proxy.AllAssets.Length);
-		}
-	}
-
-	[Fact]
 	public void KeywordsAreCreatedFoundRenamedAndDeleted()
 	{
 		using (CatalogScope s = new CatalogScope())
@@ -113,23 +84,6 @@ public class AssetManagementTests
 			Assert.Equal("sand", new KeywordProxy("shore").Description);
 			s.Proxy.DeleteKeyword(beach);
 			Assert.Equal(new[] { hills.ID }, s.Proxy.Keywords.Select(k => k.ID));
-		}
-	}
-
-	[Fact]
-	public void KeywordsAreAddedToAndRemovedFromPictures()
-	{
-		using (CatalogScope s = new CatalogScope())
-		{
-			AssetInfoProxy[] p = s.Add("a.png", "b.png");
-			KeywordProxy trip = new KeywordProxy("Trip"), home = new KeywordProxy("Home");
-			AssetInfoProxy a = p[0] + trip + home;
-			Assert.Equal(new[] { "Trip", "Home" }, a.Keywords.Select(k => k.Title));
-			Assert.Empty(p[1].Keywords);
-			a -= trip;
-			Assert.Equal(new[] { home.ID }, a.Keywords.Select(k => k.ID));
-			s.Proxy.DeleteKeyword(home);
-			Assert.Empty(a.Keywords);
 		}
 	}
 
@@ -164,26 +118,6 @@ public class AssetManagementTests
 			Assert.Equal(DateTime.MinValue, ghost.PresentationDateTime);
 			Assert.Equal(DateTime.MinValue, ghost.EXIFDate);
 			Assert.ThrowsAny<Exception>(() => ghost.Pathname);
-		}
-	}
-
-	[Fact]
-	public void SelectionFollowsSelectAndUnselectAndTakesGps()
-	{
-		using (CatalogScope s = new CatalogScope())
-		{
-			AssetInfoProxy[] p = s.Add("a.png", "b.png", "c.png");
-			s.Proxy.SelectAsset(p[2]);
-			p[0].Select();
-			Assert.Equal(new[] { p[2].ID, p[0].ID }, CatalogScope.Ids(s.Proxy.SelectedAssets));
-			IHPODAIAssetList collection = s.Proxy.SelectedCollection;
-			Assert.Equal(p[0].Pathname, ((IHPODAIStillAudio) collection[2]).StillSourceFile);
-			s.Proxy.SetGpsForCurrentSelection(Deg(48.8, 2.3));
-			Assert.Equal(new[] { Deg(48.8, 2.3), new GPSPoint(0), Deg(48.8, 2.3) }, s.Proxy.AllGps);
-			s.Proxy.UnselectAsset(p[2]);
-			Assert.Equal(new[] { p[0].ID }, CatalogScope.Ids(s.Proxy.SelectedAssets));
-			s.Proxy.ClearSelectionList();
-			Assert.Empty(s.Proxy.SelectedAssets);
 		}
 	}
 

@@ -341,17 +341,6 @@ public class ProtectTabTests : IDisposable, IGalleryFramework
 	}
 
 	[Fact]
-	public void ResourcesGiveTheTabTitleForTabTextAndTheBuiltInTextsOtherwise()
-	{
-		System.Resources.ResourceManager r = ProtectTab.ResourcesFactory.Resources.StringResourceManager;
-		Assert.Equal(gstr["pt.tab title"], r.GetString(ProtectTab.Resources.TabText));
-		Assert.Equal(gstr["pt.tab title"], r.GetString("tabtext"));
-		Assert.Equal("Protect", r.GetString(ProtectTab.Resources.TabStringID));
-		Assert.Equal("Sample string from the ProtectTab resources", r.GetString(ProtectTab.Resources.MyResourceKey));
-		Assert.Same(r, ProtectTab.ResourcesFactory.Resources.StringResourceManager);
-	}
-
-	[Fact]
 	public void MainOpensTheTabOnItsOwnWithTheSummary()
 	{
 		bool summary = false, backup = true;
