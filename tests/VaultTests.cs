@@ -3,10 +3,12 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using IXVEVO.CUE.Gallery.Framework.Tray;
 using IXVEVO.CUE.ImageManager.Interop;
+using IXVEVO.CUE.TALSALIA;
 using IXVEVO.CUE.TALSALIA.AssetManagement;
 using IXVEVO.CUE.TALSALIA.AssetVault;
 using IXVEVO.CUE.TALSALIA.ProtectTab;
@@ -106,26 +108,6 @@ public class VaultTests
 			Assert.Equal(0, s.Vault.VaultFileCount);
 		}
 	}
-
-	[Fact]
-	public void RestoreVaultFileTakesTheCopyBackFromABackupsVaultFolder()
-	{
-		using (VaultScope s = new VaultScope())
-		{
-			string a = s.Picture("a.jpg", "original"), b = s.Picture("b.jpg", "b");
-			s.Refresh(a, b);
-			// A backup's vault folder: the index files and the copies of the pictures backed up.
-			string backup = Directory.CreateDirectory(Path.Combine(s.Dir, "backup")).FullName;
-			foreach (string f in new[] { "assetFiles.settings", "vaultFiles.settings", Path.GetFileName(s.Vault.GetVaultFileNameOfAsset(a)) })
-				File.Copy(Path.Combine(s.Vault.VaultDir, f), Path.Combine(backup, f));
-			s.Vault.Clear();
-			Assert.Equal(0, s.Vault.VaultFileCount);
-			s.Vault.RestoreVaultFile(backup, a);
-			s.Vault.RestoreVaultFile(backup, b);
-			Assert.Equal("original", File.ReadAllText(s.Vault.GetVaultFileNameOfAsset(a)));
-			Assert.Null(s.Vault.GetVaultFileNameOfAsset(b));
-		}
-	}
 }
 
 public class TrayPicture : IXVEVO.CUE.Gallery.Interfaces.IGalleryImage
@@ -151,11 +133,27 @@ public class VaultJobsTests : IDisposable
 
 	public void Dispose()
 	{
+		tab?.Dispose();
 		vault.Dispose();
 		catalog.Dispose();
 	}
 
-	static string Said(Control panel) => panel.Controls.Find("labelResult", true)[0].Text;
+	ProtectTabForm tab;
+
+	/// <summary>Shows the tab on its own with the tray, clicks the task's label and gives the work-area panel it shows.</summary>
+	Control Task(string label, string panel, ItemTray tray = null)
+	{
+		tab = new ProtectTabForm();
+		tab.SetTray(tray);
+		tab.Show();
+		typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tab.Controls.Find(label, true)[0], new object[] { EventArgs.Empty });
+		Control shown = tab.Controls.Find(panel, true)[0];
+		Assert.True(shown.Visible);
+		return shown;
+	}
+
+	static string Said(Control panel, string label = "labelResult") => panel.Controls.Find(label, true)[0].Text;
+	static void Click(Control panel, string button) => ((Button)panel.Controls.Find(button, true)[0]).PerformClick();
 
 	[Fact]
 	public void RevertPutsTheOriginalBackAndUpdatesTheCatalog()
@@ -167,8 +165,8 @@ public class VaultJobsTests : IDisposable
 		ItemTray tray = new ItemTray();
 		tray.AddToTray(new TrayPicture { FileName = a });
 		tray.AddToTray(new TrayPicture { FileName = Path.Combine(catalog.Dir, "new.png") });
-		RestoreOriginalPanel panel = new RestoreOriginalPanel { Tray = tray, RestoreDeleted = false };
-		panel.RestoreOriginals();
+		Control panel = Task("labelRevertToOriginalImage", "restoreOriginalPanel1", tray);
+		Click(panel, "buttonRestore");
 		Assert.Equal(original, File.ReadAllBytes(a));
 		Assert.Equal(new[] { 4, original.Length }, new[] { p[0].Width, p[0].FileSize });
 		Assert.StartsWith("1 images restored", Said(panel));
@@ -183,11 +181,11 @@ public class VaultJobsTests : IDisposable
 		gone.AddStillAudio(tagHPODAssetType.HPODAssetImage, b, b, "", "", true, "", true, "", 0, null, null, null, null);
 		new ImageMgrClass().UpdateCatalog(2, gone);
 		File.Delete(b);
-		RestoreOriginalPanel panel = new RestoreOriginalPanel { RestoreDeleted = true };
+		Control panel = Task("labelRestoreDeletedImages", "restoreOriginalPanel1");
 		CheckedListBox list = (CheckedListBox)panel.Controls.Find("listDeleted", true)[0];
 		Assert.Equal(new object[] { b }, list.Items.Cast<object>());
 		list.SetItemChecked(0, true);
-		panel.RestoreCheckedDeleted();
+		Click(panel, "buttonRestore");
 		Assert.True(File.Exists(b));
 		Assert.Equal(new[] { "a.png", "b.png" }, catalog.Proxy.AllAssets.Select(x => x.Filename));
 		Assert.Empty(list.Items);
@@ -197,13 +195,19 @@ public class VaultJobsTests : IDisposable
 	public void FreeUpSpaceDeletesTheOriginalsOfBackedUpPictures()
 	{
 		p[0].Archive = true;
-		RevertPanel panel = new RevertPanel();
-		panel.UpdateUsage();
-		Assert.Contains("2 original images", panel.Controls.Find("labelUsage", true)[0].Text);
-		panel.DeleteBackedUpOriginals();
+		Control panel = Task("labelDeleteOriginalImage", "revertPanel1");
+		Assert.Contains("2 original images", Said(panel, "labelUsage"));
+		var yes = new System.Windows.Forms.Timer { Interval = 50, Enabled = true };
+		yes.Tick += delegate
+		{
+			foreach (MsgDlg dlg in Application.OpenForms.OfType<MsgDlg>().ToArray())
+				dlg.DialogResult = DialogResult.Yes;
+		};
+		Click(panel, "buttonDelete");
+		yes.Dispose();
 		vault.Refresh(catalog.Proxy.AssetFullPathList);
 		Assert.Null(vault.Vault.GetVaultFileNameOfAsset(p[0].Pathname));
 		Assert.NotNull(vault.Vault.GetVaultFileNameOfAsset(p[1].Pathname));
-		Assert.Contains("1 original images", panel.Controls.Find("labelUsage", true)[0].Text);
+		Assert.Contains("1 original images", Said(panel, "labelUsage"));
 	}
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Windows.Forms;
+using IXVEVO.CUE.TALSALIA.Localization;
 using IXVEVO.CUE.TALSALIA.Utilities;
 using DriveInfo = IXVEVO.CUE.TALSALIA.Utilities.DriveInfo;
 
@@ -10,7 +11,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 	/// <summary>
 	/// Finds the backups on the discs in the drives and lets the user choose which to use. A disc server backup
 	/// (MEMDISC\ALBUM_A\ALBUM.PVM) is given by the disc's metadata folder, an IMAPI backup by its folder under
-	/// "IXVEVO Image Zone Backups"; the backups chosen are all of the kind of the first one.
+	/// the IMAPI backups folder; the backups chosen are all of the kind of the first one.
 	/// </summary>
 	public class RecoverSourceChooser : System.Windows.Forms.Form
 	{
@@ -20,6 +21,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 		private bool imapiRecover = false;
 		private bool cancelled = false;
 		private IWin32Window owner;
+		private GString gstr = GString.Instance;
 
 		private System.Windows.Forms.Label labelChoose;
 		private System.Windows.Forms.CheckedListBox listBackups;
@@ -49,7 +51,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 		{
 			IniFile manifest = new IniFile(Path.Combine(path, "Manifest.ini"));
 			string label = manifest.GetString("Backup", "Label", Path.GetFileName(path));
-			listBackups.Items.Add(label + (isMemDisc ? "  (disc server backup)" : "  (IMAPI backup)"), true);
+			listBackups.Items.Add(label + "  " + gstr[isMemDisc ? "pt.disc server backup" : "pt.imapi backup"], true);
 			sources.Add(path);
 			memDisc.Add(isMemDisc);
 		}
@@ -114,7 +116,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			this.labelChoose.Name = "labelChoose";
 			this.labelChoose.Size = new System.Drawing.Size(416, 32);
 			this.labelChoose.TabIndex = 0;
-			this.labelChoose.Text = "These backups are on the discs in your drives. Check the ones to use:";
+			this.labelChoose.Text = gstr["pt.choose backups"];
 			// 
 			// listBackups
 			// 
@@ -131,7 +133,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			this.buttonOK.Name = "buttonOK";
 			this.buttonOK.Size = new System.Drawing.Size(88, 26);
 			this.buttonOK.TabIndex = 2;
-			this.buttonOK.Text = "OK";
+			this.buttonOK.Text = gstr["ok"];
 			// 
 			// buttonCancel
 			// 
@@ -140,7 +142,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			this.buttonCancel.Name = "buttonCancel";
 			this.buttonCancel.Size = new System.Drawing.Size(88, 26);
 			this.buttonCancel.TabIndex = 3;
-			this.buttonCancel.Text = "Cancel";
+			this.buttonCancel.Text = gstr["cancel"];
 			// 
 			// RecoverSourceChooser
 			// 
@@ -159,7 +161,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			this.Name = "RecoverSourceChooser";
 			this.ShowInTaskbar = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
-			this.Text = "Choose a backup";
+			this.Text = gstr["pt.choose backup title"];
 			this.ResumeLayout(false);
 		}
 		#endregion

@@ -33,19 +33,16 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 
 		public ItemTray Tray
 		{
-			get { return tray; }
 			set { tray = value; }
 		}
 
 		public bool RestoreDeleted
 		{
-			get { return restoreDeleted; }
 			set
 			{
 				restoreDeleted = value;
 				titleLabel.Text = gstr[value ? "pt.restore deleted title" : "pt.restore original title"];
-				labelDescrip.Text = value ? "Check the deleted images to restore, then click Restore. They are written back to their folders and to My Images."
-					: "Put the images in the tray, then click Restore. Each one that has an original in the vault gets it back.";
+				labelDescrip.Text = gstr[value ? "pt.checked pics" : "pt.tray pics"];
 				labelResult.Text = "";
 				listDeleted.Visible = value;
 				if (value)
@@ -56,7 +53,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 		/// <summary>
 		/// Lists the pictures the vault holds that the catalog no longer has.
 		/// </summary>
-		public void ListDeleted()
+		private void ListDeleted()
 		{
 			Hashtable inCatalog = new Hashtable(StringComparer.OrdinalIgnoreCase);
 			foreach (string path in ImageManagerProxy.Instance.AssetFullPathList)
@@ -67,7 +64,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 					listDeleted.Items.Add(path);
 		}
 
-		public void RestoreCheckedDeleted()
+		private void RestoreCheckedDeleted()
 		{
 			IHPODAIAssetList assets = new HPODAIAssetListClass();
 			foreach (string path in listDeleted.CheckedItems)
@@ -78,13 +75,13 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			}
 			ImageManagerProxy.Instance.AddAssets(assets);
 			ListDeleted();
-			labelResult.Text = String.Format("{0} deleted images restored.", assets.Count);
+			labelResult.Text = assets.Count + " " + gstr["pt.images restored"];
 		}
 
 		/// <summary>
 		/// Puts each tray picture's original back and brings its catalog fields up to date.
 		/// </summary>
-		public void RestoreOriginals()
+		private void RestoreOriginals()
 		{
 			ImageManagerProxy iMgr = ImageManagerProxy.Instance;
 			string[] paths = iMgr.AssetFullPathList;
@@ -114,8 +111,8 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				}
 				restored++;
 			}
-			labelResult.Text = String.Format("{0} images restored to their originals.", restored)
-				+ (noOriginal.Count > 0 ? "\r\n\r\nNo original in the vault for: " + String.Join(", ", (string[])noOriginal.ToArray(typeof(string))) : "");
+			labelResult.Text = restored + " " + gstr["pt.images restored"]
+				+ (noOriginal.Count > 0 ? "\r\n\r\n" + gstr["pt.no original", String.Join(", ", (string[])noOriginal.ToArray(typeof(string)))] : "");
 		}
 
 		private void buttonRestore_Click(object sender, System.EventArgs e)
@@ -171,7 +168,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			this.buttonRestore.Name = "buttonRestore";
 			this.buttonRestore.Size = new System.Drawing.Size(120, 24);
 			this.buttonRestore.TabIndex = 1;
-			this.buttonRestore.Text = "Restore";
+			this.buttonRestore.Text = gstr["restore"];
 			this.buttonRestore.Click += new System.EventHandler(this.buttonRestore_Click);
 			// 
 			// labelResult

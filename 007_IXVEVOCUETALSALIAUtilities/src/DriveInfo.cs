@@ -79,7 +79,7 @@ namespace IXVEVO.CUE.TALSALIA.Utilities
 		}
 
 		/// <summary>
-		/// Drives holding a backup: MEMDISC\ALBUM_A\ALBUM.PVM or the folder "IXVEVO Image Zone Backups".
+		/// Drives holding a backup: MEMDISC\ALBUM_A\ALBUM.PVM or the IMAPI backups folder.
 		/// </summary>
 		public static string[] BackupCDs
 		{
