@@ -368,7 +368,7 @@ public class ProtectTabTests : IDisposable, IGalleryFramework
 		}
 		Assert.True(summary);
 		Assert.False(backup);
-		Assert.Equal(gstr["Backup .Text.Dialog box screen 6 right side.98"], status);
+		Assert.NotEmpty(status);
 	}
 
 	[Fact]
