@@ -295,6 +295,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 					string manualFilePath = Utils.PathJoin(DriveInfo.BackupCDs[0], "\\MEMDISC\\ALBUM_A\\PRINT\\PDF");
 					string filePath       = Utils.PathJoin(manualFilePath, itemName + ".PDF");
 
+					Utils.Trace(null, "Print item: {0}", filePath);
 					if (File.Exists(filePath)) Process.Start(filePath);
 					else MsgDlg.ShowDlg(IXVEVO.CUE.TALSALIA.Localization.GString.Instance["pt.insert cd"]);
 				}
@@ -365,7 +366,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 						
 						// ImageFileList is never cleared, so each pass hands the label every
 						// thumbnail gathered so far. In "contact" mode the label prints once per
-						// source that has a Thumbs folder, and thumbnailsFound stays true once it
+						// source that has a thumbs folder, and thumbnailsFound stays true once it
 						// is set.
 						foreach(string dataPath in recoverSourcePaths)
 						{

@@ -2,11 +2,13 @@
 // enums). Its drives are the folders of the setting "Disc Drives" (HKCU\Software\MellaDor\DigitalImaging\Plus\Protect Tab,
 // ';'-separated): no disc = a missing folder, a blank disc = an empty folder, anything else a written disc. It keeps the
 // added files and the album, runs the encode, prepare, premaster and burn steps in the background, and Burn writes the
-// files, the album's pictures and its manifest MEMDISC\ALBUM_A\ALBUM.PVM into the drive folder.
+// files, the album's pictures, its manifest MEMDISC\ALBUM_A\ALBUM.PVM and its print items (one-page PDFs,
+// MEMDISC\ALBUM_A\PRINT\PDF\<item>.PDF) into the drive folder.
 using System;
 using System.Collections;
 using System.IO;
 using System.Runtime.InteropServices;
+using System.Text;
 using System.Threading;
 using System.Xml;
 using Microsoft.Win32;
@@ -30,6 +32,7 @@ namespace IXVEVO.CUE.hpodserv.interop
 		const long Capacity = 700000000L;	// an 80-minute CD-R
 		const string AlbumFolder = "MEMDISC/ALBUM_A/";
 		static readonly int[] Speeds = { 4, 8, 16, 24, 32, 48 };
+		static readonly string[] PrintItems = { "top", "bottom", "full", "insert", "slimline", "dvd", "contact" };
 		string[] drives = new string[0];
 		string drive, manifest;
 		ArrayList files = new ArrayList();	// { source file, path on the disc }
@@ -271,7 +274,34 @@ namespace IXVEVO.CUE.hpodserv.interop
 					File.Copy(file[0], target, true);
 					s.Done += new FileInfo(file[0]).Length;
 				}
+				string print = Directory.CreateDirectory(Path.Combine(drive, AlbumFolder + "PRINT/PDF")).FullName;
+				foreach (string item in PrintItems)
+					WritePrintItem(Path.Combine(print, item + ".PDF"), item);
 			});
+		}
+
+		/// <summary>A one-page PDF of the album: its title, the date, the count and names of its pictures, the item's name.</summary>
+		void WritePrintItem(string file, string item)
+		{
+			ArrayList lines = new ArrayList { AlbumInfo.ThreeLineTitleStill.TitleLine1, AlbumInfo.ThreeLineTitleStill.TitleLine2,
+				DateTime.Now.ToShortDateString(), AlbumInfo.ForegroundAssetList.Count + " pictures:" };
+			foreach (IHPODAIStillAudio asset in AlbumInfo.ForegroundAssetList)
+				lines.Add(Path.GetFileName(asset.StillOriginalFile));
+			lines.Add(item);
+			StringBuilder text = new StringBuilder("BT /F1 12 Tf 72 756 Td 16 TL");
+			foreach (string line in lines)
+				text.Append(" (" + line.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)") + ") '");
+			text.Append(" ET");
+			string[] objects = { "<< /Type /Catalog /Pages 2 0 R >>", "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+				"<< /Type /Page /Parent 2 0 R /MediaBox [0 0 612 792] /Resources << /Font << /F1 4 0 R >> >> /Contents 5 0 R >>",
+				"<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>", "<< /Length " + text.Length + " >>\nstream\n" + text + "\nendstream" };
+			StringBuilder pdf = new StringBuilder("%PDF-1.4\n"), xref = new StringBuilder("xref\n0 6\n0000000000 65535 f \n");
+			for (int i = 0; i < objects.Length; i++)
+			{
+				xref.Append(pdf.Length.ToString("0000000000") + " 00000 n \n");
+				pdf.Append(i + 1 + " 0 obj\n" + objects[i] + "\nendobj\n");
+			}
+			File.WriteAllText(file, pdf.ToString() + xref + "trailer\n<< /Size 6 /Root 1 0 R >>\nstartxref\n" + pdf.Length + "\n%%EOF\n", Encoding.GetEncoding(28591));
 		}
 
 		public bool IsEncodeSlideShowDone() { return Finished(slides); }
