@@ -19,7 +19,7 @@ namespace IXVEVO.CUE.hpodserv.interop
 {
 	public enum HPODCoreErrorCode
 	{
-		HPODCoreErrorNone, HPODCoreErrorNotFoundInDrive, HPODCoreErrorDiscNotBlank, HPODCoreErrorDiscFull, HPODCoreErrorInvalidAsset,
+		HPODCoreErrorNotFoundInDrive, HPODCoreErrorDiscNotBlank, HPODCoreErrorDiscFull, HPODCoreErrorInvalidAsset,
 		HPODCoreErrorNoAlbum, HPODCoreErrorNoDrive, HPODCoreErrorCancelled, HPODCoreErrorBusy, HPODCoreErrorFailed
 	}
 
