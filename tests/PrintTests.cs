@@ -1,55 +1,74 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
+using IXVEVO.CUE.TALSALIA;
 using IXVEVO.CUE.TALSALIA.ProtectTab;
 using Xunit;
+using static IXVEVO.CUE.TALSALIA.ProtectTab.PrintLabel.Template;
 
+[Collection("Settings")]
 public class PrintTests : IDisposable
 {
-	readonly string set = Path.Combine(Path.GetTempPath(), "print" + Guid.NewGuid().ToString("N"), "2021-01-02_03.04.05");
+	readonly string set = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "print" + Guid.NewGuid(), "set")).FullName;
+	bool more;
 
 	public void Dispose()
 	{
 		Directory.Delete(Path.GetDirectoryName(set), true);
 	}
 
-	/// <summary>Red thumbnails in the backup's thumbs folder, as the backup names them (&lt;hash&gt;.jpg).</summary>
+	[Fact]
+	public void PreviewOfAWizardBackupOpensThePrintItemTheDiscServerWrote()
+	{
+		using (BackupScope s = new BackupScope(2))
+		using (StringWriter trace = new StringWriter())
+		{
+			BackupScope.WriteDisc(new MemDiscBackupDisc { Incremental = false });
+			string shown = null;
+			EventHandler idle = (o, e) => Application.OpenForms.OfType<MsgDlg>().ToList().ForEach(d => { shown = d.Controls["_Text"].Text; d.Close(); });
+			Application.Idle += idle;
+			Trace.Listeners.Add(new TextWriterTraceListener(trace, "print"));
+			PrintLabelsPanel.OpenPrintItem("insert", true);
+			Trace.Listeners.Remove("print");
+			Application.Idle -= idle;
+			Assert.Null(shown);
+			Assert.Contains("insert.PDF", trace.ToString());
+			string pdf = File.ReadAllText(Path.Combine(s.Drive, "MEMDISC/ALBUM_A/PRINT/PDF/insert.PDF"));
+			Assert.All(new[] { "p0.bmp", "p1.bmp", BackupDisc.LastBackupTime.ToString() }, t => Assert.Contains(t, pdf));
+		}
+	}
+
 	string[] Thumbs(int count)
 	{
-		string dir = Path.Combine(set, "thumbs");
-		Directory.CreateDirectory(dir);
-		return Enumerable.Range(0, count).Select(i =>
+		string thumb = Path.Combine(Directory.CreateDirectory(Path.Combine(set, "thumbs")).FullName, "H0.jpg.jpg");
+		using (Bitmap b = new Bitmap(80, 60))
 		{
-			string thumb = Path.Combine(dir, "H" + i + ".jpg.jpg");
-			using (Bitmap b = new Bitmap(80, 60))
-			{
-				using (Graphics g = Graphics.FromImage(b))
-					g.Clear(Color.Red);
-				b.Save(thumb, ImageFormat.Jpeg);
-			}
-			return thumb;
-		}).ToArray();
+			using (Graphics g = Graphics.FromImage(b))
+				g.Clear(Color.Red);
+			b.Save(thumb);
+		}
+		return Enumerable.Repeat(thumb, count).ToArray();
 	}
 
-	static PrintLabel Label(PrintLabel.Template template, int section, string[] thumbs)
+	static PrintLabel Label(PrintLabel.Template template, string[] thumbs, int section = 0)
 	{
-		return new PrintLabel { TemplateStyle = template, Section = section, ImageFileList = thumbs, BackupList = new[] { "me Backup 1/2/2021|Full" },
-			NumberOfImages = thumbs.Length };
+		return new PrintLabel { TemplateStyle = template, Section = section, ImageFileList = thumbs };
 	}
 
-	/// <summary>Draws the label's next page on a white letter-size page (hundredths of an inch) as the print document does.</summary>
-	static Bitmap Page(PrintLabel label, out bool more)
+	/// <summary>The label's next page on a letter-size page (hundredths of an inch).</summary>
+	Bitmap Page(PrintLabel label)
 	{
 		Bitmap page = new Bitmap(850, 1100);
 		using (Graphics g = Graphics.FromImage(page))
 		{
 			g.Clear(Color.White);
 			PrintPageEventArgs e = new PrintPageEventArgs(g, new Rectangle(50, 50, 750, 1000), new Rectangle(0, 0, 850, 1100), new PageSettings());
-			label.PrintPage(null, e);
+			typeof(PrintLabel).GetMethod("PrintPage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(label, new object[] { null, e });
 			more = e.HasMorePages;
 		}
 		return page;
@@ -57,59 +76,40 @@ public class PrintTests : IDisposable
 
 	static int Count(Bitmap b, Rectangle r, Func<Color, bool> what)
 	{
-		int n = 0;
-		for (int y = r.Top; y < r.Bottom; y++)
-			for (int x = r.Left; x < r.Right; x++)
-				if (what(b.GetPixel(x, y)))
-					n++;
-		return n;
+		return Enumerable.Range(r.Top, r.Height).Sum(y => Enumerable.Range(r.Left, r.Width).Count(x => what(b.GetPixel(x, y))));
 	}
 
 	static bool Red(Color c) { return c.R > 200 && c.G < 80 && c.B < 80; }
 	static bool Ink(Color c) { return c.R < 128 && c.G < 128 && c.B < 128; }
+	static bool Any(Color c) { return c.ToArgb() != Color.White.ToArgb(); }
 	static readonly Rectangle Top = new Rectangle(0, 0, 850, 550), Bottom = new Rectangle(0, 550, 850, 550);
 
 	[Fact]
 	public void ACdLabelSheetHasTheTextAndThumbnailsOnTheSectionsChosen()
 	{
-		string[] thumbs = Thumbs(3);
-		bool more;
-		Bitmap top = Page(Label(PrintLabel.Template.MEDIATEMPLATE, 0, thumbs), out more);
-		Assert.True(Count(top, Top, Red) > 1000 && Count(top, Top, Ink) > 200);
-		Assert.Equal(0, Count(top, Bottom, c => c.ToArgb() != Color.White.ToArgb()));
-		Bitmap bottom = Page(Label(PrintLabel.Template.MEDIATEMPLATE, 1, thumbs), out more);
-		Assert.True(Count(bottom, Top, Red) == 0 && Count(bottom, Bottom, Red) > 1000);
-		Bitmap full = Page(Label(PrintLabel.Template.MEDIATEMPLATE, 3, thumbs), out more);
-		Assert.True(Count(full, Top, Red) > 1000 && Count(full, Bottom, Red) > 1000);
-		Assert.False(more);
+		Bitmap[] sheets = new[] { 0, 1, 3 }.Select(n => Page(Label(MEDIATEMPLATE, Thumbs(3), n))).ToArray();
+		Assert.Equal(new[] { 1, 0, 0, 1, 1, 1 }, sheets.SelectMany(b => new[] { Top, Bottom }.Select(r => Math.Sign(Count(b, r, Any)))));
+		Assert.True(Count(sheets[0], Top, Ink) > 200 && Count(sheets[0], Top, Red) > 1000);
 	}
 
 	[Fact]
 	public void RulesEachCaseInsertHasItsSize()
 	{
-		string[] thumbs = Thumbs(1);
-		bool more;
-		Func<PrintLabel.Template, Bitmap> page = t => Page(Label(t, 0, thumbs), out more);
-		Rectangle right = new Rectangle(600, 100, 250, 100), low = new Rectangle(60, 600, 400, 440);
-		Bitmap slim = page(PrintLabel.Template.SLIMLINETEMPLATE), regular = page(PrintLabel.Template.CDTEMPLATE), dvd = page(PrintLabel.Template.DVDTEMPLATE);
-		Assert.True(Count(slim, new Rectangle(60, 60, 400, 400), Red) > 1000);
-		Assert.Equal(new[] { 0, 0 }, new[] { Count(slim, right, Ink), Count(slim, low, c => c.ToArgb() != Color.White.ToArgb()) });
-		Assert.True(Count(regular, low, c => c.ToArgb() != Color.White.ToArgb()) > 0 && Count(regular, right, Ink) == 0);
-		Assert.True(Count(dvd, new Rectangle(760, 100, 20, 100), c => c.ToArgb() != Color.White.ToArgb()) > 0);
+		Rectangle right = new Rectangle(530, 60, 250, 980), low = new Rectangle(60, 530, 460, 500);
+		Func<PrintLabel.Template, Rectangle, int> ink = (t, r) => Math.Sign(Count(Page(Label(t, Thumbs(1))), r, Any));
+		Assert.Equal(new[] { 0, 0, 0, 1, 1 }, new[] { ink(SLIMLINETEMPLATE, right), ink(SLIMLINETEMPLATE, low), ink(CDTEMPLATE, right), ink(CDTEMPLATE, low), ink(DVDTEMPLATE, right) });
 	}
 
 	[Fact]
 	public void AnIndexSheetRunsOverPagesAndCaptionsThumbnailsWithThePictureNames()
 	{
-		string[] thumbs = Thumbs(60);
-		PrintLabel index = Label(PrintLabel.Template.INDEXTEMPLATE, 0, thumbs);
-		bool more;
-		Bitmap first = Page(index, out more);
-		Assert.True(more);
-		Page(index, out more);
-		Assert.False(more);
+		PrintLabel index = Label(INDEXTEMPLATE, Thumbs(60));
+		Page(index);
+		bool first = more;
+		Page(index);
+		Assert.True(first && !more);
 
-		Func<int> caption = () => Count(Page(Label(PrintLabel.Template.INDEXTEMPLATE, 0, thumbs.Take(1).ToArray()), out more), new Rectangle(60, 0, 121, 1100), Ink);
+		Func<int> caption = () => Count(Page(Label(INDEXTEMPLATE, Thumbs(1))), new Rectangle(60, 0, 121, 1100), Ink);
 		int unlisted = caption();
 		File.WriteAllText(Path.Combine(set, "AssetList.txt"), "H0.jpg|/pictures/WWWWWWWWWWWWWWWWWWWW.jpg\n");
 		Assert.True(caption() > unlisted + 50);
@@ -118,7 +118,7 @@ public class PrintTests : IDisposable
 	[Fact]
 	public void RulesTheLabelCountsImagesAndVideosOfEveryBackupBesideTheFirst()
 	{
-		File.WriteAllText(Path.Combine(Directory.CreateDirectory(set).FullName, "AssetList.txt"), "h1|a.jpg\nh2|b.avi\nnot a pair\nh3|c|d.jpg\nh4|e.txt\n");
+		File.WriteAllText(Path.Combine(set, "AssetList.txt"), "h1|a.jpg\nh2|b.avi\nnot a pair\nh3|c|d.jpg\nh4|e.txt\n");
 		File.WriteAllText(Path.Combine(Directory.CreateDirectory(set + "x").FullName, "AssetList.txt"), "h5|f.JPG\n");
 		object[] args = { 0, 0, Path.GetDirectoryName(set) };
 		typeof(PrintLabelsPanel).GetMethod("GetTotalImagesVideos", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);

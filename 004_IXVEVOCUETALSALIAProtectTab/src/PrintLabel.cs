@@ -5,6 +5,7 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Printing;
 using System.IO;
 using System.Windows.Forms;
+using IXVEVO.CUE.TALSALIA.Localization;
 using IXVEVO.CUE.TALSALIA.Utilities;
 
 namespace IXVEVO.CUE.TALSALIA.ProtectTab
@@ -66,7 +67,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			}
 		}
 
-		public void PrintPage(object sender, PrintPageEventArgs e)
+		private void PrintPage(object sender, PrintPageEventArgs e)
 		{
 			Rectangle m = e.MarginBounds;
 			int first = 0;
@@ -151,7 +152,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				string date = CreatedDate != null ? CreatedDate : DateTime.Now.ToShortDateString();
 				if (date != Heading2)
 					lines.Add(date);
-				lines.Add(String.Format("{0} images, {1} videos", NumberOfImages, NumberOfVideos));
+				lines.Add(GString.Instance["printLabel.Counts", NumberOfImages, NumberOfVideos]);
 				return (string[]) lines.ToArray(typeof(string));
 			}
 		}
