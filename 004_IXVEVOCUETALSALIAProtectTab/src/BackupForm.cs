@@ -121,7 +121,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			gstr = GString.Instance;
 			// The bar's slice of each task (IncrementProgressBar): started, scanning, erasing, slide show, encoding,
 			// preparing, premastering, burning, after the burn, finished.
-			ranges = new int[] { 0, 2, 5, 8, 10, 25, 35, 45, 90, 98, 100 };
+			ranges = new int[] { 0, 2, 5, 8, 10, 25, 35, 40, 90, 98, 100 };
 			backupCDStats = new BackupCDStatsCalculator();
 			backupStats = backupCDStats;
 			doRealBackup = (int) Utils.GetHkcuValue( @"Fake Backup with Selection", 0 ) == 0;
