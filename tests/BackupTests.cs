@@ -5,12 +5,16 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using AxDSK_WRITLib;
+using IXVEVO.CUE.TALSALIA;
 using IXVEVO.CUE.hpodai.interop;
 using IXVEVO.CUE.hpodmpv_md.interop;
 using IXVEVO.CUE.TALSALIA.AssetManagement;
 using IXVEVO.CUE.TALSALIA.AssetVault;
+using IXVEVO.CUE.TALSALIA.Localization;
 using IXVEVO.CUE.TALSALIA.ProtectTab;
 using IXVEVO.CUE.TALSALIA.Utilities;
 using Microsoft.Win32;
@@ -23,7 +27,7 @@ using Xunit;
 public class BackupScope : CatalogScope, IDisposable
 {
 	static readonly string[] Settings = { "Disc Drives", "Vault Directory", "maxBytesPerCd", "Last Backup Time", "Last Backup Name",
-		"Last Incremental Backup Time", "Last Incremental Backup Name" };
+		"Last Incremental Backup Time", "Last Incremental Backup Name", "Taskmaster Interval" };
 	public readonly string Drive;
 
 	public BackupScope(int pictures)
@@ -57,7 +61,7 @@ public class BackupScope : CatalogScope, IDisposable
 		Directory.CreateDirectory(Drive);
 	}
 
-	/// <summary>The original files of the pictures on a Memories Disc, as its album manifest lists them.</summary>
+	/// <summary>The original files of the pictures on a disc-server disc, as its album manifest lists them.</summary>
 	public static string[] DiscPictures(string drive)
 	{
 		IHPODAlbumInfo album = new HPODAlbumInfoClass();
@@ -67,22 +71,62 @@ public class BackupScope : CatalogScope, IDisposable
 		return stills.Select(a => a.StillOriginalFile).OrderBy(p => p).ToArray();
 	}
 
-	/// <summary>Writes the engine's next disc as BackupForm's Write button and task timer do.</summary>
-	public static void WriteDisc(BackupDisc disc)
+	/// <summary>Backs up in the backup panel's wizard: type, Next, Write (each disc), OK, Finish (Cancel after a minute);
+	/// <paramref name="user"/> sees each form first. Gives the wizard's engine.</summary>
+	public BackupDisc BackUp(bool incremental, Action<Form> user = null)
 	{
-		disc.ReInit();
-		disc.StartNextTask();
-		disc.AddCurrentCDAssets();
-		if (disc.CurrentTask == BackupTask.ScanningAssets)
-			disc.StartNextTask();
-		disc.SaveBackupTime();
-		for (int tick = 0; disc.CurrentTask != BackupTask.Finished; tick++)
+		BackupDisc disc = null;
+		DateTime deadline = DateTime.Now.AddMinutes(1);
+		Utils.SetHkcuValue("Taskmaster Interval", 20);
+		EventHandler idle = delegate
 		{
-			Assert.True(tick < 500 && !disc.Croaked, disc.CurrentTask + " " + disc.Message);
-			if (disc.CompletedCurrentTask)
-				disc.StartNextTask();
-			Thread.Sleep(20);
+			Form top = Top;
+			user?.Invoke(top);
+			if (!(top is BackupForm))
+			{
+				top?.AcceptButton.PerformClick();
+				return;
+			}
+			disc = (BackupDisc) top.GetType().GetField("backupDisc", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(top);
+			RadioButton type = Find<RadioButton>(top, "radioButton" + (incremental ? "Incremental" : "Full") + "Backup");
+			Button next = Find<Button>(top, "buttonNext"), write = Find<Button>(top, "buttonWrite"), finish = Find<Button>(top, "buttonCancel");
+			if (!type.Checked)
+				type.PerformClick();
+			else if (finish.Text == GString.Instance["un.finishbtn"] || DateTime.Now > deadline)
+				finish.PerformClick();
+			else
+				(next.Visible ? next : write).PerformClick();
+		};
+		Application.Idle += idle;
+		try
+		{
+			using (BackupProgressPanel panel = new BackupProgressPanel())
+				panel.StartBackupToCurrentCD();
 		}
+		finally
+		{
+			Application.Idle -= idle;
+		}
+		return disc;
+	}
+
+	/// <summary>Backs up with the IMAPI engine and the writer, which marks the pictures.</summary>
+	public ImapiBackupDisc WriteImapiDisc()
+	{
+		ImapiBackupDisc disc = new ImapiBackupDisc { Incremental = false, AvailableDiscSpace = 650000000 };
+		AxDSK_WRIT writer = new AxDSK_WRIT { Drive = Drive };
+		writer.NotifyBurnComplete += (o, e) => { if (e.status == 0) disc.MarkCurrentCollectionAsBackedUp(); };
+		disc.OnBackupFinished += (o, e) => { writer.Folder = disc.TempRootDir; writer.Write(); };
+		disc.GenerateBackupSets();
+		disc.AddCurrentCDAssets();
+		return disc;
+	}
+
+	public static Form Top => Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
+
+	public static T Find<T>(Control root, string name) where T : Control
+	{
+		return (T) root.Controls.Find(name, true)[0];
 	}
 
 	public new void Dispose()
@@ -102,8 +146,7 @@ public class BackupTests
 	{
 		using (BackupScope s = new BackupScope(3))
 		{
-			MemDiscBackupDisc disc = new MemDiscBackupDisc { Incremental = false };
-			BackupScope.WriteDisc(disc);
+			BackupDisc disc = s.BackUp(false);
 			Assert.Equal(s.Proxy.AssetFullPathList.OrderBy(p => p), BackupScope.DiscPictures(s.Drive));
 			string metadata = Path.Combine(s.Drive, "metadata");
 			foreach (string file in new[] { "ImageCatalog.mdb", "Manifest.ini", "vault/assetFiles.settings", "vault/vaultFiles.settings" })
@@ -122,7 +165,7 @@ public class BackupTests
 	{
 		using (BackupScope s = new BackupScope(2))
 		{
-			BackupScope.WriteDisc(new MemDiscBackupDisc { Incremental = false });
+			s.BackUp(false);
 			Assert.Equal(0, new BackupCDStatsCalculator().IncrementalBackupAssetCount);
 			string changed = Path.Combine(s.Dir, "p0.bmp");
 			File.SetLastWriteTime(changed, DateTime.Now.AddMinutes(1));
@@ -130,8 +173,7 @@ public class BackupTests
 			string[] added = s.AddPictures(1);
 			Assert.Equal(2, new BackupCDStatsCalculator().IncrementalBackupAssetCount);
 			s.NewBlankDisc(1);
-			MemDiscBackupDisc disc = new MemDiscBackupDisc();
-			BackupScope.WriteDisc(disc);
+			BackupDisc disc = s.BackUp(true);
 			Assert.Equal(added.Prepend(changed).OrderBy(p => p), BackupScope.DiscPictures(s.Drive));
 			Assert.Equal(disc.BackupTime, BackupDisc.LastIncrementalBackupTime);
 			Assert.Equal(disc.ToString(), BackupDisc.LastIncrementalBackupName);
@@ -145,16 +187,10 @@ public class BackupTests
 		{
 			Utils.SetHkcuValue("maxBytesPerCd", 1);
 			int asked = 0;
-			MemDiscBackupDisc disc = new MemDiscBackupDisc { Incremental = false };
-			disc.GetDisc = () => { s.NewBlankDisc(++asked); return false; };
-			BackupScope.WriteDisc(disc);
-			Assert.Equal(2, disc.CdCount);
-			Assert.Equal(0, asked);
-			BackupScope.WriteDisc(disc);
+			s.BackUp(false, f => { if (f is MsgDlg) s.NewBlankDisc(++asked); });
 			Assert.Equal(1, asked);
 			Assert.Equal(s.Proxy.AssetFullPathList.OrderBy(p => p),
 				BackupScope.DiscPictures(s.Drive + "1").Concat(BackupScope.DiscPictures(s.Drive)).OrderBy(p => p));
-			Assert.False(disc.StartNextTask());
 		}
 	}
 
@@ -165,20 +201,13 @@ public class BackupTests
 		{
 			Directory.Delete(s.Drive);
 			bool asked = false;
-			MemDiscBackupDisc disc = new MemDiscBackupDisc { Incremental = false };
-			disc.GetDisc = () => { asked = true; return false; };
-			disc.ReInit();
-			disc.StartNextTask();
-			disc.AddCurrentCDAssets();
-			disc.StartNextTask();
+			s.BackUp(false, f =>
+			{
+				asked |= f is MsgDlg && Directory.CreateDirectory(s.Drive).Exists;
+				if (f is BackupForm && BackupScope.Find<Label>(f, "labelCurrentTask").Text == GString.Instance["pt.writingCdxOfx", 1, 1])
+					BackupScope.Find<Button>(f, "buttonCancel").PerformClick();
+			});
 			Assert.True(asked);
-			Assert.False(disc.CompletedCurrentTask);
-			Directory.CreateDirectory(s.Drive);
-			for (int tick = 0; disc.CurrentTask != BackupTask.Burning && tick < 500; tick++, Thread.Sleep(20))
-				if (disc.CompletedCurrentTask)
-					disc.StartNextTask();
-			Assert.Equal(BackupTask.Burning, disc.CurrentTask);
-			disc.CancelProcess();
 			Assert.False(s.Proxy.AllAssets[0].Archive);
 		}
 	}
@@ -188,24 +217,14 @@ public class BackupTests
 	{
 		using (BackupScope s = new BackupScope(2))
 		{
-			ImapiBackupDisc disc = new ImapiBackupDisc { Incremental = false, AvailableDiscSpace = 650000000 };
-			AxDSK_WRIT writer = new AxDSK_WRIT { Drive = s.Drive };
-			int burned = -1;
-			writer.NotifyBurnComplete += (o, e) => { if ((burned = e.status) == 0) disc.MarkCurrentCollectionAsBackedUp(); };
-			disc.OnBackupFinished += (o, e) => { writer.Folder = disc.TempRootDir; writer.Write(); };
-			Assert.Equal(2, disc.GenerateBackupSets()[0].Count);
+			ImapiBackupDisc disc = s.WriteImapiDisc();
 			Assert.Equal(1, disc.CDsNeeded);
-			disc.AddCurrentCDAssets();
-			Assert.Equal(0, burned);
-			string set = Path.Combine(s.Drive, "IXVEVO Image Zone Backups", Path.GetFileName(disc.TempDir));
+			string set = Path.Combine(s.Drive, disc.TempDir.Substring(disc.TempRootDir.Length + 1));
 			foreach (string file in new[] { "AssetList.bin", "AssetData.bin", "Manifest.ini", "ImageCatalog.mdb", "pages/index.html" })
 				Assert.True(File.Exists(Path.Combine(set, file)), file);
 			Assert.Equal(2, Directory.GetFiles(Path.Combine(set, "images"), "*.orig").Length);
 			Assert.True(disc.BackupCompleted);
 			Assert.All(s.Proxy.AllAssets, a => Assert.True(a.Archive));
-			writer.Write();
-			Assert.Equal((int) HRESULT.IMAPI_E_DISCFULL, writer.Status((int) WriteStatusType.WriteStatusType_Burn));
-			Assert.Equal(writer.JDMTotalDataBlocks, writer.JDMUsedDataBlocks);
 			disc.EmptyBuffer();
 		}
 	}

@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using AxDSK_WRITLib;
+using System.Windows.Forms;
 using IXVEVO.CUE.ImageManager.Interop;
 using IXVEVO.CUE.TALSALIA.AssetManagement;
 using IXVEVO.CUE.TALSALIA.AssetVault;
@@ -12,26 +13,7 @@ using IXVEVO.CUE.TALSALIA.ProtectTab;
 using IXVEVO.CUE.TALSALIA.UIControl;
 using IXVEVO.CUE.TALSALIA.Utilities;
 using Xunit;
-
-/// <summary>Answers the "file already exists" warning from a list instead of asking; notes the files asked about.</summary>
-class ScriptedWarning : RecoveryWarning
-{
-	public readonly Queue<DlgResult> Answers;
-	public readonly List<string> Asked = new List<string>();
-	public string SaveAs;
-
-	public ScriptedWarning(params DlgResult[] answers)
-	{
-		Answers = new Queue<DlgResult>(answers);
-	}
-
-	public override DlgResult ShowDlg()
-	{
-		Asked.Add(CurrentImage);
-		fileName = SaveAs;
-		return dlgResult = Answers.Dequeue();
-	}
-}
+using static IXVEVO.CUE.TALSALIA.ProtectTab.RecoveryWarning;
 
 [Collection("Settings")]
 public class RecoverTests
@@ -57,19 +39,51 @@ public class RecoverTests
 		}
 	}
 
-	/// <summary>Recovers every picture of the backups on the discs as the form's timer and its Select All and Restore do.</summary>
-	static void Recover(RecoveryWarning warning)
+	/// <summary>Recovers all on the discs as the form's timer, Select All and Restore do; answers each warning by the next button
+	/// (Save As names saveAs; LIMITEDRECOVERY, on none, stands from the start). Gives the files asked about.</summary>
+	static List<string> Recover(string saveAs, params DlgResult[] answers)
 	{
-		RecoverSourceChooser chooser = new RecoverSourceChooser();
-		using (RecoverForm f = new RecoverForm(chooser.GetAllRecoverSourcePaths(), chooser.MemDiscRecover))
+		List<string> asked = new List<string>();
+		Queue<DlgResult> next = new Queue<DlgResult>(answers);
+		Stopwatch looked = new Stopwatch();
+		EventHandler idle = delegate
 		{
-			typeof(RecoverForm).GetField("recoverWarningDlg", Private).SetValue(f, warning);
-			f.Show();
-			TickUntil(f, "ChoosingAssets");
-			((ThumbnailCtrl) Field(f, "thumbsToRecover")).SelectAllAssets = true;
-			Call(f, "buttonNext_Click");
-			TickUntil(f, "FinishedRecovering");
+			Form top = BackupScope.Top;
+			RecoveryWarning warning = top as RecoveryWarning;
+			if (warning != null)
+			{
+				asked.Add(warning.CurrentImage);
+				DlgResult answer = next.Dequeue();
+				warning.Controls.OfType<Button>().Single(b => answer.Equals(b.Tag)).PerformClick();
+			}
+			else if (top?.Owner is RecoveryWarning)
+			{
+				looked.Start();	// Mono's file dialog hangs on a Save while it makes thumbnails: look first.
+				top.ActiveControl.Text = saveAs;
+				if (looked.Elapsed.TotalSeconds > 1)
+					top.AcceptButton.PerformClick();
+			}
+		};
+		RecoverSourceChooser chooser = new RecoverSourceChooser();
+		Application.Idle += idle;
+		try
+		{
+			using (RecoverForm f = new RecoverForm(chooser.GetAllRecoverSourcePaths(), chooser.MemDiscRecover))
+			{
+				if (answers.Contains(DlgResult.LIMITEDRECOVERY))
+					((RecoveryWarning) Field(f, "recoverWarningDlg")).dlgResult = next.Dequeue();
+				f.Show();
+				TickUntil(f, "ChoosingAssets");
+				((ThumbnailCtrl) Field(f, "thumbsToRecover")).SelectAllAssets = true;
+				Call(f, "buttonNext_Click");
+				TickUntil(f, "FinishedRecovering");
+			}
 		}
+		finally
+		{
+			Application.Idle -= idle;
+		}
+		return asked;
 	}
 
 	/// <summary>Takes pictures out of the catalog (as My Images' Remove does) and deletes their files.</summary>
@@ -81,16 +95,6 @@ public class RecoverTests
 		catalog.Term();
 		s.Proxy.Close();
 		Array.ForEach(paths, File.Delete);
-	}
-
-	static void WriteImapiDisc(BackupScope s)
-	{
-		ImapiBackupDisc disc = new ImapiBackupDisc { Incremental = false, AvailableDiscSpace = 650000000 };
-		AxDSK_WRIT writer = new AxDSK_WRIT { Drive = s.Drive };
-		disc.OnBackupFinished += (o, e) => { writer.Folder = disc.TempRootDir; writer.Write(); };
-		disc.GenerateBackupSets();
-		disc.AddCurrentCDAssets();
-		disc.EmptyBuffer();
 	}
 
 	[Fact]
@@ -107,15 +111,12 @@ public class RecoverTests
 				a.GPS = place;
 				a.GPSSource = Tags.IMS_USER;
 			}
-			BackupScope.WriteDisc(new MemDiscBackupDisc { Incremental = false });
+			s.BackUp(false);
 			string[] lost = { all[0].Pathname, all[1].Pathname };
 			Lose(s, all[0], all[1]);
 			Vault.Instance.Clear();
 
-			ScriptedWarning warning = new ScriptedWarning(RecoveryWarning.DlgResult.SKIP);
-			Recover(warning);
-
-			Assert.Equal(new[] { all[2].Pathname }, warning.Asked);
+			Assert.Equal(new[] { all[2].Pathname }, Recover(null, DlgResult.SKIP));
 			AssetInfoProxy[] back = s.Proxy.AllAssets.Where(a => lost.Contains(a.Pathname)).ToArray();
 			Assert.Equal(2, back.Length);
 			Assert.All(back, a => Assert.Equal(new[] { "Beach" }, a.Keywords.Select(k => k.Title)));
@@ -132,11 +133,11 @@ public class RecoverTests
 		{
 			AssetInfoProxy[] all = s.Proxy.AllAssets;
 			string[] paths = s.Proxy.AssetFullPathList;
-			WriteImapiDisc(s);
+			s.WriteImapiDisc().EmptyBuffer();
 			Lose(s, all[0]);
 			Vault.Instance.Clear();
 
-			Recover(new ScriptedWarning(RecoveryWarning.DlgResult.SKIP));
+			Recover(null, DlgResult.SKIP);
 
 			Assert.True(File.Exists(paths[0]));
 			Assert.Contains(paths[0], s.Proxy.AssetFullPathList);
@@ -156,10 +157,9 @@ public class RecoverTests
 		using (BackupScope s = new BackupScope(0))
 		using (RecoverForm f = new RecoverForm())
 		{
+			TickUntil(f, "RequestingCD");
 			Call(f, "timerWorker_Tick");
-			Call(f, "timerWorker_Tick");
-			Assert.Equal("RequestingCD", Field(f, "currentState").ToString());
-			Assert.Equal(GString.Instance["pt.insert cd"], ((System.Windows.Forms.Label) Field(f, "labelInstructions")).Text);
+			Assert.Equal(GString.Instance["pt.insert cd"], ((Label) Field(f, "labelInstructions")).Text);
 		}
 	}
 
@@ -198,29 +198,21 @@ public class RecoverTests
 		using (BackupScope s = new BackupScope(4))
 		{
 			string[] paths = s.Proxy.AssetFullPathList;
-			WriteImapiDisc(s);
+			s.WriteImapiDisc().EmptyBuffer();
 			byte[] backedUp = File.ReadAllBytes(paths[0]), changed = new byte[] { 1, 2, 3 };
 			Array.ForEach(paths, p => File.WriteAllBytes(p, changed));
 			string saveAs = Path.Combine(s.Dir, "saved.bmp");
 
-			ScriptedWarning warning = new ScriptedWarning(RecoveryWarning.DlgResult.SKIP, RecoveryWarning.DlgResult.SAVEAS,
-				RecoveryWarning.DlgResult.REPLACE, RecoveryWarning.DlgResult.CANCEL) { SaveAs = saveAs };
-			Recover(warning);
-			Assert.Equal(4, warning.Asked.Count);
-			Func<int, byte[]> bytes = i => File.ReadAllBytes(warning.Asked[i]);
-			Assert.Equal(new[] { changed, changed, backedUp, changed }, Enumerable.Range(0, 4).Select(bytes));
+			Assert.Equal(new[] { changed, changed, backedUp, changed },
+				Recover(saveAs, DlgResult.SKIP, DlgResult.SAVEAS, DlgResult.REPLACE, DlgResult.CANCEL).Select(File.ReadAllBytes));
 			Assert.Equal(backedUp, File.ReadAllBytes(saveAs));
 			Assert.DoesNotContain(saveAs, s.Proxy.AssetFullPathList);
 
-			warning = new ScriptedWarning(RecoveryWarning.DlgResult.REPLACEALL);
-			Recover(warning);
-			Assert.Single(warning.Asked);
+			Assert.Single(Recover(null, DlgResult.REPLACEALL));
 			Assert.All(paths, p => Assert.Equal(backedUp, File.ReadAllBytes(p)));
 
 			Array.ForEach(paths, p => File.WriteAllBytes(p, changed));
-			warning = new ScriptedWarning { dlgResult = RecoveryWarning.DlgResult.LIMITEDRECOVERY };
-			Recover(warning);
-			Assert.Empty(warning.Asked);
+			Assert.Empty(Recover(null, DlgResult.LIMITEDRECOVERY));
 			Assert.All(paths, p => Assert.Equal(changed, File.ReadAllBytes(p)));
 		}
 	}

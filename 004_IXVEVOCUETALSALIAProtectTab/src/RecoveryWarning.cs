@@ -22,7 +22,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 
 		/// <summary>The last answer; REPLACEALL and LIMITEDRECOVERY hold for the files that follow.</summary>
 		public DlgResult dlgResult = DlgResult.REPLACE;
-		protected string fileName = null;
+		private string fileName = null;
 		private string currentImage, recoveryImage;
 
 		private System.Windows.Forms.Label labelMessage;
@@ -66,7 +66,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			get { return fileName; }
 		}
 
-		public virtual DlgResult ShowDlg()
+		public DlgResult ShowDlg()
 		{
 			dlgResult = DlgResult.CANCEL;
 			ShowDialog();
