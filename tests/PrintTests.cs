@@ -28,7 +28,7 @@ public class PrintTests : IDisposable
 		using (BackupScope s = new BackupScope(2))
 		using (StringWriter trace = new StringWriter())
 		{
-			BackupScope.WriteDisc(new MemDiscBackupDisc { Incremental = false });
+			s.BackUp(false);
 			string shown = null;
 			EventHandler idle = (o, e) => Application.OpenForms.OfType<MsgDlg>().ToList().ForEach(d => { shown = d.Controls["_Text"].Text; d.Close(); });
 			Application.Idle += idle;
