@@ -58,10 +58,16 @@ namespace IXVEVO.CUE.TALSALIA
 			_strKeyword = keyword;
 		}
 
+		/// <summary>
+		/// A name that another keyword already has renames nothing: as with New..., that keyword is selected.
+		/// </summary>
 		protected override void Apply(string title)
 		{
-			new KeywordProxy(_strKeyword).Title = title;
-			_AssignKeyword.RemoveAddItem(_strKeyword, title);
+			if (!Array.Exists(_UICtrl.KeywordList, k => string.Compare(k, title, true) == 0 && k != _strKeyword))
+			{
+				new KeywordProxy(_strKeyword).Title = title;
+				_AssignKeyword.RemoveAddItem(_strKeyword, title);
+			}
 			base.Apply(title);
 		}
 	}

@@ -25,7 +25,6 @@ namespace AxMAP_WRAPLib
 
 		public AxMAP_WRAP()
 		{
-			Mousing = 1;
 			BackColor = Color.FromArgb(200, 220, 240);
 			SetStyle(ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
 			panTimer.Interval = 150;
@@ -157,8 +156,7 @@ namespace AxMAP_WRAPLib
 		protected override void OnMouseClick(MouseEventArgs e)
 		{
 			base.OnMouseClick(e);
-			if (Mousing != 0)
-				GoTo(lat - (e.Y * 2.0 / Height - 1) * HalfHeight, lon + (e.X * 2.0 / Width - 1) * HalfWidth, zoom);
+			GoTo(lat - (e.Y * 2.0 / Height - 1) * HalfHeight, lon + (e.X * 2.0 / Width - 1) * HalfWidth, zoom);
 		}
 
 		protected override void OnPaint(PaintEventArgs e)
