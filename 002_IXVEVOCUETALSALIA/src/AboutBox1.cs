@@ -9,16 +9,16 @@ namespace IXVEVO.CUE.TALSALIA.CommonUIControl
 		/// </summary>
 		public enum _HOTSPOT_AREA_E : uint
 		{
-			HA_Zp = AssignPlace.PANZOOM_ZOOMIN,
-			HA_Zm = AssignPlace.PANZOOM_ZOOMOUT,
-			HA_W = AssignPlace.PANZOOM_WEST,
-			HA_E = AssignPlace.PANZOOM_EAST,
-			HA_N = AssignPlace.PANZOOM_NORTH,
-			HA_S = AssignPlace.PANZOOM_SOUTH,
-			HA_NW = AssignPlace.PANZOOM_NORTHWEST,
-			HA_NE = AssignPlace.PANZOOM_NORTHEAST,
-			HA_SW = AssignPlace.PANZOOM_SOUTHWEST,
-			HA_SE = AssignPlace.PANZOOM_SOUTHEAST
+			HA_Zp = 3,
+			HA_Zm = 4,
+			HA_W = 5,
+			HA_E = 6,
+			HA_N = 7,
+			HA_S = 8,
+			HA_NW = 9,
+			HA_NE = 10,
+			HA_SW = 11,
+			HA_SE = 12
 		}
 	}
 }

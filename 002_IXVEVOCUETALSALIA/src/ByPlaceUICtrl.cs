@@ -13,7 +13,7 @@ namespace IXVEVO.CUE.TALSALIA
 	/// </summary>
 	public class ByPlaceUICtrl : PanelDialog
 	{
-		public ByPlace _ByPlace;
+		private ByPlace _ByPlace;
 		private int _nMode;
 		private ImageManagerProxy _iMgr = ImageManagerProxy.Instance;
 

@@ -9,7 +9,7 @@ namespace IXVEVO.CUE.TALSALIA
 	public class Confirmation : MsgDlg
 	{
 		public Confirmation(ByPlaceUICtrl uiCtrl)
-			: base(String.Format("Assign this place to the {0} selected images?", uiCtrl.SelectedAssetInfo.Length), "", uiCtrl.LoadResourceString("BP.ByPlaceTitle", "By Place"))
+			: base(uiCtrl.LoadResourceString("BP.AssignBtnWT"), "", uiCtrl.LoadResourceString("BP.ByPlaceTitle", "By Place"))
 		{
 			SetButtons(MessageBoxButtons.OKCancel);
 		}

@@ -131,7 +131,7 @@ namespace IXVEVO.CUE.TALSALIA
 	/// </summary>
 	public class CloseConfirmation : Confirmation
 	{
-		public CloseConfirmation(ByKeywordUICtrl uiCtrl) : base(uiCtrl, "BK.CloseBtn", new string[0])
+		public CloseConfirmation(ByKeywordUICtrl uiCtrl) : base(uiCtrl, "BK.CloseConfirmText", new string[0])
 		{
 		}
 	}

@@ -19,6 +19,7 @@ namespace IXVEVO.CUE.TALSALIA
 		{
 			InitializeComponent();
 			this.Text = title;
+			_OK.Text = GString.Instance["ok"];
 			foreach (string line in new string[] { text1, text2, text3 })
 			{
 				if (line != null && line != "")
@@ -55,7 +56,8 @@ namespace IXVEVO.CUE.TALSALIA
 			_No.Visible = true;
 			if (buttons == MessageBoxButtons.YesNo)
 			{
-				_OK.Text = "Yes";
+				_OK.Text = GString.Instance["Backup.Command.Cancel Screen.107"];
+				_No.Text = GString.Instance["Backup.Command.Cancel Screen.106"];
 				_OK.DialogResult = DialogResult.Yes;
 			}
 			else
