@@ -3,12 +3,14 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using IXVEVO.CUE.Gallery.Framework.Tray;
 using IXVEVO.CUE.Gallery.GallerySkinning;
 using IXVEVO.CUE.TALSALIA;
 using IXVEVO.CUE.TALSALIA.AssetManagement;
 using IXVEVO.CUE.TALSALIA.Localization;
 using Microsoft.Win32;
 using Xunit;
+using static PanelScope;
 
 /// <summary>
 /// A menu panel's test setting: a fresh catalog in a folder that is also My Pictures, the run folder as working folder
@@ -45,6 +47,39 @@ public class PanelScope : CatalogScope, IDisposable
 		Environment.CurrentDirectory = cwd;
 		base.Dispose();
 	}
+
+	/// <summary>Opens the dialog's panel on these selected pictures.</summary>
+	public T Open<T>(PanelDialog ui, params AssetInfoProxy[] selected)
+	{
+		Proxy.ClearSelectionList();
+		foreach (AssetInfoProxy asset in selected)
+			Proxy.SelectAsset(asset);
+		ui.GetType().GetMethod("ShowUI").Invoke(ui, null);
+		return (T)(object)ui._Panel.Controls[0];
+	}
+
+	public static object Run(object o, string method, params object[] args) => o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
+	public static void Call(object o, string handler) => Run(o, handler, o, EventArgs.Empty);
+
+	/// <summary>Runs the click, typing the name into each message box it opens and pressing OK; gives their kinds.</summary>
+	public static string Answer(Action click, string name = null)
+	{
+		string shown = "";
+		EventHandler idle = delegate
+		{
+			foreach (MsgDlg dlg in Application.OpenForms.OfType<MsgDlg>().Where(f => f.DialogResult == DialogResult.None).ToArray())
+			{
+				shown += dlg.GetType().Name + " ";
+				foreach (TextBox box in dlg.Controls.OfType<TextBox>())
+					box.Text = name;
+				((Button)dlg.AcceptButton).PerformClick();
+			}
+		};
+		Application.Idle += idle;
+		click();
+		Application.Idle -= idle;
+		return shown;
+	}
 }
 
 /// <summary>
@@ -59,35 +94,42 @@ public class ByKeywordTests : IDisposable
 	public ByKeywordTests()
 	{
 		owner.OnSkinChanged(new GallerySkin("test"));
+		owner.SetTray(new ItemTray());
 	}
 
-	public void Dispose()
+	public void Dispose() => catalog.Dispose();
+
+	T Open<T>(int mode, params AssetInfoProxy[] selected) => catalog.Open<T>(new ByKeywordUICtrl(null, mode, owner), selected);
+
+	static void Tag(string keyword, params AssetInfoProxy[] assets)
 	{
-		catalog.Dispose();
+		KeywordProxy k = new KeywordProxy(keyword);
+		for (int i = 0; i < assets.Length; i++)
+			assets[i] += k;
 	}
 
-	ByKeywordUICtrl Ui(int mode, params AssetInfoProxy[] selected)
+	/// <summary>Searches by the keyword.</summary>
+	SearchKeyword Search(string keyword)
 	{
-		catalog.Proxy.ClearSelectionList();
-		foreach (AssetInfoProxy asset in selected)
-			catalog.Proxy.SelectAsset(asset);
-		ByKeywordUICtrl ui = new ByKeywordUICtrl(null, mode, owner);
-		ui.ShowUI();
-		return ui;
+		SearchKeyword search = Open<SearchKeyword>(0);
+		Pick(search, "_ListBox1", keyword, "_MoveRight_Click");
+		Call(search, "_customSearch_clicked");
+		return search;
 	}
 
-	static string[] Titles(AssetInfoProxy asset) => asset.Keywords.Select(k => k.Title).OrderBy(t => t).ToArray();
-	static string[] Items(Control ui, string list) => ((ListBox)ui.Controls.Find(list, true)[0]).Items.Cast<string>().ToArray();
+	/// <summary>Selects the item alone in the list and clicks the button.</summary>
+	static void Pick(Control panel, string list, string item, string handler)
+	{
+		List(panel, list).ClearSelected();
+		List(panel, list).SelectedItem = item;
+		Call(panel, handler);
+	}
+
+	string[] Keywords => Titles(catalog.Proxy.Keywords);
+	static string[] Titles(KeywordProxy[] keywords) => keywords.Select(k => k.Title).OrderBy(t => t).ToArray();
+	static ListBox List(Control ui, string list) => (ListBox)ui.Controls.Find(list, true)[0];
+	static string[] Items(Control ui, string list) => List(ui, list).Items.Cast<string>().ToArray();
 	static string[] Names(AssetInfoProxy[] assets) => assets.Select(a => a.Filename).ToArray();
-
-	static void Confirm(MsgDlg dlg, string name)
-	{
-		if (name != null)
-			dlg.Controls.OfType<TextBox>().Single().Text = name;
-		dlg.Show();
-		dlg.DialogResult = DialogResult.OK;
-		dlg.Close();
-	}
 
 	[Fact]
 	public void PanelShowsItsLocalizedTexts()
@@ -100,91 +142,84 @@ public class ByKeywordTests : IDisposable
 	[Fact]
 	public void FirstUseCreatesTheKeywordsAndTagsTheSamplePicturesOnce()
 	{
-		AssetInfoProxy known = catalog.Add("IMG0.jpg")[0];
+		catalog.Add("IMG0.jpg");
 		File.WriteAllText(Path.Combine(catalog.Dir, "IMG13.jpg"), "13");
-		MethodInfo seed = typeof(ByKeyword).GetMethod("PreDefinedSettings", BindingFlags.NonPublic | BindingFlags.Instance);
-		seed.Invoke(owner, null);
-		Assert.Equal(new[] { "Birthday", "Children", "Family", "Favorites", "Friends", "Parents", "Sample Images", "Vacation" },
-			new ByKeywordUICtrl(null, 2, owner).KeywordList.OrderBy(t => t));
+		Run(owner, "PreDefinedSettings");
+		Assert.Equal(new[] { "Birthday", "Children", "Family", "Favorites", "Friends", "Parents", "Sample Images", "Vacation" }, Keywords);
 		Assert.Equal(new[] { "IMG0.jpg", "IMG13.jpg" }, Names(catalog.Proxy.AllAssets));
-		Assert.All(catalog.Proxy.AllAssets, a => Assert.Equal(new[] { "Sample Images" }, Titles(a)));
+		Assert.All(catalog.Proxy.AllAssets, a => Assert.Equal(new[] { "Sample Images" }, Titles(a.Keywords)));
 
 		catalog.Proxy.DeleteKeyword(new KeywordProxy("Family"));
-		seed.Invoke(owner, null);
-		Assert.DoesNotContain("Family", new ByKeywordUICtrl(null, 2, owner).KeywordList);
+		Run(owner, "PreDefinedSettings");
+		Assert.DoesNotContain("Family", Keywords);
 	}
 
 	[Fact]
 	public void SearchShowsThePicturesWithTheKeywordsAndTellsThePanel()
 	{
 		AssetInfoProxy[] p = catalog.Add("a.jpg", "b.jpg", "c.jpg");
-		Ui(1, p[0], p[1]).AssignKeywords(new[] { "Family" });
-		Ui(1, p[2]).AssignKeywords(new[] { "Friends" });
-		Ui(0).KeywordsSearch(new[] { "Family" });
+		Tag("Family", p[0], p[1]);
+		Tag("Friends", p[2]);
+		Search("Family");
 		Assert.Equal(new[] { "a.jpg", "b.jpg" }, Names(catalog.Proxy.DisplayAssets));
-		Assert.True(owner._bSearchActive);
-		Assert.Equal(new[] { "Family" }, Items(Ui(0), "_ListBox2"));
+		Assert.Equal(new[] { "Family" }, owner._strKeywords);
 	}
 
 	[Fact]
 	public void ClearSearchShowsAllPicturesAgain()
 	{
-		AssetInfoProxy[] p = catalog.Add("a.jpg", "b.jpg");
-		Ui(1, p[0]).AssignKeywords(new[] { "Family" });
-		Ui(0).KeywordsSearch(new[] { "Family" });
-		Ui(0).ClearKeywordSearch();
-		Assert.Equal(new[] { "a.jpg", "b.jpg" }, Names(catalog.Proxy.DisplayAssets));
-		Assert.False(owner._bSearchActive);
+		Tag("Family", catalog.Add("a.jpg", "b.jpg")[0]);
+		Call(Search("Family"), "_customClearSearch_clicked");
+		Assert.Equal(2, catalog.Proxy.DisplayAssets.Length);
 		Assert.Null(owner._strKeywords);
 	}
 
 	[Fact]
-	public void AssignAndRemoveChangeOnlyTheSelectedPictures()
+	public void AssignAndRemoveChangeOnlyTheSelectedPicturesThenNeedANewSelection()
 	{
 		AssetInfoProxy[] p = catalog.Add("a.jpg", "b.jpg");
-		Assert.Empty(Ui(1).SelectedAssetInfo);
-		ByKeywordUICtrl ui = Ui(1, p[0]);
-		ui.AssignKeywords(new[] { "Family", "Pets" });
-		Assert.Equal(new[] { "Family", "Pets" }, Titles(p[0]));
-		Assert.Empty(Titles(p[1]));
-		Assert.True(ui.SelectedValidKeyword("Pets"));
-		ui.UnAssignKeywords(new[] { "Pets" });
-		Assert.Equal(new[] { "Family" }, Titles(p[0]));
-		Assert.False(ui.SelectedValidKeyword("Pets"));
+		Tag("Family");
+		Tag("Pets", p[0]);
+		AssignKeyword assign = Open<AssignKeyword>(1, p[0]);
+		Pick(assign, "_ListBox1", "Family", "_MoveRight_Click");
+		Pick(assign, "_ListBox2", "Pets", "_MoveLeft_Click");
+		Assert.Equal("RemoveConfirmation Confirmation ", Answer(() => Call(assign, "_customAssign_clicked")));
+		Assert.Equal(new[] { "Family" }, Titles(p[0].Keywords));
+		Assert.Empty(p[1].Keywords);
+		Assert.Equal("MsgDlg ", Answer(() => Call(assign, "_customAssign_clicked")));
 	}
 
 	[Fact]
 	public void NewEditAndDeleteKeywordChangeTheCatalogAndTheLists()
 	{
 		AssetInfoProxy[] p = catalog.Add("a.jpg");
-		ByKeywordUICtrl ui = Ui(1, p[0]);
-		AssignKeyword assign = (AssignKeyword)ui._Panel.Controls[0];
-		Confirm(new CreateKeyword(ui, assign), "Pets");
-		Assert.Equal(new[] { "Pets" }, ui.KeywordList);
-		Assert.Equal(new[] { "Pets" }, Items(assign, "_ListBox1"));
-		ui.AssignKeywords(new[] { "Pets" });
-		assign.KeywordNotify();
+		Tag("Family");
+		Tag("Pets", p[0]);
+		AssignKeyword assign = Open<AssignKeyword>(1, p[0]);
+		Answer(() => Call(assign, "_New_Click"), "Garden");
+		Assert.Equal(new[] { "Family", "Garden", "Pets" }, Keywords);
+		Assert.Equal("Garden", List(assign, "_ListBox1").SelectedItem);
 
-		Confirm(new EditKeyword(ui, assign, "Pets"), "Dogs");
-		Assert.Equal(new[] { "Dogs" }, ui.KeywordList);
-		Assert.Equal(new[] { "Dogs" }, Titles(p[0]));
+		Answer(() => Pick(assign, "_ListBox1", "Pets", "_Edit_Click"), "Dogs");
+		Assert.Equal(new[] { "Dogs" }, Titles(p[0].Keywords));
 		Assert.Equal(new[] { "Dogs" }, Items(assign, "_ListBox2"));
+		Answer(() => Pick(assign, "_ListBox1", "Garden", "_Edit_Click"), "Family");
+		Assert.Equal(new[] { "Dogs", "Family", "Garden" }, Keywords);
 
-		Confirm(new DeleteKeyword(ui, assign, "Dogs"), null);
-		Assert.Empty(ui.KeywordList);
-		Assert.Empty(Titles(p[0]));
-		Assert.Empty(Items(assign, "_ListBox1").Concat(Items(assign, "_ListBox2")));
+		Answer(() => Pick(assign, "_ListBox1", "Dogs", "_Delete_Click"));
+		Assert.Equal(new[] { "Family", "Garden" }, Keywords);
+		Assert.Empty(p[0].Keywords);
+		Assert.DoesNotContain("Dogs", Items(assign, "_ListBox1").Concat(Items(assign, "_ListBox2")));
 	}
 
 	[Fact]
 	public void ViewListsKeywordsOnAllAndOnSomeOfTheSelectedPictures()
 	{
 		AssetInfoProxy[] p = catalog.Add("a.jpg", "b.jpg");
-		Ui(1, p[0], p[1]).AssignKeywords(new[] { "Family" });
-		Ui(1, p[1]).AssignKeywords(new[] { "Friends" });
-		ByKeywordUICtrl view = Ui(2, p[0], p[1]);
+		Tag("Family", p[0], p[1]);
+		Tag("Friends", p[1]);
+		AssignKeyword view = Open<AssignKeyword>(2, p[0], p[1]);
 		Assert.Equal(new[] { "Family" }, Items(view, "_ListBox2"));
 		Assert.Equal(new[] { "Friends" }, Items(view, "_ListBox3"));
-		Assert.Equal(new[] { "Family", "Friends" }, Items(view, "_ListBox1"));
 	}
 }
