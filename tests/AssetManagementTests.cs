@@ -203,6 +203,7 @@ public class AssetManagementTests
 			AssetInfoProxy[] again = s.Proxy.CreateAssets(new[] { snapshot });
 			Assert.Equal(new object[] { r.ID, 4, 1 }, new object[] { again[0].ID, again[0].Width, s.Proxy.AllAssets.Length });
 			Assert.Single(s.Proxy.Keywords);
+			Assert.Throws<ArgumentException>(() => new ImageManagerWrapper(""));
 		}
 	}
 
@@ -213,7 +214,8 @@ public class AssetManagementTests
 		Assert.Equal(p, new GPSPoint(p.RawValue));
 		Assert.True(p != new GPSPoint(34200000, 5400000));
 		Assert.Equal("9:30:00.000 S, 1:30:00.000 W", p.ToString());
-		Assert.Equal(-34200000, new GPSValue(-10, 30, 0, 0).RawMilliseconds);
+		Assert.Equal(-37800000, new GPSValue(-10, 30, 0, 0).RawMilliseconds);
+		Assert.True(p != null && !(p == null));
 		Assert.Equal(5400000, new GPSValue(1.5f).RawMilliseconds);
 		Assert.Equal(-9.5, p.Lat.RawDegrees);
 		Assert.False(p.Equals("9:30:00.000 S"));

@@ -111,6 +111,8 @@ public class ProtectTabTests : IDisposable, IGalleryFramework
 		Panel control, work;
 		Activated(out control, out work);
 		Assert.Equal(gstr["pt.tab title"], title);
+		System.Resources.ResourceManager tabStrings = ProtectTab.ResourcesFactory.Resources.StringResourceManager;
+		Assert.Equal(new[] { title, "Back up and recover My Images" }, new[] { tabStrings.GetString(ProtectTab.Resources.TabStringID), tabStrings.GetString(ProtectTab.Resources.TabText) });
 		Label backup = Find<Label>(control, "labelBackupMyImagesToCD");
 		Assert.Equal(gstr["B&R tasks.Command (user task).Left side.3"], backup.Text);
 		Assert.Equal(gstr["bk.helpbtn"], Find<Label>(control, "labelHelp").Text);

@@ -46,9 +46,9 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 			_ID = assetInfo.ID;
 			
 			// Keywords are stored by title, not id, so they can be matched or recreated in a
-			// different catalog later.
-			_Keywords = new string[ assetInfo.Keywords.Length ];
-			for( int i=0; i < assetInfo.Keywords.Length; ++i )
+			// different catalog later; a keyword list the catalog can't give is taken as none.
+			_Keywords = new string[ assetInfo.Keywords == null ? 0 : assetInfo.Keywords.Length ];
+			for( int i=0; i < _Keywords.Length; ++i )
 				_Keywords[i] = assetInfo.Keywords[i].Title;
 				
 			_OriginalID = assetInfo.OriginalID;
@@ -99,8 +99,8 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 						asset = iMgr.AllAssets[i];
 			} catch { }
 			
-			// After creating the entry, asset is still null here, so PopulateAssetInfo is skipped
-			// and the method returns false.
+			// A created entry is looked up by the pathname it was added with, so its saved values
+			// are written as a found one's are.
 			if( asset == null ) {
 				// must create it first
 				IXVEVO.CUE.hpodai.interop.IHPODAIAssetList hpodAssetList = new IXVEVO.CUE.hpodai.interop.HPODAIAssetListClass();
@@ -108,6 +108,9 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 					_Pathname, _Pathname, "", "", true, "", true, "", 0, null, null, null, null );
 				iMgr.AddAssets( hpodAssetList  );	// new asset added to db
 				Trace( "Recovered asset doesn't exist in the db and needs to be created!" );
+				int created = Array.IndexOf( iMgr.AssetFullPathList, _Pathname );
+				if( created >= 0 )
+					asset = iMgr.AllAssets[created];
 			}
 			
 			if( asset != null)

@@ -50,14 +50,16 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 		}
 		public GPSValue(int deg, int min, int sec, int millis)
 		{
-			// For negative coordinates only deg carries the sign, so -10,30,0,0 gives -9*3600000 -
-			// 1800000 = -34200000, i.e. -9.5 degrees, not -10.5.
+			// For negative coordinates only deg carries the sign, and it applies to the whole value,
+			// so -10,30,0,0 gives -(10*3600000 + 1800000) = -37800000, i.e. -10.5 degrees.
 			System.Diagnostics.Debug.Assert(-180 < deg && deg < 180);
 			System.Diagnostics.Debug.Assert(0 <= min && min < 60);
 			System.Diagnostics.Debug.Assert(0 <= sec && sec < 60);
 			System.Diagnostics.Debug.Assert(0 <= millis && millis < 1000);
 
-			valueInMs = (((deg*60 + min)*60) + sec)*1000 + millis;
+			valueInMs = (((System.Math.Abs(deg)*60 + min)*60) + sec)*1000 + millis;
+			if( deg < 0 )
+				valueInMs = -valueInMs;
 		}
 
 		public int Degrees {
@@ -123,15 +125,17 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 						     (ulong) (uint) lon.RawMilliseconds ); } }
 
 		/// <summary>
-		/// Equality compares packed raw values; a null operand throws rather than comparing false.
+		/// Equality compares packed raw values; null equals only null.
 		/// </summary>
 		public static bool operator==(GPSPoint a, GPSPoint b)
 		{
+			if( (object)a == null || (object)b == null )
+				return (object)a == (object)b;
 			return a.RawValue == b.RawValue;
 		}
 		public static bool operator!=(GPSPoint a, GPSPoint b)
 		{
-			return a.RawValue != b.RawValue;
+			return !(a == b);
 		}
 
 		public override bool Equals(object anyOldObject)

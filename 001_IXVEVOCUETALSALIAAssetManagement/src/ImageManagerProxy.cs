@@ -69,9 +69,9 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 
 		public void Dispose()
 		{
-			// Unlike Term, this calls the native Term even if Close already ran, and it leaves
-			// terminated unchanged. A later Init will therefore not re-initialize.
-			imageManager.Term();
+			// Terminates as Close does, so a later Init re-initializes and a Close before it
+			// doesn't terminate twice.
+			Term();
 			Trace("ImageManagerProxy.Dispose(): Terminated the imageManager.");
 		}
 		private void Trace(string msg, params object[] things)
@@ -279,10 +279,9 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 				Init();
 				int[]		ids	= GetDisplayImageIds();
 
-				// Unlike AllAssets, a null id list is not checked here, so ids.Length throws
-				// NullReferenceException when the list call fails.
-				AssetInfoProxy[]	assets = new AssetInfoProxy[ids.Length];
-				for (int i=0;i<ids.Length;i++)
+				// As with AllAssets, a failed list call gives an empty array.
+				AssetInfoProxy[]	assets = new AssetInfoProxy[(ids==null)?0:ids.Length];
+				for (int i=0;i<assets.Length;i++)
 					assets[i] = new AssetInfoProxy(ids[i]);
 
 				return(assets);
@@ -338,8 +337,8 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 				keyword = new KeywordProxy((int)imageManager.CreateGroup(Constants.IFLD_ITEM_GROUP));
 				try
 				{
-					// The Title setter catches and traces its own failures. This inner catch
-					// therefore fires only for exceptions that escape the setter.
+					// The Title setter traces and rethrows its failures, which this inner catch
+					// takes.
 					keyword.Title = title;
 				}
 				catch(Exception ex)
@@ -431,6 +430,8 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 		{
 			get
 			{
+				// The query is cleared so the paths stay in the same order as AllAssets.
+				ClearQueries();
 				return((string[])imageManager.GetList(Constants.IFLD_PATHNAME,Constants.LSTO_RESULT_SET));
 			}
 		}
@@ -509,6 +510,7 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 			catch(Exception ex)
 			{
 				Trace("Failed to add asset list: {0}",ex);
+				throw;
 			}
 		}
 		public AssetInfoProxy[] CreateAssets(AssetData[] assetData)
@@ -541,8 +543,7 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 				}
 			}
 			int				howMany			= shinyNew.Count;
-			// Takes its element type from assetData[0], so an empty assetData array throws here.
-			AssetData[]		needsCataloging	= shinyNew.ToArray(assetData[0].GetType()) as AssetData[];
+			AssetData[]		needsCataloging	= shinyNew.ToArray(typeof(AssetData)) as AssetData[];
 
 			// set up the data arrays:
 			string[]		paths			= new string[howMany];

@@ -23,6 +23,7 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 			catch(Exception ex)
 			{
 				Utils.Trace(this,"Bronk! {0}",ex.Message);
+				throw;
 			}
 		}
 		public ImageManagerWrapper(string alternateDbDir)
@@ -38,6 +39,7 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 			catch(Exception ex)
 			{
 				Utils.Trace(this,"Bronk! {0}",ex.Message);
+				throw;
 			}
 		}
 		public void Dispose(bool disposing)

@@ -40,8 +40,7 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 			}
 			set
 			{
-				// Failures are only traced and not rethrown, so callers cannot tell the title was
-				// not stored.
+				// Failures are traced and rethrown, so callers can tell the title was not stored.
 				try
 				{
 					iMgr.SetGroupInfo(Constants.IFLD_ITEM_GROUP,(short)id,Constants.IFLD_ITEM_GROUP_TITLE,value);
@@ -49,6 +48,7 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 				catch(Exception ex)
 				{
 					Trace("Couldn't set the title to '{0}' for keyword {1}: {2}",value,id,ex.Message);
+					throw;
 				}
 			}
 		}
@@ -67,6 +67,7 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 				catch(Exception ex)
 				{
 					Trace("Couldn't set the description to '{0}' for keyword {1}: {2}",value,id,ex.Message);
+					throw;
 				}
 			}
 		} // Description

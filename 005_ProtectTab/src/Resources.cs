@@ -75,7 +75,7 @@ namespace ProtectTab
 				// The tab-title key is matched ignoring case and is always answered from the
 				// shared translation service's "pt.tab title" entry, never from the built-in
 				// resource.
-				if ( name.ToLower() == Resources.TabText.ToLower() )
+				if ( name.ToLower() == Resources.TabStringID.ToLower() )
 				{
 					rc = IXVEVO.CUE.TALSALIA.Localization.GString.Instance[ "pt.tab title" ];
 				}
