@@ -225,6 +225,13 @@ public class BackupTests
 			Assert.Equal(2, Directory.GetFiles(Path.Combine(set, "images"), "*.orig").Length);
 			Assert.True(disc.BackupCompleted);
 			Assert.All(s.Proxy.AllAssets, a => Assert.True(a.Archive));
+			Assert.False(disc.OverFilled);
+			Assert.True(disc.GetAndPrepareBlankCD());
+			Utils.SetHkcuValue("maxBytesPerCd", 1);
+			ImapiBackupDisc counter = new ImapiBackupDisc();
+			Assert.Equal(1, counter.CDsNeeded);
+			counter.Incremental = false;
+			Assert.Equal(new[] { 2, 2 }, new[] { counter.CDsNeeded, counter.GenerateBackupSets().Single().Count });
 			disc.EmptyBuffer();
 		}
 	}
@@ -245,7 +252,9 @@ public class BackupTests
 			Assert.False(builder.AddFile(Path.Combine(s.Dir, "5000"), "a/two"));
 			Assert.Equal(new long[] { 6144, 61 }, new long[] { builder.BytesUsed, builder.PercentFull });
 			Assert.True(File.Exists(Path.Combine(s.Dir, "image", "a", "one")));
+			Assert.True(new FileInfoComparer { descendingSort = true }.Compare(new FileInfo(Path.Combine(s.Dir, "5000")), new FileInfo(Path.Combine(s.Dir, "p0.bmp"))) > 0);
 
+			Assert.Empty(new DiscWriterComponent().WritableDrives);
 			DiscWriterComponent writers = new DiscWriterComponent(new Container());
 			for (int i = 0; !writers.LiveData && i < 500; i++)
 				Thread.Sleep(10);

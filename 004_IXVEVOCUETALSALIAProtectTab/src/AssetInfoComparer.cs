@@ -10,7 +10,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 	/// </summary>
 	public class AssetInfoComparer : IComparer
 	{
-		public bool descendingSort;
+		public bool descendingSort = true;
 
     #region IComparer Members
 
@@ -24,9 +24,9 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
       if(a==null || b==null) return 0;
 
 			if (descendingSort)
-        return a.FileSize.CompareTo(b.FileSize);
-      else
         return b.FileSize.CompareTo(a.FileSize);
+      else
+        return a.FileSize.CompareTo(b.FileSize);
     }
     #endregion
   }

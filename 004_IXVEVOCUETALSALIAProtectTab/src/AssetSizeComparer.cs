@@ -11,7 +11,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 	public class AssetSizeComparer : IComparer
 	{
 
-		public bool descendingSort;
+		public bool descendingSort = true;
 
 		int IComparer.Compare(object x, object y)
 		{
@@ -22,9 +22,9 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			if(a==null || b==null) return 0;
 
 			if (descendingSort)
-				return a.size.CompareTo(b.size);
-			else
 				return b.size.CompareTo(a.size);
+			else
+				return a.size.CompareTo(b.size);
 		}
 	}
 }

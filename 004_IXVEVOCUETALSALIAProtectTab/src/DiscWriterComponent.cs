@@ -44,23 +44,25 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			{
 				Utils.Trace(null, "{0}", e);
 			}
-			// A missing key or value splits into one empty entry, not an empty array.
-			return WritableDrives.Split(';');
+			// A missing key or value gives an empty array, as does an empty stored list.
+			return WritableDrives.Split(new char[] {';'}, StringSplitOptions.RemoveEmptyEntries);
 		}
 		private static void SaveWritablesToReg(string [] writersArray)
 		{
 			try 
 			{
-				RegistryKey regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(keyName, true);
-				// OpenSubKey does not create the key, so nothing is saved until the key exists. An
-				// empty list also leaves the stored value unchanged. Opening this key for writing
-				// can fail without sufficient rights; that is logged, not thrown.
-				if ((regKey != null) && (writersArray != null) && (writersArray.Length > 0)) 
+				using (RegistryKey regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(keyName, true))
 				{
-					// Uses the same separator that GetWritablesFromReg splits on.
-					string writables = Utils.JoinString(writersArray, ";");
-					regKey.SetValue(writblesItemName, writables);
-					regKey.Close();
+					// OpenSubKey does not create the key, so nothing is saved until the key exists. An
+					// empty list also leaves the stored value unchanged. Opening this key for writing
+					// can fail without sufficient rights; that is logged, not thrown.
+					if ((regKey != null) && (writersArray != null) && (writersArray.Length > 0)) 
+					{
+						// Uses the same separator that GetWritablesFromReg splits on.
+						string writables = Utils.JoinString(writersArray, ";");
+						regKey.SetValue(writblesItemName, writables);
+						regKey.Close();
+					}
 				}
 			}
 			catch (System.Exception e)
@@ -146,14 +148,14 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 		public static bool IsDriveWritable(AxDSK_WRITLib.AxDSK_WRIT discWriteObject, string driveSpec) 
 		{
 			bool ret = false;
+			// store original writer settings
+			string originalDrive = discWriteObject.Drive;
+			string originalFolder = discWriteObject.Folder;
 			try
 			{
 				// DSK_WRIT.DSK_CONFIG.DevicePath expects strings like "G:\\" - backslash alone not enough
 				// and never the less "G" returns bogus - as in no error returned
 				string threeLetterDrive = ToThreeLetterDrive(driveSpec);
-				// store original writer settings
-				string originalDrive = discWriteObject.Drive;
-				string originalFolder = discWriteObject.Folder;
 				// set to test drive
 				discWriteObject.Drive = threeLetterDrive;
 				// Drive and Folder were saved above so the caller's settings on the control
@@ -189,14 +191,17 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 						ret = false;
 						break;
 				}
-				// set back to the original settings
-				discWriteObject.Drive = originalDrive;
-				discWriteObject.Folder = originalFolder;
 			}
 			catch (System.Exception e)
 			{
 				// Any exception makes the drive count as not writable.
 				Utils.Trace(null, "{0}", e);
+			}
+			finally
+			{
+				// set back to the original settings
+				discWriteObject.Drive = originalDrive;
+				discWriteObject.Folder = originalFolder;
 			}
 			return ret;
 		}
@@ -214,9 +219,11 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			discWriteObject.Enabled = true;
 			discWriteObject.Name = "dsk_writ_ComControl";
 			discWriteObject.Visible = false;
+			((System.ComponentModel.ISupportInitialize)(discWriteObject)).EndInit();
 			foreach (string driveSpec in Utilities.DriveInfo.CDDrives)
 				if (IsDriveWritable(discWriteObject, driveSpec)) 
 					checkedWritables.Add(driveSpec);
+			discWriteObject.Dispose();
 			if (checkedWritables.Count > 0) 
 				writables = (string[])checkedWritables.ToArray(typeof(string));
 			else 
@@ -325,10 +332,10 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			// Only Length is compared. Files of equal size compare as 0 and may end up in any
 			// order.
 			if (descendingSort) 
-				return a.Length.CompareTo(b.Length);
-			else
 				return b.Length.CompareTo(a.Length);
+			else
+				return a.Length.CompareTo(b.Length);
 		}
-		public bool descendingSort = false;
+		public bool descendingSort = true;
 	}
 }

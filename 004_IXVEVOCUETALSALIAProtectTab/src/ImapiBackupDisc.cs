@@ -302,9 +302,10 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				// If "Use Second CDRW" is nonzero and there is more than one CDR device, use the second one.
 				bool useSecondCDRW = (int) Utils.GetHkcuValue( "Use Second CDRW", 0 ) == 1;
 				int[] driveNames = AvailableDriveNumbers;
-				// Index 1 is used only when there are at least two drives and the setting is 1. An
-				// empty list makes the index throw IndexOutOfRangeException, which the
-				// COMException handler does not catch.
+				// Index 1 is used only when there are at least two drives and the setting is 1. With
+				// an empty list there is no drive to select.
+				if ( driveNames.Length == 0 )
+					return;
 				int driveNumber = driveNames[ driveNames.Length > 1 && useSecondCDRW ? 1 : 0 ];
 				if ( debugging )
 				{
@@ -429,10 +430,10 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 		}
 
 		/// <summary>
-		/// Select the assets to add to this CD, by number. CDs are numbered starting at 1, which is 
-		/// slightly annoying.
+		/// Select the assets to add to this CD, by number. The number is the zero-based index of the
+		/// CD (0 for the first one); CurrentCD then reports it one-based.
 		/// </summary>
-		/// <param name="cdNumber">The CD number to fill.</param>
+		/// <param name="cdNumber">The zero-based index of the CD to fill.</param>
 		public override void SelectCdAssets( int cdNumber )
 		{
 			System.Diagnostics.Debug.Assert( cdNumber < assetsPerCd.Length );
@@ -553,7 +554,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 					else
 						assetsPerCd[nextBucket++ % cdCount].Add( aps[i].asset );
 				if ( Utils.Verbose || Utils.Debugging )
-					Trace( "Generating Backup Sets took {1} milliseconds.", Environment.TickCount - t );
+					Trace( "Generating Backup Sets took {0} milliseconds.", Environment.TickCount - t );
 			}
 			return assetsPerCd;
 		}
@@ -562,7 +563,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 		{
 			FileInfo fi = new FileInfo( assetFilepath );
 			IniFile assetIni = new IniFile( Utils.PathJoin( tempDir, assetListIniName ) );
-			string destFilepath = assetCDDir + Utils.NextHex + fi.Extension;
+			string destFilepath = Path.Combine( assetCDDir, Utils.NextHex + fi.Extension );
 			AddFile( assetFilepath, destFilepath );
             // The section is the one-based CD number, the key is the CD path with backslashes, and
             // the value is the source path.
@@ -571,7 +572,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 
 		private void AddAssetListIniFile()
 		{
-			AddFile( Utils.PathJoin( tempDir, assetListIniName ), metaDir + assetListIniName );
+			AddFile( Utils.PathJoin( tempDir, assetListIniName ), Path.Combine( metaDir, assetListIniName ) );
 		}
 
 		/// <summary>
@@ -1004,7 +1005,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				bool logging = Utils.Logging;
 				foreach( FileInfo fi in Vault.Instance.GetVaultFilesForAssetList( assetList ) )
 				{
-					AddFile( fi.FullName, destDir + fi.Name );
+					AddFile( fi.FullName, Path.Combine( destDir, fi.Name ) );
 					if ( logging )
 						sc.Add( fi.FullName );
 				}
@@ -1064,7 +1065,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 		{
 			get
 			{
-                return this.DiscSpaceUsed > this.maxDiscSpaceUsed;
+                return this.maxDiscSpaceUsed > 0 && this.DiscSpaceUsed > this.maxDiscSpaceUsed;
 			}
 		}
 		/// <summary>
@@ -1156,13 +1157,14 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			}
 			set
 			{
-				// Changing the mode drops all three collections, so the next collection pass
-				// applies the new filter. Setting the same value keeps them.
+				// Changing the mode drops all three collections and the cached CD count, so the
+				// next collection pass applies the new filter. Setting the same value keeps them.
 				if ( incremental != value )
 				{
 					assetsPlusSizesToBackup = null;
 					assetsPlusSizesBackingUp = null;
 					assetsPlusSizesBackedUp = null;
+					cdsNeeded = -1;
 					incremental = value;
 					Trace( "Backup type changed to {0} ;reset collections.", incremental ? "incremental" : "full" );
 				}
@@ -1185,7 +1187,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 						sizes += aps.size;
 					// Includes the vault's size. The division is truncated and one is added, so
 					// 700,000,000 bytes at 650,000,000 per CD gives 1 + 1 = 2. The result is
-					// cached after the first call.
+					// cached until the backup type changes.
 					cdsNeeded = (int) (sizes / maxBytesPerCd) + 1;
 				}
 
