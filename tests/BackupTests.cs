@@ -209,6 +209,23 @@ public class BackupTests
 			});
 			Assert.True(asked);
 			Assert.False(s.Proxy.AllAssets[0].Archive);
+
+			bool prompted = false;	// closing it before writing asks nothing
+			s.BackUp(false, f => { prompted |= f is MsgDlg; if (f is BackupForm) BackupScope.Find<Button>(f, "buttonCancel").PerformClick(); });
+			Assert.False(prompted);
+
+			Directory.Delete(s.Drive, true);	// the picture's file goes while it asks for a disc: the disc fails validation
+			string picture = Path.Combine(s.Dir, "p0.bmp");
+			bool retry = false;
+			BackupDisc disc = s.BackUp(false, f =>
+			{
+				if (f is MsgDlg && !Directory.Exists(s.Drive) && Directory.CreateDirectory(s.Drive).Exists)
+					File.Delete(picture);
+				if (f is BackupForm && !File.Exists(picture) && (retry = BackupScope.Find<Button>(f, "buttonWrite").Visible))
+					BackupScope.Find<Button>(f, "buttonCancel").PerformClick();
+			});
+			Assert.True(retry);
+			Assert.Equal("Validation of assets failed.", disc.Message);
 		}
 	}
 

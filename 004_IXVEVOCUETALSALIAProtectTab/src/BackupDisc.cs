@@ -317,10 +317,10 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			get {
 				// realBackup is true when "Fake Backup with Selection" is 0 or missing.
 				if (realBackup) {
-					// for the first CD, we say that the backup is in progress, before we start writing the first CD!
+					// for the first CD, we say that no backup is in progress before we start writing it!
 					// for the last CD, we say that the backup is in progress, before we close the final session!
-					if (CurrentCD == 0) {
-						return !( CurrentTask == BackupTask.JustStarted );
+					if (CurrentCD == 1 && CurrentTask == BackupTask.JustStarted) {
+						return false;
 					}
 					if (CurrentCD == CdCount) {
 						return !( CurrentTask == BackupTask.Finished );
@@ -478,7 +478,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			// No sense in dictating how often the user fires client event.  Do the
 			// client a favor and do the checking internally.  No sense in having client
 			// checks for if (backupTicks > nextTick);
-			if (nextProgressNotificationTick < Environment.TickCount) {
+			if (Environment.TickCount - nextProgressNotificationTick >= 0) {
 				nextProgressNotificationTick = Environment.TickCount + progressNotificationFrequency;
 				try {
 					// A handler that throws is only traced, so a failing UI callback can't abort
@@ -489,7 +489,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				}
 			}
 		}
-		private int nextProgressNotificationTick = 0;
+		private int nextProgressNotificationTick = Environment.TickCount;
 		private int progressNotificationFrequency = 1000; // 500 seemed too fast and the progress estimates were jumpy.
 		protected void SendFinishedNotification(BackupFinishedEventArgs args) {
 			try {

@@ -352,6 +352,9 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			{
 				bool useSecondCD = (int) Utils.GetHkcuValue( "Use Second CDRW", 0) == 1;
 				int[] drives = AvailableDriveNumbers;
+				// With no burner there is no drive to select.
+				if( drives.Length == 0 )
+					return;
 				// The second drive is used only when "Use Second CDRW" is 1 and more than one
 				// drive exists. Otherwise the first drive is used.
 				int firstCD = drives[  ((drives.Length>1)&&useSecondCD ? 1 : 0) ];
@@ -446,6 +449,8 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				}
 				Trace( "assetsPerCd.Length is {0}.", assetsPerCd.Length );
 
+				// The previous CD's list must not stand in for this CD's if building it fails.
+				memDiscAssetList = null;
 				ArrayList cdAssetList = (ArrayList)assetsPerCd[currentCd];
 				// The array element type comes from the first library asset, so an empty library
 				// throws here and the catch below traces it.
@@ -504,6 +509,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				}
 				IXVEVO.CUE.hpodserv.interop.IHPODAIAssetList coreAssetList = memDiscAssetList as IXVEVO.CUE.hpodserv.interop.IHPODAIAssetList;
 				
+				if( coreAssetList != null )
 				foreach( object o in coreAssetList )
 				{
 					string s = "";
@@ -622,7 +628,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			memDiscAssetList = proxy.SelectedCollection;
 			Trace( "Got the proxy.SelectedCollection..." );
 			proxy.Close();
-			Trace( "There are {0} assets in the list.", memDiscAssetList.Count );
+			Trace( "There are {0} assets in the list.", memDiscAssetList == null ? 0 : memDiscAssetList.Count );
 
 			if( memDiscAssetList != null )
 			{
@@ -648,6 +654,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				}
 				IXVEVO.CUE.hpodserv.interop.IHPODAIAssetList coreAssetList = memDiscAssetList as IXVEVO.CUE.hpodserv.interop.IHPODAIAssetList;
 
+				if( coreAssetList != null )
 				foreach( object o in coreAssetList )
 				{
 					string s = "";
@@ -1280,10 +1287,13 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 					Trace( "Error!!!  StartNextTask() was called before the current task completed; we'll pause a minute..." );
 					Thread.Sleep( 1000 );
 						
-					// After the 1 s sleep, completion is polled up to 60 more times, and the
-					// method throws if the step is still busy.
+					// After the 1 s sleep, completion is polled once a second up to 60 more times,
+					// and the method throws if the step is still busy.
 					for( int i=0; i<60 && !CompletedCurrentTask; i++ )
+					{
 						Trace( "{0}.   Still not finished.  Zzz...", i );
+						Thread.Sleep( 1000 );
+					}
 					if( !CompletedCurrentTask )
 						throw new Exception( "Still not ready for next task!" );
 				}
@@ -1331,9 +1341,9 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 						}
 						else
 						{
-							// A failed validation ends this CD. The message comes from
-							// ValidateAssets.
-							currentTask = BackupTask.Finished;
+							// A failed validation stays on this step, as any failed step does, so
+							// the caller reports it. The message comes from ValidateAssets.
+							currentTask = BackupTask.Erasing;
 							return false;
 						}
 						break;
@@ -1351,7 +1361,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 						currentTask = BackupTask.Premastering;
 						break;
 					case BackupTask.Premastering:
-						int burnSpeed = desiredBurnSpeed;
+						int burnSpeed = Math.Min( desiredBurnSpeed, MaxBurnSpeed );
 						bool burnExtraData = false;
 						bool useFreespaceData = true;
 						// Burn is issued whether or not "Skip CD Burning" is set. The registry
@@ -1536,8 +1546,9 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			{
 				try 
 				{
-					// validated reflects whether Disc.ValidateAssets(true) returned without
-					// throwing. The root error is examined only on that path.
+					// validated starts as whether Disc.ValidateAssets(true) returned without
+					// throwing. The root error is examined only on that path, and a root error
+					// listing every asset of the CD clears it.
 					rootError = Disc.ValidateAssets( true );
 					validated = true;
 				}
@@ -1560,6 +1571,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 					if( rootError.ForegroundAssetList.Count == assetCount )
 					{
 						Trace( "Can't continue -- All {0} assets are invalid!", rootError.ForegroundAssetList.Count );
+						validated = false;
 					}
 					else
 					{
