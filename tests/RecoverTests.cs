@@ -216,4 +216,27 @@ public class RecoverTests
 			Assert.All(paths, p => Assert.Equal(changed, File.ReadAllBytes(p)));
 		}
 	}
+
+	[Fact]
+	public void ThePictureListChecksTheRowClickedShowsMadeThumbnailsAndCountsWholePages()
+	{
+		using (CatalogScope s = new CatalogScope())
+		using (Form f = new Form())
+		{
+			string[] paths = s.Add("a.png", "b.png", "c.png").Select(a => a.Pathname).ToArray();
+			ThumbnailCtrl thumbs = new ThumbnailCtrl { ShowTooltip = true, ThumbnailsExists = true };
+			f.Controls.Add(thumbs);
+			thumbs.AddAssets(new[] { paths[0] + "|c", paths[1] + "|b", paths[2] + "|a" });
+			thumbs.ShowListView();
+			f.Show();
+			Application.DoEvents();
+			ListView list = thumbs.Controls.OfType<ListView>().Single();
+			list.Items.Cast<ListViewItem>().Single(i => i.Text == "a").Checked = true;
+			Assert.Equal(new[] { paths[2] }, thumbs.SelectedItems);
+			Assert.Equal(3, list.LargeImageList.Images.Count);
+
+			thumbs.AddAssets(Enumerable.Repeat(paths[0] + "|", 30).ToArray());
+			Assert.Equal(1, thumbs.NumberOfPages);
+		}
+	}
 }

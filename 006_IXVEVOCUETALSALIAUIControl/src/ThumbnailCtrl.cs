@@ -40,7 +40,7 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
             listView1.Items.Clear();
             listView1.View = View.LargeIcon;
 		    listView1.CheckBoxes = true;
-            listView1.Sorting = SortOrder.Ascending; 
+            listView1.Sorting = SortOrder.None; 
             listView1.LargeImageList = new ImageList();
             listView1.LargeImageList.ImageSize = new System.Drawing.Size(100,100);
 		    listView1.LargeImageList.ColorDepth = System.Windows.Forms.ColorDepth.Depth32Bit;
@@ -136,9 +136,9 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
                 _strFileList = value;
                 if (_strFileList != null)
                 {
-                    // The division is done on integers before Ceiling, so 40 entries at 15 per
-                    // page give 40/15 = 2. ChangePage then allows pages 0, 1 and 2.
-                    _nMaxPage = (int)System.Math.Ceiling((double) (_strFileList.Length/_nMaxAssetsPerPage));
+                    // The index of the last page: 40 entries at 15 per page give pages 0, 1 and 2,
+                    // 30 entries pages 0 and 1. ChangePage allows pages up to this one.
+                    _nMaxPage = (int)System.Math.Ceiling((double) _strFileList.Length/_nMaxAssetsPerPage) - 1;
                     // Assigning a new list always clears every selection. The array length matches
                     // the list, so global index = page * page size + row.
                     _bSelectionArray = new bool[_strFileList.Length];
@@ -364,20 +364,24 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
                                 }
                                 else
                                 {
-                                    listView1.LargeImageList.Images.Add(img);
+                                    listView1.LargeImageList.Images.Add(new Bitmap(img));
                                 }
                             }
                         }
                             else if (FileType.IsVideo(strFileName))
                             {
                                 // Icon paths are resolved against the current working directory.
-                                Image imgTemp = Image.FromFile(".\\res\\mi-videoLarge.png");
-                                listView1.LargeImageList.Images.Add(imgTemp);
+                                using (Image imgTemp = Image.FromFile(".\\res\\mi-videoLarge.png"))
+                                {
+                                    listView1.LargeImageList.Images.Add(new Bitmap(imgTemp));
+                                }
                             }
                             else
                             {
-                                Image bm1 = Image.FromFile(".\\res\\ul-nonImageFile.png");
-                                listView1.LargeImageList.Images.Add(bm1);
+                                using (Image bm1 = Image.FromFile(".\\res\\ul-nonImageFile.png"))
+                                {
+                                    listView1.LargeImageList.Images.Add(new Bitmap(bm1));
+                                }
                             }
                     }
                     catch(OutOfMemoryException)
@@ -391,8 +395,10 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
                             tempItem.Text = "";
                         }
 
-                        Image tempImg = Image.FromFile("./res/mi-videoLarge.png");
-                        listView1.LargeImageList.Images.Add(tempImg);
+                        using (Image tempImg = Image.FromFile("./res/mi-videoLarge.png"))
+                        {
+                            listView1.LargeImageList.Images.Add(new Bitmap(tempImg));
+                        }
                     }
                     catch (Exception)
                     {
@@ -404,8 +410,10 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
                         {
                             tempItem.Text = "";
                         } 
-                            Image bm1 = Image.FromFile("./res/ul-nonImageFile.png");
-                            listView1.LargeImageList.Images.Add(bm1);
+                            using (Image bm1 = Image.FromFile("./res/ul-nonImageFile.png"))
+                            {
+                                listView1.LargeImageList.Images.Add(new Bitmap(bm1));
+                            }
                     }
 
                     // The image index equals the row counter. This holds only because Images was
