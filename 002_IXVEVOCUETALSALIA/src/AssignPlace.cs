@@ -1033,9 +1033,9 @@ namespace IXVEVO.CUE.TALSALIA
 
 		private void trackBarZoom_Scroll(object sender, System.EventArgs e)
 		{
-			// Mousing is set before Zoom so the map treats this change as an interactive drag;
-			// MouseUp on the slider clears it again.
-			axMAP_WRAP1.Mousing = 1;
+			// Mousing is set before Zoom so the map treats a change dragged with the mouse as an
+			// interactive drag; MouseUp on the slider clears it again. A key moves no mouse.
+			axMAP_WRAP1.Mousing = Control.MouseButtons != MouseButtons.None ? 1 : 0;
 			// Maps the slider back to a 0..1 fraction: with Minimum 0 and Maximum 100, Value 25
 			// gives 0.25. The divisor is zero if Minimum and Maximum are ever made equal.
 			axMAP_WRAP1.Zoom = (double)(this.trackBarZoom.Value - this.trackBarZoom.Minimum) / (double)(this.trackBarZoom.Maximum - this.trackBarZoom.Minimum);

@@ -13,6 +13,7 @@ namespace IXVEVO.CUE.TALSALIA
    using IXVEVO.CUE.TALSALIA.ProtectTab;
 	using IXVEVO.CUE.TALSALIA.Localization;
    using Microsoft.Win32;
+	using IXVEVO.CUE.TALSALIA.Utilities;
 	public class ByPlace : IXVEVO.CUE.Gallery.CommonControls.SkinnableMenuItemControl
 	{
 		#region Local Variables
@@ -62,6 +63,7 @@ namespace IXVEVO.CUE.TALSALIA
                skpolicy.SetValue("GPSSettings", 
                                  strSettings);
             }
+            skpolicy.Close();
          }
       }
       #endregion
@@ -86,6 +88,7 @@ namespace IXVEVO.CUE.TALSALIA
             {
 					BackupDisc.LaunchReminder();
             }
+            skpolicy.Close();
          }                
       }
       
@@ -327,6 +330,10 @@ namespace IXVEVO.CUE.TALSALIA
 
 					components.Dispose();
 				}
+				if (_Timer != null)
+				{
+					_Timer.Dispose();
+				}
 			}
 			base.Dispose( disposing );
 		}
@@ -542,6 +549,7 @@ namespace IXVEVO.CUE.TALSALIA
 				ByPlaceUICtrl ctrUI = new ByPlaceUICtrl(_skin, 0,this);
 				ctrUI.ShowUI();
 				ctrUI.ShowDialog();
+				ctrUI.Dispose();
 			}
 			else
 			{
@@ -570,6 +578,7 @@ namespace IXVEVO.CUE.TALSALIA
 				{
                ctrUI.ShowUI();
 					ctrUI.ShowDialog();
+					ctrUI.Dispose();
 
 				}
 				else
@@ -581,6 +590,7 @@ namespace IXVEVO.CUE.TALSALIA
 									LoadResourceString("BPK.Text3","Selection Error"),
 									LoadResourceString("BPK.Title","Select images first.") );                  
 					msg.ShowDialog();
+					msg.Dispose();
 
 				}
 
@@ -609,6 +619,7 @@ namespace IXVEVO.CUE.TALSALIA
 				{
                ctrUI.ShowUI();
 					ctrUI.ShowDialog();
+					ctrUI.Dispose();
 
 				}
 				else
@@ -620,6 +631,7 @@ namespace IXVEVO.CUE.TALSALIA
 									LoadResourceString("BPK.Text3","Selection Error"),
 									LoadResourceString("BPK.Title","Select images first.") );                  
 					msg.ShowDialog();
+					msg.Dispose();
 
 				}
 
@@ -673,7 +685,7 @@ namespace IXVEVO.CUE.TALSALIA
 			string helpDir = System.Environment.GetFolderPath(Environment.SpecialFolder.System);
 
          ProcessStartInfo pStartInfo=new ProcessStartInfo();
-         pStartInfo.FileName=".\\help\\UT_place_image.chm";
+         pStartInfo.FileName=Utils.PathJoin(Utils.CueDir, "help\\UT_place_image.chm");
          pStartInfo.UseShellExecute=true;   
          Process.Start(pStartInfo);
       }

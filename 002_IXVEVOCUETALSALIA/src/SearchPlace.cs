@@ -196,11 +196,12 @@ namespace IXVEVO.CUE.TALSALIA
 			_customClose.BackColor = Color.FromArgb(205,221,245);
 			_customClose.Visible = true;
 
-			// The same equalising against the close button. Search takes the wider width, or close
-			// is widened to match search.
+			// The same equalising against the close button. Search and clear take the wider width,
+			// or close is widened to match them.
 			if (_customSearch.ButtonWidth < _customClose.ButtonWidth)
 			{
 				_customSearch.ButtonWidth = _customClose.ButtonWidth;
+				_customClearSearch.ButtonWidth = _customClose.ButtonWidth;
 			}
 			else
 			{
@@ -1405,10 +1406,10 @@ namespace IXVEVO.CUE.TALSALIA
 
         private void trackBarZoom_Scroll(object sender, System.EventArgs e)
         {
-            axMAP_WRAP1.Mousing = 1;
+            axMAP_WRAP1.Mousing = Control.MouseButtons != MouseButtons.None ? 1 : 0;
             // Inverse of the mapping in axMAP_WRAP1_Main_Updated: (value - Minimum) / (Maximum -
-            // Minimum), e.g. 37 / 100 = 0.37. Mousing is raised first so the map knows the change
-            // comes from a drag.
+            // Minimum), e.g. 37 / 100 = 0.37. Mousing is raised first, while a mouse button is
+            // down, so the map knows the change comes from a drag.
             axMAP_WRAP1.Zoom = ( double)( trackBarZoom.Value - trackBarZoom.Minimum) / ( double)( trackBarZoom.Maximum - trackBarZoom.Minimum);
         }
 
