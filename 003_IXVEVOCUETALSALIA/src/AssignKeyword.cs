@@ -1166,8 +1166,8 @@ namespace IXVEVO.CUE.TALSALIA
         }
 
         /// <summary>
-        /// Unlike the arrow, the double-click handler does not clear a pending removal of the same
-        /// keyword. It also marks the panel as changed even when nothing was added.
+        /// Like the arrow, the double-click handler clears a pending removal of the keyword it
+        /// adds. It also marks the panel as changed even when nothing was added.
         /// </summary>
         private void _ListBox1_DoubleClick(object sender, EventArgs e)
         {
@@ -1183,6 +1183,10 @@ namespace IXVEVO.CUE.TALSALIA
                         if (!_ListBox2.Items.Contains(lb.SelectedItem.ToString()))
                         {
                             _ListBox2.Items.Add(lb.SelectedItem.ToString());
+                            if (this._StrRemoveKeywordsList.Contains(lb.SelectedItem.ToString()))
+                            {
+                                this.RemoveItemsFromRemoveList(lb.SelectedItem.ToString());
+                            }
                             EnableArrows();
                         }
                     }

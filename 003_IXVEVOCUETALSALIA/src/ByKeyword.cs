@@ -16,6 +16,7 @@ using IXVEVO.CUE.Gallery.Data.AssetFinders;
 using IXVEVO.CUE.Gallery.CommonDialogs;
 
 using IXVEVO.CUE.TALSALIA.Localization;
+using IXVEVO.CUE.TALSALIA.Utilities;
 
 namespace IXVEVO.CUE.TALSALIA
 {
@@ -71,6 +72,7 @@ namespace IXVEVO.CUE.TALSALIA
 					regvalue = "1";
 					mySoftware.SetValue("KWSettings", regvalue);
 				}
+				mySoftware.Close();
 			}	
 		}
 
@@ -480,6 +482,7 @@ namespace IXVEVO.CUE.TALSALIA
 				ByKeywordUICtrl keywordForm = new ByKeywordUICtrl(_skin, (int)ButtonType.SEARCH, this);
 				keywordForm.ShowUI();
 				keywordForm.ShowDialog();
+				keywordForm.Dispose();
 			}
 			else
 			{
@@ -502,6 +505,7 @@ namespace IXVEVO.CUE.TALSALIA
 				{
 					keywordForm.ShowUI();
 					keywordForm.ShowDialog();
+					keywordForm.Dispose();
 				}
 				else
 				{
@@ -512,6 +516,7 @@ namespace IXVEVO.CUE.TALSALIA
 						LoadResourceString("BPK.Text3", "Selection Error"),
 						LoadResourceString("BPK.Title", "Select images first."));
 					dlg.ShowDialog();
+					dlg.Dispose();
 				}
 			}
 			else
@@ -534,6 +539,7 @@ namespace IXVEVO.CUE.TALSALIA
 				{
 					keywordForm.ShowUI();
 					keywordForm.ShowDialog();
+					keywordForm.Dispose();
 				}
 				else
 				{
@@ -544,6 +550,7 @@ namespace IXVEVO.CUE.TALSALIA
 						LoadResourceString("BPK.Text3", "Selection Error"),
 						LoadResourceString("BPK.Title", "Select images first."));
 					dlg.ShowDialog();
+					dlg.Dispose();
 				}
 			}
 			else
@@ -589,9 +596,9 @@ namespace IXVEVO.CUE.TALSALIA
 
 			string mydocpath = Environment.GetFolderPath(Environment.SpecialFolder.System);			
 			ProcessStartInfo pStartInfo = new ProcessStartInfo();
-			// A relative path, resolved against the current working directory. Shell execute opens
-			// the .chm in its registered viewer.
-			pStartInfo.FileName = @".\help\UT_keyword_image.chm";
+			// The help folder of the run directory. Shell execute opens the .chm in its registered
+			// viewer.
+			pStartInfo.FileName = Utils.PathJoin(Utils.CueDir, @"help\UT_keyword_image.chm");
 			pStartInfo.UseShellExecute = true;
 			Process.Start(pStartInfo);
 		}

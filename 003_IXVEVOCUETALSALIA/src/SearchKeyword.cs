@@ -355,6 +355,7 @@ namespace IXVEVO.CUE.TALSALIA
 					if( !_ListBox2.Items.Contains( listBox.SelectedItem.ToString() ) )
 					{
 						_ListBox2.Items.Add( listBox.SelectedItem.ToString() );
+						EnableArrows ();
 					}
 				}
 			}
