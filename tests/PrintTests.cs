@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Printing;
@@ -8,6 +9,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using IXVEVO.CUE.TALSALIA;
 using IXVEVO.CUE.TALSALIA.ProtectTab;
+using IXVEVO.CUE.TALSALIA.Utilities;
 using Xunit;
 using static IXVEVO.CUE.TALSALIA.ProtectTab.PrintLabel.Template;
 
@@ -40,6 +42,40 @@ public class PrintTests : IDisposable
 			Assert.Contains("insert.PDF", trace.ToString());
 			string pdf = File.ReadAllText(Path.Combine(s.Drive, "MEMDISC/ALBUM_A/PRINT/PDF/insert.PDF"));
 			Assert.All(new[] { "p0.bmp", "p1.bmp", BackupDisc.LastBackupTime.ToString() }, t => Assert.Contains(t, pdf));
+		}
+	}
+
+	[Fact]
+	public void AnIndexSheetOfEachImapiBackupHasItsThumbnailsAndItsNameLessTheTime()
+	{
+		using (BackupScope s = new BackupScope(1))
+		{
+			s.WriteImapiDisc().EmptyBuffer();
+			s.NewBlankDisc(1);
+			s.AddPictures(1);
+			s.WriteImapiDisc().EmptyBuffer();
+			Utils.SetHkcuValue("Disc Drives", s.Drive + ";" + s.Drive + "1");
+			List<int> thumbnails = new List<int>();
+			bool timeInName = false;
+			EventHandler idle = delegate
+			{
+				Form top = BackupScope.Top;
+				if (top is RecoverSourceChooser)
+					top.AcceptButton.PerformClick();
+				else if (top is PrintPreviewDialog)
+				{
+					PrintDocument document = ((PrintPreviewDialog) top).Document;
+					PrintLabel label = (PrintLabel) ((Delegate) typeof(PrintDocument).GetField("PrintPage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(document)).Target;
+					thumbnails.Add(label.ImageFileList.Length);
+					timeInName |= label.Heading1.Contains(label.Heading2);
+					top.Close();
+				}
+			};
+			Application.Idle += idle;
+			PrintLabelsPanel.OpenPrintItem("contact", true);
+			Application.Idle -= idle;
+			Assert.Equal(new[] { 1, 2 }, thumbnails.OrderBy(n => n));
+			Assert.False(timeInName);
 		}
 	}
 

@@ -1,9 +1,12 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using IXVEVO.CUE.ImageManager.Interop;
 using IXVEVO.CUE.TALSALIA.AssetManagement;
@@ -148,7 +151,27 @@ public class RecoverTests
 			File.Delete(paths[1]);
 			reader.RestoreAssetFile(paths[1]);
 			Assert.Equal(File.ReadAllBytes(reader.GetBackupFile(paths[1]).FullName), File.ReadAllBytes(paths[1]));
+
+			// The backup's asset files bring back only the types a backup writes into them.
+			string set = new RecoverSourceChooser().GetAllRecoverSourcePaths()[0];
+			foreach (string file in new[] { "AssetList.bin", "AssetData.bin" })
+				using (FileStream data = File.Create(Path.Combine(set, file)))
+					new BinaryFormatter().Serialize(data, new ArrayList { new NotOfABackup() });
+			using (RecoverForm f = new RecoverForm(new[] { set }, false))
+			{
+				Func<string, object> call = name => typeof(RecoverForm).GetMethod(name, Private).Invoke(f, null);
+				Assert.ThrowsAny<Exception>(() => call("LoadAssetArrayFromImapi"));
+				call("LoadAssetData");
+			}
+			Assert.Equal(0, NotOfABackup.Read);
 		}
+	}
+
+	[Serializable]
+	public class NotOfABackup
+	{
+		public static int Read;
+		[OnDeserialized] void Count(StreamingContext c) { Read++; }
 	}
 
 	[Fact]

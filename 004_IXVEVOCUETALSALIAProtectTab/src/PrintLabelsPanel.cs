@@ -364,14 +364,15 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 						int i = 0;
 						bool thumbnailsFound = false;
 						
-						// ImageFileList is never cleared, so each pass hands the label every
-						// thumbnail gathered so far. In "contact" mode the label prints once per
-						// source that has a thumbs folder, and thumbnailsFound stays true once it
-						// is set.
+						// In "contact" mode ImageFileList is cleared for each source, and the label
+						// prints once per source that has a thumbs folder, with that source's
+						// thumbnails; thumbnailsFound stays true once it is set. Other layouts
+						// gather the thumbnails of every source.
 						foreach(string dataPath in recoverSourcePaths)
 						{
 							if (string.Compare("contact", itemName, true) == 0)
 							{
+								ImageFileList.Clear();
 								// i follows the same element as dataPath. It can advance only here
 								// because this branch is taken on every pass or on none.
 								string praseFile = Path.Combine (recoverSourcePaths[i++],"Manifest.ini");

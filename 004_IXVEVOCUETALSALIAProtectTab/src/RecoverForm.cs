@@ -986,11 +986,17 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			String assetLabel = manifest.GetString("Backup", "Label", "Unknown");
 			ArrayList assetFileNames = null;
 			FileStream stream = assetListFile.OpenRead();
-			if ((int) Utils.GetHkcuValue("Use Soap", 0) == 1)
-				assetFileNames = (ArrayList) new SoapFormatter().Deserialize(stream);
-			else
-				assetFileNames = (ArrayList) new BinaryFormatter().Deserialize(stream);
-			stream.Close();
+			try
+			{
+				if ((int) Utils.GetHkcuValue("Use Soap", 0) == 1)
+					assetFileNames = (ArrayList) new SoapFormatter { Binder = new BackupFileBinder() }.Deserialize(stream);
+				else
+					assetFileNames = (ArrayList) new BinaryFormatter { Binder = new BackupFileBinder() }.Deserialize(stream);
+			}
+			finally
+			{
+				stream.Close();
+			}
 
 			string[] thumblist = new string[assetFileNames.Count];
 			for(int i = 0; i < assetFileNames.Count; i++) 
@@ -1022,12 +1028,18 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				String assetLabel = manifest.GetString("Backup", "Label", "Unknown");
 				ArrayList thisFileNames = null;
 				FileStream stream = assetListFile.OpenRead();
-				Trace("AssetListFile is {0}", assetListFile.FullName);
-				if ((int) Utils.GetHkcuValue("Use Soap", 0) == 1)
-					thisFileNames = (ArrayList) new SoapFormatter().Deserialize(stream);
-				else
-					thisFileNames = (ArrayList) new BinaryFormatter().Deserialize(stream);
-				stream.Close();
+				try
+				{
+					Trace("AssetListFile is {0}", assetListFile.FullName);
+					if ((int) Utils.GetHkcuValue("Use Soap", 0) == 1)
+						thisFileNames = (ArrayList) new SoapFormatter { Binder = new BackupFileBinder() }.Deserialize(stream);
+					else
+						thisFileNames = (ArrayList) new BinaryFormatter { Binder = new BackupFileBinder() }.Deserialize(stream);
+				}
+				finally
+				{
+					stream.Close();
+				}
 				foreach(AssetPlusSize info in thisFileNames) 
 				{
 					info.recoverPath = Path.Combine(dInfo.FullName, "images");
@@ -1138,6 +1150,24 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			}
 		}
 
+		/// <summary>
+		/// Lets a backup's AssetList.bin and AssetData.bin bring back only the types a backup writes
+		/// into them; any other type in the file stops the read.
+		/// </summary>
+		private class BackupFileBinder : SerializationBinder
+		{
+			private static readonly Type[] backupTypes = { typeof(ArrayList), typeof(AssetPlusSize),
+				typeof(AssetData), typeof(AssetData[]), typeof(GPSPoint), typeof(GPSValue) };
+
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				foreach (Type type in backupTypes)
+					if (type.FullName == typeName)
+						return type;
+				throw new SerializationException("Not a type of a backup: " + typeName);
+			}
+		}
+
 		private void LoadAssetData()
 		{
 			try
@@ -1172,23 +1202,30 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 							formatter = new SoapFormatter();
 						else
 							formatter = new BinaryFormatter();
+						formatter.Binder = new BackupFileBinder();
 
-						if (i++ == 0)
+						try
 						{
-							assetDataForCurrentCD = (AssetData[])formatter.Deserialize(assetDataFileStream);
+							if (i++ == 0)
+							{
+								assetDataForCurrentCD = (AssetData[])formatter.Deserialize(assetDataFileStream);
+							}
+							else
+							{
+								Hashtable h = new Hashtable();
+								foreach (AssetData asset in assetDataForCurrentCD)
+									h[asset.Pathname.ToLower()] = asset;
+								AssetData[] newItems = (AssetData[]) formatter.Deserialize(assetDataFileStream);
+								foreach (AssetData asset in newItems)
+									h[asset.Pathname.ToLower()] = asset;
+								assetDataForCurrentCD = new AssetData[h.Count];
+								h.Values.CopyTo(assetDataForCurrentCD, 0);
+							}
 						}
-						else
+						finally
 						{
-							Hashtable h = new Hashtable();
-							foreach (AssetData asset in assetDataForCurrentCD)
-								h[asset.Pathname.ToLower()] = asset;
-							AssetData[] newItems = (AssetData[]) formatter.Deserialize(assetDataFileStream);
-							foreach (AssetData asset in newItems)
-								h[asset.Pathname.ToLower()] = asset;
-							assetDataForCurrentCD = new AssetData[h.Count];
-							h.Values.CopyTo(assetDataForCurrentCD, 0);
+							assetDataFileStream.Close();
 						}
-						assetDataFileStream.Close();
 					}
 				}
 			    if (debugging)
@@ -1326,7 +1363,10 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 						using (Image img = Image.FromFile(itemsToRecoverSrc[currentRecoverItem]))
 						{
 							Size		resizedImageSize = Utils.ResizeToFrameMaintainingAspectRatio(img.Size, pictureBoxRecoveringImage.Size);
+							Image		shownImage = pictureBoxRecoveringImage.Image;
 							pictureBoxRecoveringImage.Image = img.GetThumbnailImage(resizedImageSize.Width, resizedImageSize.Height, dummyCallBack, IntPtr.Zero);
+							if (shownImage != null)
+								shownImage.Dispose();
 							pictureBoxRecoveringImage.Left = (Width - resizedImageSize.Width) / 2;
 						}
 					} 

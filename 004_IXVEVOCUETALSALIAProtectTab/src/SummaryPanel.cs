@@ -742,19 +742,25 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			string linktarget;
 			int count = 0;
 
-			ImageManagerProxy images = ImageManagerProxy.Instance;
-			foreach (AssetInfoProxy aip in images.AllAssets)
+			try
 			{
-				local	 = aip.Pathname;
-				linktarget = vault.GetVaultFileNameOfAsset(local);
-				// Keeps only the text after the last backslash, e.g. "c:\v\abc.vlt" gives
-				// "abc.vlt"; with no backslash the index is -1+1 = 0 and the whole name is kept.
-				linktarget = linktarget.Substring(linktarget.LastIndexOf(@"\")+1);
+				ImageManagerProxy images = ImageManagerProxy.Instance;
+				foreach (AssetInfoProxy aip in images.AllAssets)
+				{
+					local	 = aip.Pathname;
+					linktarget = vault.GetVaultFileNameOfAsset(local);
+					// Keeps only the text after the last backslash, e.g. "c:\v\abc.vlt" gives
+					// "abc.vlt"; with no backslash the index is -1+1 = 0 and the whole name is kept.
+					linktarget = linktarget.Substring(linktarget.LastIndexOf(@"\")+1);
 				
-				sw.WriteLine(local + "|" + linktarget);
-				++count;
+					sw.WriteLine(local + "|" + linktarget);
+					++count;
+				}
 			}
-			sw.Close();
+			finally
+			{
+				sw.Close();
+			}
 			MessageBox.Show(string.Format("Finished writing {0} files to the list.",count));
 		}
 	}

@@ -320,7 +320,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				{
 					if (package == "")
 					{
-						regkey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(keyname);
+						regkey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(keyname + @"\Protect Tab");
 						package = regkey.GetValue(key, "") as string;
 						regkey.Close();
 					}
