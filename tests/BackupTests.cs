@@ -87,7 +87,7 @@ public class BackupScope : CatalogScope, IDisposable
 				top?.AcceptButton.PerformClick();
 				return;
 			}
-			disc = (BackupDisc) top.GetType().GetField("backupDisc", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(top);
+			disc = (BackupDisc) Field(top, "backupDisc");
 			RadioButton type = Find<RadioButton>(top, "radioButton" + (incremental ? "Incremental" : "Full") + "Backup");
 			Button next = Find<Button>(top, "buttonNext"), write = Find<Button>(top, "buttonWrite"), finish = Find<Button>(top, "buttonCancel");
 			if (!type.Checked)
@@ -124,6 +124,8 @@ public class BackupScope : CatalogScope, IDisposable
 
 	public static Form Top => Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
 
+	public static object Field(object o, string name) => o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+
 	public static T Find<T>(Control root, string name) where T : Control
 	{
 		return (T) root.Controls.Find(name, true)[0];
@@ -146,7 +148,21 @@ public class BackupTests
 	{
 		using (BackupScope s = new BackupScope(3))
 		{
-			BackupDisc disc = s.BackUp(false);
+			// Cancel while writing, answered No: the backup goes on and the writer's host form stays.
+			bool declined = false, kept = false;
+			BackupDisc disc = s.BackUp(false, f =>
+			{
+				if (f is MsgDlg && BackupScope.Find<Button>(f, "_No").Visible)
+					f.AcceptButton = BackupScope.Find<Button>(f, "_No");
+				else if (f is BackupForm && !declined && BackupScope.Find<Label>(f, "labelCurrentTask").Text == GString.Instance["pt.writingCdxOfx", 1, 1])
+				{
+					object host = BackupScope.Field(f, "dskWriteHostForm");
+					declined = true;
+					BackupScope.Find<Button>(f, "buttonCancel").PerformClick();
+					kept = host != null && host == BackupScope.Field(f, "dskWriteHostForm");
+				}
+			});
+			Assert.True(kept);
 			Assert.Equal(s.Proxy.AssetFullPathList.OrderBy(p => p), BackupScope.DiscPictures(s.Drive));
 			string metadata = Path.Combine(s.Drive, "metadata");
 			foreach (string file in new[] { "ImageCatalog.mdb", "Manifest.ini", "vault/assetFiles.settings", "vault/vaultFiles.settings" })
@@ -208,6 +224,21 @@ public class BackupTests
 					BackupScope.Find<Button>(f, "buttonCancel").PerformClick();
 			});
 			Assert.True(asked);
+			// The disc taken out before the burn: the failed burn stops the backup, which waits for Write.
+			s.NewBlankDisc(1);
+			bool waits = false;
+			s.BackUp(false, f =>
+			{
+				BackupDisc disc = f is BackupForm ? (BackupDisc) BackupScope.Field(f, "backupDisc") : null;
+				if (disc?.CurrentTask >= BackupTask.EncodingSlideShow && disc.CurrentTask < BackupTask.Burning && Directory.Exists(s.Drive))
+					Directory.Delete(s.Drive);
+				else if (disc != null && disc.Croaked)
+				{
+					waits = !((System.Windows.Forms.Timer) BackupScope.Field(f, "timerTaskMaster")).Enabled;
+					BackupScope.Find<Button>(f, "buttonCancel").PerformClick();
+				}
+			});
+			Assert.True(waits);
 			Assert.False(s.Proxy.AllAssets[0].Archive);
 		}
 	}

@@ -920,7 +920,8 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 
 		/// <summary>
 		/// The timer is stopped on entry so that DoEvents and modal dialogs inside this tick cannot
-		/// start another tick. It is re-enabled at the bottom.
+		/// start another tick. It is re-enabled at the bottom, unless the tick returns before: after a
+		/// failure or a finished CD it waits for Write, while a blank CD is requested for the one-shot timer.
 		/// </summary>
 		private void timerTaskMaster_Tick(object sender, System.EventArgs e)
 		{
@@ -946,6 +947,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				// restarted at once instead of waiting for Write.
 				if ( SkipCDBurning )
 					StartWritingCD();
+				return;
 			}
 
 			if ( backupDisc.WorkInProgress )
@@ -971,6 +973,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 								ResetAfterFailure();
 								if ( SkipCDBurning )
 									StartWritingCD();
+								return;
 							}
 						}
 					}
@@ -987,6 +990,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 					ResetAfterFailure();
 					if ( SkipCDBurning )
 						StartWritingCD();
+					return;
 				}
 
 				switch ( backupDisc.CurrentTask )
@@ -1011,6 +1015,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 									+ gstr["pt.insert blank"];
 							else
 								labelCurrentTask.Text = gstr["pt.insert blank"];
+							return;
 						}
 						Application.DoEvents();
 						break;
@@ -1414,6 +1419,9 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 					e.Cancel = false;
 				}
 			}
+			// A declined cancel keeps the form, and with it the writer's host form, open.
+			if ( e.Cancel )
+				return;
 			try
 			{
 				// The host form is dropped here, so the next use of axDSK_WRIT1 creates a new host
@@ -1602,6 +1610,8 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			string oldTask = labelCurrentTask.Text;
 
 			long unitOfSpace = (long) 10000000;
+			// The disc may have been changed since the last check, so the drive is asked again.
+			lastTimeOfAvailableSpaceCheck = DateTime.MinValue;
 			long availableSpace = AvailableDiscSpace;
 			// Dividing before multiplying keeps 95% of the free space, truncated to whole
 			// hundreds. For example, 700,000,000 becomes 665,000,000.
@@ -1640,6 +1650,9 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			}
 
 			startedImapiWrite = DateTime.Now;
+			// Each burn's block progress starts afresh: no first notification yet, nothing reported.
+			timeOfFirstProgressNotification = DateTime.MaxValue;
+			fudgedTotal = lastReportedCompletedValue = CountOf100PercentNotifications = lastProgressBarMax = 0;
 			int writeStatus = 0;
 			
 			labelCurrentTask.Text = gstr["Backup .Text.Dialog box screen 4 right side.72"];  // Preparing to burn
@@ -2107,9 +2120,10 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				labelMoreInfo.Top = radioButtonFullBackup.Top;
 			}
 			this.labelCDCountEstimate.Text = gstr["Backup .Text.Dialog box screen 2 right side.33", cdNeededForSelectedBackup];
-			// As at 2325, every "6" and "15" in the text is replaced, here with the default 4 and
-			// 7 minutes.
-			this.labelTimeEstimate.Text = gstr["pt.cd time estimate"].Replace( @"6", "4" ).Replace( @"15", "7" );
+			// As in radioButtonCDRW_CheckedChanged, every "6" and "15" in the text is replaced, here with
+			// the default minutes of the chosen media: 4 and 7 for a CD, 29 and 51 for a DVD.
+			bool dvd = radioButtonDVDRW.Checked;
+			this.labelTimeEstimate.Text = gstr["pt.cd time estimate"].Replace( @"6", dvd ? "29" : "4" ).Replace( @"15", dvd ? "51" : "7" );
 			labelMoreInfo.Show();
 			// An empty backup set keeps Next disabled. The explanation pops up only once per form
 			// instance.
