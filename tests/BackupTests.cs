@@ -224,22 +224,21 @@ public class BackupTests
 					BackupScope.Find<Button>(f, "buttonCancel").PerformClick();
 			});
 			Assert.True(asked);
-			// The disc taken out before the burn: the failed burn stops the backup, which waits for Write.
+			Assert.False(s.Proxy.AllAssets[0].Archive);
+			// The disc taken out before the burn: the failed burn stops the backup, which waits for Write;
+			// Write, with the disc back in, writes it.
 			s.NewBlankDisc(1);
 			bool waits = false;
 			s.BackUp(false, f =>
 			{
 				BackupDisc disc = f is BackupForm ? (BackupDisc) BackupScope.Field(f, "backupDisc") : null;
-				if (disc?.CurrentTask >= BackupTask.EncodingSlideShow && disc.CurrentTask < BackupTask.Burning && Directory.Exists(s.Drive))
+				if (!waits && disc?.CurrentTask >= BackupTask.EncodingSlideShow && disc.CurrentTask < BackupTask.Burning && Directory.Exists(s.Drive))
 					Directory.Delete(s.Drive);
-				else if (disc != null && disc.Croaked)
-				{
-					waits = !((System.Windows.Forms.Timer) BackupScope.Field(f, "timerTaskMaster")).Enabled;
-					BackupScope.Find<Button>(f, "buttonCancel").PerformClick();
-				}
+				else if (disc != null && !Directory.Exists(s.Drive) && BackupScope.Find<Button>(f, "buttonWrite").Visible)
+					waits = !((System.Windows.Forms.Timer) BackupScope.Field(f, "timerTaskMaster")).Enabled && Directory.CreateDirectory(s.Drive).Exists;
 			});
 			Assert.True(waits);
-			Assert.False(s.Proxy.AllAssets[0].Archive);
+			Assert.Equal(s.Proxy.AssetFullPathList.OrderBy(p => p), BackupScope.DiscPictures(s.Drive));
 
 			bool prompted = false;	// closing it before writing asks nothing
 			s.BackUp(false, f => { prompted |= f is MsgDlg; if (f is BackupForm) BackupScope.Find<Button>(f, "buttonCancel").PerformClick(); });

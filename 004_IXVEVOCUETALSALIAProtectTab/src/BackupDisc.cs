@@ -292,7 +292,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 
 		public bool Croaked {
 			get {
-				// This stays true once an exception is stored, because nothing here clears it.
+				// This stays true once an exception is stored, until the current CD is reset for a retry.
 				if (discWriterException != null)
 					return true;
 				else
@@ -306,6 +306,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 
 		public virtual void ResetCurrentCD() {
 			currentTask = BackupTask.JustStarted;
+			discWriterException = null;
 			startTimeOfCurrentBackupSet = 0;
 		}
 
