@@ -988,10 +988,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			FileStream stream = assetListFile.OpenRead();
 			try
 			{
-				if ((int) Utils.GetHkcuValue("Use Soap", 0) == 1)
-					assetFileNames = (ArrayList) new SoapFormatter { Binder = new BackupFileBinder() }.Deserialize(stream);
-				else
-					assetFileNames = (ArrayList) new BinaryFormatter { Binder = new BackupFileBinder() }.Deserialize(stream);
+				assetFileNames = (ArrayList) BackupFileBinder.Formatter().Deserialize(stream);
 			}
 			finally
 			{
@@ -1031,10 +1028,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				try
 				{
 					Trace("AssetListFile is {0}", assetListFile.FullName);
-					if ((int) Utils.GetHkcuValue("Use Soap", 0) == 1)
-						thisFileNames = (ArrayList) new SoapFormatter { Binder = new BackupFileBinder() }.Deserialize(stream);
-					else
-						thisFileNames = (ArrayList) new BinaryFormatter { Binder = new BackupFileBinder() }.Deserialize(stream);
+					thisFileNames = (ArrayList) BackupFileBinder.Formatter().Deserialize(stream);
 				}
 				finally
 				{
@@ -1156,6 +1150,20 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 		/// </summary>
 		private class BackupFileBinder : SerializationBinder
 		{
+			/// <summary>
+			/// The formatter that reads a backup's files: SOAP when "Use Soap" is 1, else binary; bound by this binder.
+			/// </summary>
+			public static IFormatter Formatter()
+			{
+				IFormatter formatter;
+				if ((int) Utils.GetHkcuValue("Use Soap", 0) == 1)
+					formatter = new SoapFormatter();
+				else
+					formatter = new BinaryFormatter();
+				formatter.Binder = new BackupFileBinder();
+				return formatter;
+			}
+
 			private static readonly Type[] backupTypes = { typeof(ArrayList), typeof(AssetPlusSize),
 				typeof(AssetData), typeof(AssetData[]), typeof(GPSPoint), typeof(GPSValue) };
 
@@ -1197,12 +1205,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 					{
 						Stream	assetDataFileStream = info.OpenRead();
 							
-						IFormatter formatter;
-						if ((int) Utils.GetHkcuValue("Use Soap", 0) == 1)
-							formatter = new SoapFormatter();
-						else
-							formatter = new BinaryFormatter();
-						formatter.Binder = new BackupFileBinder();
+						IFormatter formatter = BackupFileBinder.Formatter();
 
 						try
 						{
