@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using IXVEVO.CUE.TALSALIA.AssetManagement;
 using IXVEVO.CUE.TALSALIA.UIControl;
-using IXVEVO.CUE.TALSALIA.Msg;
 
 namespace IXVEVO.CUE.TALSALIA
 {

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Resources;
 using System.Windows.Forms;
 using AxMAP_WRAPLib;
-using AxVID_VIEWLib;
 
 using IXVEVO.CUE.TALSALIA.CommonUIControl;
 using IXVEVO.CUE.TALSALIA.UIControl;

@@ -1,4 +1,0 @@
-// The namespace that AssignPlace.cs only imports.
-namespace IXVEVO.CUE.TALSALIA.Msg
-{
-}
