@@ -5,15 +5,8 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 using IXVEVO.CUE.Gallery.CommonControls;
-using IXVEVO.CUE.Gallery.Data.AssetStorage;
 using IXVEVO.CUE.Gallery.GallerySkinning;
 using IXVEVO.CUE.Gallery.Framework;
-using IXVEVO.CUE.Gallery.Collections;
-using IXVEVO.CUE.Gallery.Data;
-using IXVEVO.CUE.Gallery.Framework.Data.Transaction;
-using IXVEVO.CUE.Gallery.Loggers;
-using IXVEVO.CUE.Gallery.Data.AssetFinders;
-using IXVEVO.CUE.Gallery.CommonDialogs;
 
 using IXVEVO.CUE.TALSALIA.Localization;
 using IXVEVO.CUE.TALSALIA.Utilities;
