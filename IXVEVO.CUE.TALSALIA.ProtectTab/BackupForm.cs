@@ -9,10 +9,6 @@ using IXVEVO.CUE.TALSALIA.Localization;
 using IXVEVO.CUE.TALSALIA.ProtectTab;
 using IXVEVO.CUE.TALSALIA.Utilities;
 using AxDSK_WRITLib;
-using hpqasset;
-using hpodai;
-using hpodmpv_mdLib;
-using hpodserv;
 
 namespace IXVEVO.CUE.TALSALIA.ProtectTab
 {

@@ -15,7 +15,6 @@ using IXVEVO.CUE.Gallery.Framework.Tray;
 using IXVEVO.CUE.Gallery.Interfaces;
 using IXVEVO.CUE.Gallery.Framework;
 using IXVEVO.CUE.Gallery.TabFormBase;
-using IXVEVO.CUE.Gallery.Unmanaged;
 using IXVEVO.CUE.Gallery.GallerySkinning;
 using IXVEVO.CUE.TALSALIA.Localization;
 

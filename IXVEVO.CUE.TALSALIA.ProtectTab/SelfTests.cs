@@ -5,8 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using IXVEVO.CUE.TALSALIA.AssetManagement;
 using IXVEVO.CUE.TALSALIA.Utilities;
-using IXVEVO.CUE.TALSALIA.ThumbnailControl;
-using IXVEVO.CUE.TALSALIA.Selmera;
 
 namespace IXVEVO.CUE.TALSALIA.ProtectTab
 {

@@ -7,11 +7,9 @@ using System.Threading;
 
 using System.Diagnostics;
 
-using IXVEVO.CUE.TALSALIA.Tray;
 using IXVEVO.CUE.TALSALIA.Utilities;
 using IXVEVO.CUE.TALSALIA.AssetVault;
 using IXVEVO.CUE.TALSALIA.Localization;
-using IXVEVO.CUE.TALSALIA.Graphics;
 using IXVEVO.CUE.TALSALIA.AssetManagement;
 
 namespace IXVEVO.CUE.TALSALIA.ProtectTab
