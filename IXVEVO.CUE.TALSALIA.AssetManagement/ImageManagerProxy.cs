@@ -391,12 +391,12 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 			imageManager.SetSearchGroup(Constants.IFLD_ITEM_GROUP,(short)keyword.ID);
 		}
 
-		public void SearchByPlace(GPSPoint topLeft, GPSPoint botomRight)
+		public void SearchByPlace(GPSPoint topLeft, GPSPoint bottomRight)
 		{
 			imageManager.ClearSearch(Constants.IFLD_GPS_SOURCE);
 			// The two corner points are passed as one raw range, top-left first and bottom-right
 			// second.
-			ulong[] range = new ulong[2]{topLeft.RawValue,botomRight.RawValue};
+			ulong[] range = new ulong[2]{topLeft.RawValue,bottomRight.RawValue};
 			imageManager.SetSearchRange(Constants.IFLD_GPS,range);
 		}
 		public void SearchByNoPlace()
@@ -415,7 +415,7 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 			imageManager.ClearSearchGroup(Constants.IFLD_ITEM_GROUP);
 		}
 
-		public string KeywordSearchOperatotor
+		public string KeywordSearchOperator
 		{
 			set
 			{

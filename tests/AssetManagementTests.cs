@@ -134,13 +134,13 @@ public class AssetManagementTests
 			p[2] += sun;
 			s.Proxy.AddToSearch(sea);
 			s.Proxy.AddToSearch(sun);
-			s.Proxy.KeywordSearchOperatotor = "AND";
+			s.Proxy.KeywordSearchOperator = "AND";
 			Assert.Equal(new[] { p[1].ID }, CatalogScope.Ids(s.Proxy.DisplayAssets));
-			s.Proxy.KeywordSearchOperatotor = "or";
+			s.Proxy.KeywordSearchOperator = "or";
 			Assert.Equal(CatalogScope.Ids(p.Take(3).ToArray()), CatalogScope.Ids(s.Proxy.DisplayAssets));
 			s.Proxy.ClearKeywordSearch();
 			Assert.Equal(CatalogScope.Ids(p), CatalogScope.Ids(s.Proxy.DisplayAssets));
-			Assert.Throws<NullReferenceException>(() => s.Proxy.KeywordSearchOperatotor = null);
+			Assert.Throws<NullReferenceException>(() => s.Proxy.KeywordSearchOperator = null);
 		}
 	}
 
