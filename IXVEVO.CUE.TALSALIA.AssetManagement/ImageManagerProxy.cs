@@ -377,11 +377,11 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 		{
 			// Selection mode 1 adds the image to the selection and 2 removes it, as
 			// UnselectAsset's use shows.
-			imageManager.SetImageSelection(1,asset.ID);
+			imageManager.SetImageSelection(Tags.IM_ADD,asset.ID);
 		}
 		public void UnselectAsset(AssetInfoProxy asset)
 		{
-			imageManager.SetImageSelection(2,asset.ID);
+			imageManager.SetImageSelection(Tags.IM_DELETE,asset.ID);
 		}
 		#endregion // asset selection methods
 
@@ -440,7 +440,7 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 		{
 			get
 			{
-				return(imageManager.GetCollection(2) as IHPODAIAssetList);
+				return(imageManager.GetCollection(Tags.TagSelected) as IHPODAIAssetList);
 			}
 		}
 		public IHPODAIAssetList AllCollection
@@ -578,12 +578,12 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 			// Fill the lists:
 			imageManager.ImageDescriptionList(0,null);
 			imageManager.ImageDescriptionList(Constants.IFLD_PATHNAME,paths);
-			imageManager.ImageDescriptionList(114,fileModDates);
+			imageManager.ImageDescriptionList(Tags.TagFileModTime,fileModDates);
 			imageManager.ImageDescriptionList(Constants.IFLD_FILE_SIZE,fileSizes);
-			imageManager.ImageDescriptionList(121,imageDates);
-			imageManager.ImageDescriptionList(123,timeSources);
-			imageManager.ImageDescriptionList(141,widths);
-			imageManager.ImageDescriptionList(142,heights);
+			imageManager.ImageDescriptionList(Tags.TagDateTime,imageDates);
+			imageManager.ImageDescriptionList(Tags.TagTimeSource,timeSources);
+			imageManager.ImageDescriptionList(Tags.TagWidth,widths);
+			imageManager.ImageDescriptionList(Tags.TagHeight,heights);
 			imageManager.ImageDescriptionList(Constants.IFLD_ARCHIVE,archives);
 			imageManager.ImageDescriptionList(Constants.IFLD_GPS,gpsCoords);
 			imageManager.ImageDescriptionList(Constants.IFLD_GPS_SOURCE,gpsSources);
