@@ -618,21 +618,21 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 			}
 			// The result lines up with assetData. Paths that were neither found nor created give
 			// null entries. Failures on single entries are traced and skipped.
-			AssetInfoProxy[]	list2	= new AssetInfoProxy[assetData.Length];
+			AssetInfoProxy[]	assets	= new AssetInfoProxy[assetData.Length];
 			for (i=0;i<assetData.Length;i++)
 			{
 				try
 				{
-					list2[i] = ht[assetData[i].Pathname.ToLower()] as AssetInfoProxy;
+					assets[i] = ht[assetData[i].Pathname.ToLower()] as AssetInfoProxy;
 					// New assets get the finishing step. Assets already in the catalog are fully
 					// populated from their record.
 					if (shinyNew.Contains(assetData[i]))
 					{
-						assetData[i].FinishPopulatingAssetInfo(list2[i]);
+						assetData[i].FinishPopulatingAssetInfo(assets[i]);
 					}
 					else
 					{
-						assetData[i].PopulateAssetInfo(list2[i]);
+						assetData[i].PopulateAssetInfo(assets[i]);
 					}
 				}
 				catch(Exception ex)
@@ -640,7 +640,7 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 					Trace("Failed to populate an asset: {0}",ex);
 				}
 			}
-			return(list2);
+			return(assets);
 		}
 		#endregion // interop worker property wrappers
 	}
