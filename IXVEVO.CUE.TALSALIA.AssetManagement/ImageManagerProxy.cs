@@ -566,7 +566,7 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 				fileModDates[i]			= needsCataloging[i].FileModTime;
 				fileSizes[i]			= needsCataloging[i].FileSize;
 				imageDates[i]			= needsCataloging[i].PresentationDateTime;
-				timeSources[i]			= (short)needsCataloging[i].TimeSource;
+				timeSources[i]			= needsCataloging[i].TimeSource;
 				widths[i]				= needsCataloging[i].Width;
 				heights[i]				= needsCataloging[i].Height;
 				archives[i]				= (short)(needsCataloging[i].Archive?1:0);
