@@ -377,11 +377,11 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 		{
 			// Selection mode 1 adds the image to the selection and 2 removes it, as
 			// UnselectAsset's use shows.
-			imageManager.SetImageSelection(1,asset.ID);
+			imageManager.SetImageSelection(Tags.IM_ADD,asset.ID);
 		}
 		public void UnselectAsset(AssetInfoProxy asset)
 		{
-			imageManager.SetImageSelection(2,asset.ID);
+			imageManager.SetImageSelection(Tags.IM_DELETE,asset.ID);
 		}
 		#endregion // asset selection methods
 
@@ -391,12 +391,12 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 			imageManager.SetSearchGroup(Constants.IFLD_ITEM_GROUP,(short)keyword.ID);
 		}
 
-		public void SearchByPlace(GPSPoint topLeft, GPSPoint botomRight)
+		public void SearchByPlace(GPSPoint topLeft, GPSPoint bottomRight)
 		{
 			imageManager.ClearSearch(Constants.IFLD_GPS_SOURCE);
 			// The two corner points are passed as one raw range, top-left first and bottom-right
 			// second.
-			ulong[] range = new ulong[2]{topLeft.RawValue,botomRight.RawValue};
+			ulong[] range = new ulong[2]{topLeft.RawValue,bottomRight.RawValue};
 			imageManager.SetSearchRange(Constants.IFLD_GPS,range);
 		}
 		public void SearchByNoPlace()
@@ -415,7 +415,7 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 			imageManager.ClearSearchGroup(Constants.IFLD_ITEM_GROUP);
 		}
 
-		public string KeywordSearchOperatotor
+		public string KeywordSearchOperator
 		{
 			set
 			{
@@ -440,7 +440,7 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 		{
 			get
 			{
-				return(imageManager.GetCollection(2) as IHPODAIAssetList);
+				return(imageManager.GetCollection(Tags.TagSelected) as IHPODAIAssetList);
 			}
 		}
 		public IHPODAIAssetList AllCollection
@@ -566,7 +566,7 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 				fileModDates[i]			= needsCataloging[i].FileModTime;
 				fileSizes[i]			= needsCataloging[i].FileSize;
 				imageDates[i]			= needsCataloging[i].PresentationDateTime;
-				timeSources[i]			= (short)needsCataloging[i].TimeSource;
+				timeSources[i]			= needsCataloging[i].TimeSource;
 				widths[i]				= needsCataloging[i].Width;
 				heights[i]				= needsCataloging[i].Height;
 				archives[i]				= (short)(needsCataloging[i].Archive?1:0);
@@ -578,12 +578,12 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 			// Fill the lists:
 			imageManager.ImageDescriptionList(0,null);
 			imageManager.ImageDescriptionList(Constants.IFLD_PATHNAME,paths);
-			imageManager.ImageDescriptionList(114,fileModDates);
+			imageManager.ImageDescriptionList(Tags.TagFileModTime,fileModDates);
 			imageManager.ImageDescriptionList(Constants.IFLD_FILE_SIZE,fileSizes);
-			imageManager.ImageDescriptionList(121,imageDates);
-			imageManager.ImageDescriptionList(123,timeSources);
-			imageManager.ImageDescriptionList(141,widths);
-			imageManager.ImageDescriptionList(142,heights);
+			imageManager.ImageDescriptionList(Tags.TagDateTime,imageDates);
+			imageManager.ImageDescriptionList(Tags.TagTimeSource,timeSources);
+			imageManager.ImageDescriptionList(Tags.TagWidth,widths);
+			imageManager.ImageDescriptionList(Tags.TagHeight,heights);
 			imageManager.ImageDescriptionList(Constants.IFLD_ARCHIVE,archives);
 			imageManager.ImageDescriptionList(Constants.IFLD_GPS,gpsCoords);
 			imageManager.ImageDescriptionList(Constants.IFLD_GPS_SOURCE,gpsSources);
@@ -618,21 +618,21 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 			}
 			// The result lines up with assetData. Paths that were neither found nor created give
 			// null entries. Failures on single entries are traced and skipped.
-			AssetInfoProxy[]	list2	= new AssetInfoProxy[assetData.Length];
+			AssetInfoProxy[]	assets	= new AssetInfoProxy[assetData.Length];
 			for (i=0;i<assetData.Length;i++)
 			{
 				try
 				{
-					list2[i] = ht[assetData[i].Pathname.ToLower()] as AssetInfoProxy;
+					assets[i] = ht[assetData[i].Pathname.ToLower()] as AssetInfoProxy;
 					// New assets get the finishing step. Assets already in the catalog are fully
 					// populated from their record.
 					if (shinyNew.Contains(assetData[i]))
 					{
-						assetData[i].FinishPopulatingAssetInfo(list2[i]);
+						assetData[i].FinishPopulatingAssetInfo(assets[i]);
 					}
 					else
 					{
-						assetData[i].PopulateAssetInfo(list2[i]);
+						assetData[i].PopulateAssetInfo(assets[i]);
 					}
 				}
 				catch(Exception ex)
@@ -640,7 +640,7 @@ namespace IXVEVO.CUE.TALSALIA.AssetManagement
 					Trace("Failed to populate an asset: {0}",ex);
 				}
 			}
-			return(list2);
+			return(assets);
 		}
 		#endregion // interop worker property wrappers
 	}
