@@ -113,10 +113,10 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
                         {
                             // Only entries with a '|' count. The part before it is returned, and
                             // the getter never returns null.
-                            string[] fullPath = file.Split('|');
-                            if (fullPath.Length > 1)
+                            string[] parts = file.Split('|');
+                            if (parts.Length > 1)
                             {
-                                listOfTemp.Add(fullPath[0]);
+                                listOfTemp.Add(parts[0]);
                             }
                         }
                     }
@@ -190,10 +190,10 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
                         {
                             // This returns the part after the first '|', while SelectedItems
                             // returns the part before it.
-                            string[] fullPath = _strFileList[index].Split('|');
-                            if (fullPath.Length > 1)
+                            string[] parts = _strFileList[index].Split('|');
+                            if (parts.Length > 1)
                             {
-                                tempList.Add(fullPath[1]);
+                                tempList.Add(parts[1]);
                             }
                         }
                     }
@@ -226,10 +226,10 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
                     {
                         if (_bSelectionArray[index])
                         {
-                            string[] fullPath = _strFileList[index].Split('|');
-                            if (fullPath.Length > 1)
+                            string[] parts = _strFileList[index].Split('|');
+                            if (parts.Length > 1)
                             {
-                                selectedList.Add(fullPath[0]);
+                                selectedList.Add(parts[0]);
                             }
                         }
                     }
@@ -320,20 +320,20 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
                         // Entries have the form "file|text". Empty segments are skipped, and any
                         // segment after the first non-empty one overwrites strProx, so "a|b|c"
                         // gives file "a" and text "c".
-                        string[] fullPath = _strFileList[nCounter + (_nCurPage*_nMaxAssetsPerPage)].Split('|');
+                        string[] parts = _strFileList[nCounter + (_nCurPage*_nMaxAssetsPerPage)].Split('|');
                         int counter = 0;
-                        foreach(string file in fullPath)
+                        foreach(string part in parts)
                         {
-                            if(file != "")
+                            if(part != "")
                             {
                                 if(counter == 0)
                                 {
-                                    strFileName = file;
+                                    strFileName = part;
                                     counter +=1;
                                 }
                                 else
                                 {
-                                    strProx = file;
+                                    strProx = part;
                                 }
                             }
                         }
