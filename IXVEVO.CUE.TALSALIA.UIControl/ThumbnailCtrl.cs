@@ -314,11 +314,11 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
                 {
                     ListViewItem tempItem = new ListViewItem("",nCounter);
                     string strFileName = "";
-                    string strProx = "";
+                    string strTip = "";
                     try
                     {
                         // Entries have the form "file|text". Empty segments are skipped, and any
-                        // segment after the first non-empty one overwrites strProx, so "a|b|c"
+                        // segment after the first non-empty one overwrites strTip, so "a|b|c"
                         // gives file "a" and text "c".
                         string[] parts = _strFileList[nCounter + (_nCurPage*_nMaxAssetsPerPage)].Split('|');
                         int counter = 0;
@@ -333,14 +333,14 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
                                 }
                                 else
                                 {
-                                    strProx = part;
+                                    strTip = part;
                                 }
                             }
                         }
 
                         if (_bShowTooltip)
                         {
-                            tempItem.Text = strProx;
+                            tempItem.Text = strTip;
                         }
                         else
                         {
@@ -388,7 +388,7 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
                     {
                         if (_bShowTooltip)
                         {
-                            tempItem.Text = strProx;
+                            tempItem.Text = strTip;
                         }
                         else
                         {
@@ -404,7 +404,7 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
                     {
                         if (_bShowTooltip)
                         {
-                            tempItem.Text = strProx;
+                            tempItem.Text = strTip;
                         }
                         else
                         {
