@@ -267,14 +267,14 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
         /// </summary>
         public void ChangePage(bool bDirection)
         {
-            bool bFound = false;
+            bool bPageChanged = false;
             if (bDirection)
             {
                 //check and move to next page                
                 if(_nCurPage < _nMaxPage)
                 {
                     _nCurPage++;
-                    bFound = true;
+                    bPageChanged = true;
                 }
             }
             else
@@ -283,11 +283,11 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
                 if (_nCurPage > 0)
                 {
                     _nCurPage--;
-                    bFound = true;
+                    bPageChanged = true;
                 }
 
             }
-            if (bFound)
+            if (bPageChanged)
             {
                 RemoveAllItems();
                 ShowListView();
