@@ -510,7 +510,7 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
            // e.Index is relative to the page, so the page offset turns it into a list index.
            // ItemCheck fires before the box changes, which is why NewValue is read and not
            // Checked.
-           _bSelectionArray[e.Index + (_nCurPage*_nMaxAssetsPerPage)] = (e.NewValue == CheckState.Checked)? true: false;
+           _bSelectionArray[e.Index + (_nCurPage*_nMaxAssetsPerPage)] = (e.NewValue == CheckState.Checked);
                 NotifySelectionChange();
         }
          
