@@ -103,8 +103,8 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
         {
             get
             {
-                string[] strTemp = new string[0];
-                ArrayList listOfTemp = new ArrayList();
+                string[] files = new string[0];
+                ArrayList fileList = new ArrayList();
                 try
                 {
                     if (_strFileList != null)
@@ -116,17 +116,17 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
                             string[] parts = file.Split('|');
                             if (parts.Length > 1)
                             {
-                                listOfTemp.Add(parts[0]);
+                                fileList.Add(parts[0]);
                             }
                         }
                     }
                 }
                 catch { }
-                if (listOfTemp.Count > 0)
+                if (fileList.Count > 0)
                 {
-                    strTemp = (string[])listOfTemp.ToArray(typeof(string));
+                    files = (string[])fileList.ToArray(typeof(string));
                 }
-                return strTemp;
+                return files;
             }
             set
             {
@@ -180,8 +180,8 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
         {
             get
             {
-                string[] path;
-                ArrayList tempList = new ArrayList();
+                string[] paths;
+                ArrayList pathList = new ArrayList();
                 if (_bSelectionArray != null && _strFileList != null)
                 {
                     for (int index = 0; index < _strFileList.Length; index++)
@@ -193,23 +193,23 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
                             string[] parts = _strFileList[index].Split('|');
                             if (parts.Length > 1)
                             {
-                                tempList.Add(parts[1]);
+                                pathList.Add(parts[1]);
                             }
                         }
                     }
                 }
-                if (tempList.Count > 0)
+                if (pathList.Count > 0)
                 {
-                    path = new string[tempList.Count];
-                    tempList.CopyTo(path);
+                    paths = new string[pathList.Count];
+                    pathList.CopyTo(paths);
                 }
                 else
                 {
-                    path = new string[0];
+                    paths = new string[0];
                     // When nothing is selected the result is null, not an empty array.
-                    path = null;
+                    paths = null;
                 }
-                return path;
+                return paths;
             }
         }
         public string[] SelectedItems
