@@ -15,19 +15,19 @@ namespace IXVEVO.CUE.TALSALIA
 		private System.Windows.Forms.Button _OK;
 		private System.Windows.Forms.Button _No;
 
-		public MsgDlg(string text1, string text2, string text3, string title)
+		public MsgDlg(string line1, string line2, string line3, string title)
 		{
 			InitializeComponent();
 			this.Text = title;
 			_OK.Text = GString.Instance["ok"];
-			foreach (string line in new string[] { text1, text2, text3 })
+			foreach (string line in new string[] { line1, line2, line3 })
 			{
 				if (line != null && line != "")
 					_Text.Text += (_Text.Text == "" ? "" : Environment.NewLine + Environment.NewLine) + line;
 			}
 		}
 
-		public MsgDlg(string text1, string text2, string title) : this(text1, text2, "", title)
+		public MsgDlg(string line1, string line2, string title) : this(line1, line2, "", title)
 		{
 		}
 
