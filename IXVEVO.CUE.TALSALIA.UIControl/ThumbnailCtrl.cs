@@ -103,8 +103,8 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
         {
             get
             {
-                string[] strTemp = new string[0];
-                ArrayList listOfTemp = new ArrayList();
+                string[] files = new string[0];
+                ArrayList fileList = new ArrayList();
                 try
                 {
                     if (_strFileList != null)
@@ -113,20 +113,20 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
                         {
                             // Only entries with a '|' count. The part before it is returned, and
                             // the getter never returns null.
-                            string[] fullPath = file.Split('|');
-                            if (fullPath.Length > 1)
+                            string[] parts = file.Split('|');
+                            if (parts.Length > 1)
                             {
-                                listOfTemp.Add(fullPath[0]);
+                                fileList.Add(parts[0]);
                             }
                         }
                     }
                 }
                 catch { }
-                if (listOfTemp.Count > 0)
+                if (fileList.Count > 0)
                 {
-                    strTemp = (string[])listOfTemp.ToArray(typeof(string));
+                    files = (string[])fileList.ToArray(typeof(string));
                 }
-                return strTemp;
+                return files;
             }
             set
             {
@@ -180,8 +180,8 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
         {
             get
             {
-                string[] path;
-                ArrayList tempList = new ArrayList();
+                string[] paths;
+                ArrayList pathList = new ArrayList();
                 if (_bSelectionArray != null && _strFileList != null)
                 {
                     for (int index = 0; index < _strFileList.Length; index++)
@@ -190,26 +190,26 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
                         {
                             // This returns the part after the first '|', while SelectedItems
                             // returns the part before it.
-                            string[] fullPath = _strFileList[index].Split('|');
-                            if (fullPath.Length > 1)
+                            string[] parts = _strFileList[index].Split('|');
+                            if (parts.Length > 1)
                             {
-                                tempList.Add(fullPath[1]);
+                                pathList.Add(parts[1]);
                             }
                         }
                     }
                 }
-                if (tempList.Count > 0)
+                if (pathList.Count > 0)
                 {
-                    path = new string[tempList.Count];
-                    tempList.CopyTo(path);
+                    paths = new string[pathList.Count];
+                    pathList.CopyTo(paths);
                 }
                 else
                 {
-                    path = new string[0];
+                    paths = new string[0];
                     // When nothing is selected the result is null, not an empty array.
-                    path = null;
+                    paths = null;
                 }
-                return path;
+                return paths;
             }
         }
         public string[] SelectedItems
@@ -226,10 +226,10 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
                     {
                         if (_bSelectionArray[index])
                         {
-                            string[] fullPath = _strFileList[index].Split('|');
-                            if (fullPath.Length > 1)
+                            string[] parts = _strFileList[index].Split('|');
+                            if (parts.Length > 1)
                             {
-                                selectedList.Add(fullPath[0]);
+                                selectedList.Add(parts[0]);
                             }
                         }
                     }
@@ -267,14 +267,14 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
         /// </summary>
         public void ChangePage(bool bDirection)
         {
-            bool bFound = false;
+            bool bPageChanged = false;
             if (bDirection)
             {
                 //check and move to next page                
                 if(_nCurPage < _nMaxPage)
                 {
                     _nCurPage++;
-                    bFound = true;
+                    bPageChanged = true;
                 }
             }
             else
@@ -283,11 +283,11 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
                 if (_nCurPage > 0)
                 {
                     _nCurPage--;
-                    bFound = true;
+                    bPageChanged = true;
                 }
 
             }
-            if (bFound)
+            if (bPageChanged)
             {
                 RemoveAllItems();
                 ShowListView();
@@ -314,33 +314,33 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
                 {
                     ListViewItem tempItem = new ListViewItem("",nCounter);
                     string strFileName = "";
-                    string strProx = "";
+                    string strTip = "";
                     try
                     {
                         // Entries have the form "file|text". Empty segments are skipped, and any
-                        // segment after the first non-empty one overwrites strProx, so "a|b|c"
+                        // segment after the first non-empty one overwrites strTip, so "a|b|c"
                         // gives file "a" and text "c".
-                        string[] fullPath = _strFileList[nCounter + (_nCurPage*_nMaxAssetsPerPage)].Split('|');
+                        string[] parts = _strFileList[nCounter + (_nCurPage*_nMaxAssetsPerPage)].Split('|');
                         int counter = 0;
-                        foreach(string file in fullPath)
+                        foreach(string part in parts)
                         {
-                            if(file != "")
+                            if(part != "")
                             {
                                 if(counter == 0)
                                 {
-                                    strFileName = file;
+                                    strFileName = part;
                                     counter +=1;
                                 }
                                 else
                                 {
-                                    strProx = file;
+                                    strTip = part;
                                 }
                             }
                         }
 
                         if (_bShowTooltip)
                         {
-                            tempItem.Text = strProx;
+                            tempItem.Text = strTip;
                         }
                         else
                         {
@@ -388,7 +388,7 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
                     {
                         if (_bShowTooltip)
                         {
-                            tempItem.Text = strProx;
+                            tempItem.Text = strTip;
                         }
                         else
                         {
@@ -404,7 +404,7 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
                     {
                         if (_bShowTooltip)
                         {
-                            tempItem.Text = strProx;
+                            tempItem.Text = strTip;
                         }
                         else
                         {
@@ -510,7 +510,7 @@ namespace IXVEVO.CUE.TALSALIA.UIControl
            // e.Index is relative to the page, so the page offset turns it into a list index.
            // ItemCheck fires before the box changes, which is why NewValue is read and not
            // Checked.
-           _bSelectionArray[e.Index + (_nCurPage*_nMaxAssetsPerPage)] = (e.NewValue == CheckState.Checked)? true: false;
+           _bSelectionArray[e.Index + (_nCurPage*_nMaxAssetsPerPage)] = (e.NewValue == CheckState.Checked);
                 NotifySelectionChange();
         }
          
