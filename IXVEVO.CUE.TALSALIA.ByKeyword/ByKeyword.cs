@@ -48,8 +48,8 @@ namespace IXVEVO.CUE.TALSALIA
 		/// </summary>
 		private void PreDefinedSettings()
 		{
-			Microsoft.Win32.RegistryKey hklm = Microsoft.Win32.Registry.CurrentUser;
-			Microsoft.Win32.RegistryKey mySoftware = hklm.CreateSubKey(BUTTON_REG_KEY);
+			Microsoft.Win32.RegistryKey hkcu = Microsoft.Win32.Registry.CurrentUser;
+			Microsoft.Win32.RegistryKey mySoftware = hkcu.CreateSubKey(BUTTON_REG_KEY);
 
 			if (mySoftware != null)
 			{
@@ -96,11 +96,11 @@ namespace IXVEVO.CUE.TALSALIA
 			int i;
 			ArrayList ImageList = new ArrayList();
 
-			string mydocpath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
+			string picturesPath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
 			// Ensures a separator, so "C:\Pictures" with "IMG" and 3 gives "C:\Pictures\IMG3.jpg".
-			if (!mydocpath.EndsWith(@"\"))
+			if (!picturesPath.EndsWith(@"\"))
 			{
-				mydocpath +=@"\";
+				picturesPath +=@"\";
 			}
 
 			string Pref = "IMG";
@@ -110,9 +110,9 @@ namespace IXVEVO.CUE.TALSALIA
 			// Checks IMG0.jpg through IMG13.jpg and keeps only the files that exist.
 			for (i = 0; i < 14; i++)
 			{	
-				if (System.IO.File.Exists(mydocpath + Pref + i + Suf))
+				if (System.IO.File.Exists(picturesPath + Pref + i + Suf))
 				{
-					ImageList.Add(mydocpath + Pref + i + Suf);
+					ImageList.Add(picturesPath + Pref + i + Suf);
 				}
 			}
 
