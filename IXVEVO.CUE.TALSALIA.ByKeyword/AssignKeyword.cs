@@ -451,7 +451,7 @@ namespace IXVEVO.CUE.TALSALIA
                 {
                     if(!this._ListBox3.Items.Contains(keywordPro.Title))
                     {
-                        bool comd = false;
+                        bool bQueuedForRemoval = false;
                         // A keyword the user has already queued for removal is left out, so
                         // refreshing the lists does not bring it back before the change is
                         // applied.
@@ -461,11 +461,11 @@ namespace IXVEVO.CUE.TALSALIA
                             {
                                 if(s == keywordPro.Title)
                                 {
-                                    comd = true; 
+                                    bQueuedForRemoval = true; 
                                 }
                             }
                         }
-                        if(!comd)
+                        if(!bQueuedForRemoval)
                         {
                             ++count;
                             this._ListBox3.Items.Add(keywordPro.Title);
@@ -556,9 +556,9 @@ namespace IXVEVO.CUE.TALSALIA
             }
             set
             {
-                foreach(string temp in value)
+                foreach(string keyword in value)
                 {
-                    this.AddItemToRemoveList(temp);
+                    this.AddItemToRemoveList(keyword);
                 }
             }
         }
@@ -1316,19 +1316,19 @@ namespace IXVEVO.CUE.TALSALIA
                     }
 
                     // ConfirmationResult may still hold the OK from the removal dialog at this
-                    // point. Because strKeywords1 is never null when _ListBox2 has items, the
+                    // point. Because strAssignKeywords is never null when _ListBox2 has items, the
                     // Confirmation dialog always replaces that value before it is tested.
                     if (!IsListBoxEmpty(_ListBox2))
                     {
-                        string[] strKeywords1 = this.GetListBoxItems(_ListBox2);
-                        if (null != strKeywords1)
+                        string[] strAssignKeywords = this.GetListBoxItems(_ListBox2);
+                        if (null != strAssignKeywords)
                         {
-                            Confirmation confirmation = new Confirmation(_UICtrl, strKeywords1);
+                            Confirmation confirmation = new Confirmation(_UICtrl, strAssignKeywords);
                             ConfirmationResult = confirmation.ShowDialog();
                         }
                         if (DialogResult.OK == ConfirmationResult)
                         {
-                            _UICtrl.AssignKeywords(strKeywords1);
+                            _UICtrl.AssignKeywords(strAssignKeywords);
                             bSomethingHappened = true;
                         }
                     }
