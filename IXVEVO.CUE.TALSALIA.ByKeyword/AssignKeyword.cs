@@ -59,9 +59,9 @@ namespace IXVEVO.CUE.TALSALIA
 
             Init();
             _bAssign = true;
-            // The mouse handlers wired here duplicate the ones wired in InitializeComponent, so
-            // each handler fires twice per event. They are idempotent image swaps, so the effect
-            // is the same.
+            // The mouse handlers of _MoveRight, _MoveLeft and _MoveLeftRemove are also wired in
+            // InitializeComponent, so those fire twice per event. They are idempotent image swaps,
+            // so the effect is the same.
             this._ListBox1.DoubleClick +=new EventHandler(_ListBox1_DoubleClick);
 
             this._MoveRight.MouseEnter += new EventHandler(this._MoveRight_MouseOver);
@@ -274,7 +274,7 @@ namespace IXVEVO.CUE.TALSALIA
         /// Chooses the images for each arrow: index 1 is the enabled look and index 2 the greyed
         /// look; index 0 is the hover image set by the MouseOver handlers. The Assign button is
         /// enabled when there is anything to add or anything queued for removal. When the panel is
-        /// locked, line 320 overrides all of the earlier choices, so it must stay last.
+        /// locked, the closing _bDisableAssign check overrides all earlier choices, so it must stay last.
         /// </summary>
         private void EnableArrows()
         {
