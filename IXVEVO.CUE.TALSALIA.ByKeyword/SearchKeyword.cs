@@ -308,10 +308,10 @@ namespace IXVEVO.CUE.TALSALIA
 		///////////////////////////////////////////
 		private void GetKeywords()
 		{
-			string[] _strKeywords = _UICtrl.KeywordList;
-			if(_strKeywords != null)
+			string[] keywords = _UICtrl.KeywordList;
+			if(keywords != null)
 			{
-				foreach(string str in _strKeywords)
+				foreach(string str in keywords)
 				{
 					// Contains keeps the keyword list free of duplicates when KeywordList repeats
 					// an entry.
@@ -577,9 +577,9 @@ namespace IXVEVO.CUE.TALSALIA
 			// list.
 			ListBox.SelectedObjectCollection items = _ListBox1.SelectedItems;
 			if(items.Count > 0) {
-				foreach(string i in items) {
-					if( !_ListBox2.Items.Contains( i ) ) {
-						_ListBox2.Items.Add( i );
+				foreach(string item in items) {
+					if( !_ListBox2.Items.Contains( item ) ) {
+						_ListBox2.Items.Add( item );
 					}
 				}
 				// Clearing the selection before EnableArrows stops the next click from adding the
@@ -591,8 +591,8 @@ namespace IXVEVO.CUE.TALSALIA
 		///////////////////////////////////////////
 		private void _MoveLeft_Click(object sender, System.EventArgs e)
 		{
-			ListBox.SelectedIndexCollection items2 = _ListBox2.SelectedIndices;
-			int n = items2.Count;
+			ListBox.SelectedIndexCollection selectedIndices = _ListBox2.SelectedIndices;
+			int n = selectedIndices.Count;
 
 			if( n > 0 )
 			{
@@ -601,7 +601,7 @@ namespace IXVEVO.CUE.TALSALIA
 				// run past the end.
 				for( int i = n - 1; i >= 0; --i )
 				{
-					int index = items2[i];
+					int index = selectedIndices[i];
 					_ListBox2.Items.RemoveAt( index );
 				}
 				EnableArrows ();
@@ -613,10 +613,10 @@ namespace IXVEVO.CUE.TALSALIA
 			string[] items = GetListBoxItems( _ListBox1 );
 			if(items != null) 
 			{
-				int num = items.Length;
-				if(num > 0) 
+				int count = items.Length;
+				if(count > 0) 
 				{
-					for(int i = 0; i < num; i++) 
+					for(int i = 0; i < count; i++) 
 					{
 						if( !_ListBox2.Items.Contains( items[i] ) ) 
 						{
@@ -634,13 +634,13 @@ namespace IXVEVO.CUE.TALSALIA
 			string[] items = GetListBoxItems( _ListBox2 );
 			if(items != null) 
 			{
-				int num = items.Length;
-				if( num > 0 )
+				int count = items.Length;
+				if( count > 0 )
 				{
 					// Removes from the end towards the start so each RemoveAt(i) still points at a
 					// live item; items.Length equals the list count here because the array was
 					// just built from this same list.
-					for( int i = num - 1; i >= 0; --i )
+					for( int i = count - 1; i >= 0; --i )
 					{
 						_ListBox2.Items.RemoveAt( i );
 					}
