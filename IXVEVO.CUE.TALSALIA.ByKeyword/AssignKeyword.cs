@@ -59,9 +59,9 @@ namespace IXVEVO.CUE.TALSALIA
 
             Init();
             _bAssign = true;
-            // The mouse handlers wired here duplicate the ones wired in InitializeComponent, so
-            // each handler fires twice per event. They are idempotent image swaps, so the effect
-            // is the same.
+            // The mouse handlers of _MoveRight, _MoveLeft and _MoveLeftRemove are also wired in
+            // InitializeComponent, so those fire twice per event. They are idempotent image swaps,
+            // so the effect is the same.
             this._ListBox1.DoubleClick +=new EventHandler(_ListBox1_DoubleClick);
 
             this._MoveRight.MouseEnter += new EventHandler(this._MoveRight_MouseOver);
@@ -274,7 +274,7 @@ namespace IXVEVO.CUE.TALSALIA
         /// Chooses the images for each arrow: index 1 is the enabled look and index 2 the greyed
         /// look; index 0 is the hover image set by the MouseOver handlers. The Assign button is
         /// enabled when there is anything to add or anything queued for removal. When the panel is
-        /// locked, line 320 overrides all of the earlier choices, so it must stay last.
+        /// locked, the closing _bDisableAssign check overrides all earlier choices, so it must stay last.
         /// </summary>
         private void EnableArrows()
         {
@@ -451,7 +451,7 @@ namespace IXVEVO.CUE.TALSALIA
                 {
                     if(!this._ListBox3.Items.Contains(keywordPro.Title))
                     {
-                        bool comd = false;
+                        bool bQueuedForRemoval = false;
                         // A keyword the user has already queued for removal is left out, so
                         // refreshing the lists does not bring it back before the change is
                         // applied.
@@ -461,11 +461,11 @@ namespace IXVEVO.CUE.TALSALIA
                             {
                                 if(s == keywordPro.Title)
                                 {
-                                    comd = true; 
+                                    bQueuedForRemoval = true; 
                                 }
                             }
                         }
-                        if(!comd)
+                        if(!bQueuedForRemoval)
                         {
                             ++count;
                             this._ListBox3.Items.Add(keywordPro.Title);
@@ -556,9 +556,9 @@ namespace IXVEVO.CUE.TALSALIA
             }
             set
             {
-                foreach(string temp in value)
+                foreach(string keyword in value)
                 {
-                    this.AddItemToRemoveList(temp);
+                    this.AddItemToRemoveList(keyword);
                 }
             }
         }
@@ -1316,19 +1316,19 @@ namespace IXVEVO.CUE.TALSALIA
                     }
 
                     // ConfirmationResult may still hold the OK from the removal dialog at this
-                    // point. Because strKeywords1 is never null when _ListBox2 has items, the
+                    // point. Because strAssignKeywords is never null when _ListBox2 has items, the
                     // Confirmation dialog always replaces that value before it is tested.
                     if (!IsListBoxEmpty(_ListBox2))
                     {
-                        string[] strKeywords1 = this.GetListBoxItems(_ListBox2);
-                        if (null != strKeywords1)
+                        string[] strAssignKeywords = this.GetListBoxItems(_ListBox2);
+                        if (null != strAssignKeywords)
                         {
-                            Confirmation confirmation = new Confirmation(_UICtrl, strKeywords1);
+                            Confirmation confirmation = new Confirmation(_UICtrl, strAssignKeywords);
                             ConfirmationResult = confirmation.ShowDialog();
                         }
                         if (DialogResult.OK == ConfirmationResult)
                         {
-                            _UICtrl.AssignKeywords(strKeywords1);
+                            _UICtrl.AssignKeywords(strAssignKeywords);
                             bSomethingHappened = true;
                         }
                     }
