@@ -113,7 +113,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			int indexInText = 0;
 			int lengthToProcess;
 			int textLength;
-			int lengthToSkip = 0;
+			int lineBreaksFound = 0;
 			string subText;
 			bool doneAnalyzingText = false;
 
@@ -133,20 +133,20 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 
 				indexOfCarriageReturn = -1;
 
-				if( lengthToSkip <= 1 )
+				if( lineBreaksFound <= 1 )
 					indexOfCarriageReturn = text.IndexOf('\n', indexInText);
 				else
 					indexOfCarriageReturn = -1;
 
 				if( indexOfCarriageReturn != -1 )
 				{
-					// Each line found counts toward lengthToSkip, and the search stops once it
+					// Each line break found counts toward lineBreaksFound, and the search stops once it
 					// reaches 2. So only the first two line breaks split the text: "a\nb\nc\nd" is
 					// measured as "a", "b" and "c\nd".
 					lengthToProcess = indexOfCarriageReturn - indexInText;
 					subText = text.Substring( indexInText, lengthToProcess  );
 					indexInText = indexOfCarriageReturn + 1;
-					lengthToSkip++;
+					lineBreaksFound++;
 				}
 				else
 				{
