@@ -1618,7 +1618,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 		{
 			get
 			{
-				// The backup defaults to 0, so it only opens the panel. The recover launch below
+				// The backup defaults to 0, so it only opens the panel. The recover launch above
 				// defaults to 1, so it starts the restore straight away. The stored value must be
 				// an integer; the cast throws otherwise.
 				return (int)Utils.GetHkcuValue( "Complete Backup Launch",0) == 1;
