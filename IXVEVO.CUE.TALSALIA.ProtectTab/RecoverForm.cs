@@ -1215,14 +1215,14 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 							}
 							else
 							{
-								Hashtable h = new Hashtable();
+								Hashtable assetsByPath = new Hashtable();
 								foreach (AssetData asset in assetDataForCurrentCD)
-									h[asset.Pathname.ToLower()] = asset;
+									assetsByPath[asset.Pathname.ToLower()] = asset;
 								AssetData[] newItems = (AssetData[]) formatter.Deserialize(assetDataFileStream);
 								foreach (AssetData asset in newItems)
-									h[asset.Pathname.ToLower()] = asset;
-								assetDataForCurrentCD = new AssetData[h.Count];
-								h.Values.CopyTo(assetDataForCurrentCD, 0);
+									assetsByPath[asset.Pathname.ToLower()] = asset;
+								assetDataForCurrentCD = new AssetData[assetsByPath.Count];
+								assetsByPath.Values.CopyTo(assetDataForCurrentCD, 0);
 							}
 						}
 						finally
