@@ -53,8 +53,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
     {
       get
 			{
-				string[] arr = (string[]) pathnames.ToArray(typeof(string));
-				return arr;
+				return (string[]) pathnames.ToArray(typeof(string));
 			}
 		}
 		
