@@ -375,10 +375,10 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 								ImageFileList.Clear();
 								// i follows the same element as dataPath. It can advance only here
 								// because this branch is taken on every pass or on none.
-								string praseFile = Path.Combine (recoverSourcePaths[i++],"Manifest.ini");
-								if (File.Exists (praseFile))
+								string manifestFile = Path.Combine (recoverSourcePaths[i++],"Manifest.ini");
+								if (File.Exists (manifestFile))
 								{
-									IniFile manifestIni = new IniFile (praseFile);
+									IniFile manifestIni = new IniFile (manifestFile);
 									string backupName = manifestIni.GetString ("Backup", "Name", "");
 									string backupTime = manifestIni.GetString ("Backup", "Time", "");
 									if (backupTime.Length < backupName.Length)
