@@ -704,8 +704,8 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 		private void menuItem2_Click(object sender, System.EventArgs e)
 		{
 			// Decimal megabytes of private memory, e.g. 52,400,000 bytes shows as 52.4.
-			decimal d = new decimal(Process.GetCurrentProcess().PrivateMemorySize/1000000.0);
-			MessageBox.Show("We're shamelessly gobbling up about " + decimal.Round(d,1) + " Megabytes of RAM.");
+			decimal megabytes = new decimal(Process.GetCurrentProcess().PrivateMemorySize/1000000.0);
+			MessageBox.Show("We're shamelessly gobbling up about " + decimal.Round(megabytes,1) + " Megabytes of RAM.");
 		}
 
 		private void SummaryPanel_Load(object sender, System.EventArgs e)
