@@ -173,7 +173,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				{
 					backupDisc = new MemDiscBackupDisc();
 				}
-				backupDisc.OnBackupProgress += new ProgressEventDelegate( this.BackupDisk_ProgressNofication );
+				backupDisc.OnBackupProgress += new ProgressEventDelegate( this.BackupDisc_ProgressNotification );
 				backupDisc.OnBackupFinished += new DiscCompletedEventDelegate( this.BackupDisc_OnBackupFinished );
 			}
 
@@ -1919,7 +1919,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			if ( backupDisc.BackupCompleted )
 			{
 				Trace( "The backup is completed." );
-				SetControlsToFinshedState();
+				SetControlsToFinishedState();
 			}
 			else
 			{
@@ -1929,7 +1929,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			}
 		}
 
-		private void SetControlsToFinshedState()
+		private void SetControlsToFinishedState()
 		{
 			buttonCancel.Text = gstr["un.finishbtn"];
 			string backupTypeString = backupDisc.Incremental ? gstr["Backup .Text.Dialog box screen 2 right side.31"] : gstr["Backup .Text.Dialog box screen 2 right side.30"];
@@ -1992,7 +1992,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			return;
 		}
 
-		private void BackupDisk_ProgressNofication(object sender, BackupProgressEventArgs args)
+		private void BackupDisc_ProgressNotification(object sender, BackupProgressEventArgs args)
 		{
 			Trace( @"Got a progress update!  Task: ""{3}"", step {1} of {2}  {0}% done", args.currentTaskPercentage, args.currentStep, args.totalSteps, args.currentTaskDescription );
 			if ( this.progressBar1.Maximum != 100 )
@@ -2026,7 +2026,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			if ( args.FinishedWithAllCDs )
 			{
 				Trace ( @"Finished the whole backup." );
-				SetControlsToFinshedState();
+				SetControlsToFinishedState();
 			}
 			else
 			{

@@ -23,7 +23,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 		
 		#region Shared Code for reading and writing the writable drives to the registry.
 		private static string keyName = @"SOFTWARE\MellaDor\DigitalImaging\Plus\DiscWriter";
-		private static string writblesItemName = "writables";  // The registry key name to store written string values
+		private static string writablesItemName = "writables";  // The registry key name to store written string values
 		/// <summary>
 		/// Reads the semicolon-separated drive list written by SaveWritablesToReg.
 		/// </summary>
@@ -36,7 +36,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(keyName);
 				if (regKey != null) 
 				{
-					WritableDrives = regKey.GetValue(writblesItemName, "") as string; 
+					WritableDrives = regKey.GetValue(writablesItemName, "") as string; 
 					regKey.Close();
 				}
 			}
@@ -60,7 +60,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 					{
 						// Uses the same separator that GetWritablesFromReg splits on.
 						string writables = Utils.JoinString(writersArray, ";");
-						regKey.SetValue(writblesItemName, writables);
+						regKey.SetValue(writablesItemName, writables);
 						regKey.Close();
 					}
 				}
@@ -300,7 +300,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				RegistryKey regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(keyName);
 				if (regKey != null)
 				{
-					t = (DateTime)regKey.GetValue(DiscWriterComponent.writblesItemName, DateTime.MinValue);
+					t = (DateTime)regKey.GetValue(DiscWriterComponent.writablesItemName, DateTime.MinValue);
 					regKey.Close();
 				}
 			}
