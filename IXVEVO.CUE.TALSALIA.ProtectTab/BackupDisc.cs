@@ -57,25 +57,25 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 		protected string genericCdLabel = null;
 
 		// Delegate to track callback method provided by user to track progress.
-		private ProgressEventDelegate c; // Will hold method provided by user.
+		private ProgressEventDelegate progressHandlers; // Will hold method provided by user.
 		public event ProgressEventDelegate OnBackupProgress {
 			add {
 				// Synchronized allows for multi-threaded apps to access, or manipulate the following
 				// block of code in a synchronized fashion to ensure that local values are consistent
 				// amongst all threads.  Sure keeps things safe.  Can also be accomplished by using
 				// a locking mechanism in C# using the lock command.
-				lock(this) { c += value; } }
+				lock(this) { progressHandlers += value; } }
 			remove {
-				lock(this) { c -= value; } }
+				lock(this) { progressHandlers -= value; } }
 		}
 
 		// Delegate to track callback method provided by user to return results.
-		private DiscCompletedEventDelegate d; // Will hold method provided by user.
+		private DiscCompletedEventDelegate finishedHandlers; // Will hold method provided by user.
 		public event DiscCompletedEventDelegate OnBackupFinished {
 			add {
-				lock(this) { d += value; } }
+				lock(this) { finishedHandlers += value; } }
 			remove {
-				lock(this) { d -= value; } }
+				lock(this) { finishedHandlers -= value; } }
 		}
 
 
@@ -484,7 +484,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				try {
 					// A handler that throws is only traced, so a failing UI callback can't abort
 					// the backup.
-					if (c != null) c(this,args);
+					if (progressHandlers != null) progressHandlers(this,args);
 				} catch (Exception e) {
 					Trace("Unable to update progress.  {0}",e);
 				}
@@ -495,7 +495,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 		protected void SendFinishedNotification(BackupFinishedEventArgs args) {
 			try {
 				// As with progress, exceptions from the finished handler are traced and swallowed.
-				if (d != null) d(this,args);
+				if (finishedHandlers != null) finishedHandlers(this,args);
 			} catch (Exception e) {
 				Trace("Unable to send finished notification.  {0}",e);
 			}

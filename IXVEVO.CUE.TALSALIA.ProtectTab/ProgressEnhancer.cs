@@ -24,7 +24,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
         private double overheadFudgeValue;
         private double milliSecondsPerStep;
         public delegate void ProgressUpdateDelegate(object sender, EventArgs args);
-        private event ProgressUpdateDelegate f;
+        private event ProgressUpdateDelegate progressHandlers;
 
         #endregion member variables
 
@@ -44,14 +44,14 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
             {
                 lock (this)
                 {
-                    f += value;
+                    progressHandlers += value;
                 }
             }
             remove
             {
                 lock (this)
                 {
-                    f -= value;
+                    progressHandlers -= value;
                 }
             }
         }
@@ -92,8 +92,8 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
                 // that threw are not invoked for this notice.
                 try
                 {
-                    if (null != f)
-                        f(this, args);
+                    if (null != progressHandlers)
+                        progressHandlers(this, args);
                     else
                         Trace("The wheels of progress are turning, but nobody is listening.");
                 }
