@@ -127,16 +127,16 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 		/// <returns>true if the reminder launched; otherwise, false.</returns>
 		public static bool LaunchReminder() {
 			bool launchedReminder = false;
-			int existCount;
+			int daysToWait;
 			// Both registry values default when missing: reminders are on (1) and the wait is 90
 			// days. Both are cast straight to int.
 			if ((int)Utils.GetHkcuValue("Reminder Enabled",1) == 1) {
-				existCount = (int)Utils.GetHkcuValue("Days To Wait Before Backup Reminder", 90);
+				daysToWait = (int)Utils.GetHkcuValue("Days To Wait Before Backup Reminder", 90);
 
 				// check the last backup and see if we need to launch the backup check
-				if (System.DateTime.Now.Subtract(BackupInfo.DateTimeLastBackup).TotalDays > existCount) {
+				if (System.DateTime.Now.Subtract(BackupInfo.DateTimeLastBackup).TotalDays > daysToWait) {
 					// check the time elapsed since last reminded and see if it exceeds the period between reminders
-					if (System.DateTime.Now.Subtract(BackupInfo.DateTimeLastReminded).TotalDays > existCount) {
+					if (System.DateTime.Now.Subtract(BackupInfo.DateTimeLastReminded).TotalDays > daysToWait) {
 						launchedReminder = true;
 					}
 				}

@@ -111,17 +111,17 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 		/// </summary>
 		private int GetRegInt( string name, int defaultValue )
 		{
-			int i = defaultValue;
+			int regValue = defaultValue;
 			try
 			{
-				i = (int) Utils.GetHkcuValue( name, defaultValue );
-				Trace( "{0} is {1}", name, i );
+				regValue = (int) Utils.GetHkcuValue( name, defaultValue );
+				Trace( "{0} is {1}", name, regValue );
 			}
 			catch
 			{
-				Trace( "Reg read error; {0} is {1}", name, i );
+				Trace( "Reg read error; {0} is {1}", name, regValue );
 			}
-			return i;
+			return regValue;
 		}
 
 		private string Trace( string msg, params object[] things )
@@ -301,18 +301,18 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			{
 				// If "Use Second CDRW" is nonzero and there is more than one CDR device, use the second one.
 				bool useSecondCDRW = (int) Utils.GetHkcuValue( "Use Second CDRW", 0 ) == 1;
-				int[] driveNames = AvailableDriveNumbers;
+				int[] driveNumbers = AvailableDriveNumbers;
 				// Index 1 is used only when there are at least two drives and the setting is 1. With
 				// an empty list there is no drive to select.
-				if ( driveNames.Length == 0 )
+				if ( driveNumbers.Length == 0 )
 					return;
-				int driveNumber = driveNames[ driveNames.Length > 1 && useSecondCDRW ? 1 : 0 ];
+				int driveNumber = driveNumbers[ driveNumbers.Length > 1 && useSecondCDRW ? 1 : 0 ];
 				if ( debugging )
 				{
 					string s = "";
-					foreach( int i in driveNames )
+					foreach( int i in driveNumbers )
 						s = s + " " + i;
-					Trace( "There are {0} CDR drives,:{1} I'll use the {2}, drive number {3}...", driveNames.Length, s, useSecondCDRW ? "second" : "first", driveNumber );
+					Trace( "There are {0} CDR drives,:{1} I'll use the {2}, drive number {3}...", driveNumbers.Length, s, useSecondCDRW ? "second" : "first", driveNumber );
 				}
 				SelectDrive( driveNumber );
 			}
@@ -1243,16 +1243,15 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			try
 			{
 				// Walks the list backwards because RemoveAt shifts every later element down, so
-				// the indexes not yet visited stay valid. This loop variable hides the fileNumber
-				// field, so GetNextFilename's counter is untouched here.
-				for ( int fileNumber = assetsPlusSizesToBackup.Count - 1; fileNumber >= 0; fileNumber-- )
+				// the indexes not yet visited stay valid.
+				for ( int assetIndex = assetsPlusSizesToBackup.Count - 1; assetIndex >= 0; assetIndex-- )
 				{
 					if ( cancelled )
 					{
 						Trace( "CD Image Building aborted by user cancel!" );
 						return;
 					}
-					AssetPlusSize aps = (AssetPlusSize) assetsPlusSizesToBackup[fileNumber];
+					AssetPlusSize aps = (AssetPlusSize) assetsPlusSizesToBackup[assetIndex];
 					// An asset goes in only if the free space, less the 10,000,000-byte reserve,
 					// exceeds twice its size, which leaves room for its vault file. A
 					// 5,000,000-byte asset needs more than 20,000,000 bytes free. Assets that
@@ -1283,7 +1282,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 						// An asset moves from "to back up" to "backing up" only after its file,
 						// vault file and thumbnail are queued. BackupCompleted becomes true once
 						// the to-back-up list is empty.
-						assetsPlusSizesToBackup.RemoveAt( fileNumber );
+						assetsPlusSizesToBackup.RemoveAt( assetIndex );
 					}
 					else
 					{

@@ -357,15 +357,15 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 					return;
 				// The second drive is used only when "Use Second CDRW" is 1 and more than one
 				// drive exists. Otherwise the first drive is used.
-				int firstCD = drives[  ((drives.Length>1)&&useSecondCD ? 1 : 0) ];
+				int driveNumber = drives[  ((drives.Length>1)&&useSecondCD ? 1 : 0) ];
 				if( debugging )
 				{
 					string d = "";
 					foreach( int i in drives )
 						d += " " + i;
-					Trace( "There are {0} CDR drives,:{1} I'll use the {2}, drive number {3}...", drives.Length, d, useSecondCD ? "second" : "first", firstCD );
+					Trace( "There are {0} CDR drives,:{1} I'll use the {2}, drive number {3}...", drives.Length, d, useSecondCD ? "second" : "first", driveNumber );
 				}
-				SelectDrive( firstCD );
+				SelectDrive( driveNumber );
 			}
 			catch( COMException ce )
 			{
