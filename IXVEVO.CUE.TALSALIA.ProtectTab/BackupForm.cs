@@ -138,7 +138,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			{
 				// Without a known writer speed, the registry value (default 5) is taken as minutes
 				// and converted to seconds.
-				estimatedSecondsToWriteACd = (int) ( (int) Utils.GetHkcuValue( @"Estimated Minutes Per CD", 5 ) ) * 60;
+				estimatedSecondsToWriteACd = (int) Utils.GetHkcuValue( @"Estimated Minutes Per CD", 5 ) * 60;
 			}
 
 			this.Text = gstr["pt.backup to cd title"];
@@ -1731,7 +1731,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 						System.Globalization.CultureInfo cultureInfo = Utils.GetSettingCultureInfo( "Protect Tab", "Finalizing Fudge Factor" );
 						Trace( @"This value was originally set for the {0} cultcha.", cultureInfo.ThreeLetterISOLanguageName );
 						if ( finalizingFudgeFactor < 0 )
-							finalizingFudgeFactor = (float) float.Parse( Utils.GetSettingString( @"Protect Tab", @"Finalizing Fudge Factor", @"0.2" ), cultureInfo.NumberFormat );
+							finalizingFudgeFactor = float.Parse( Utils.GetSettingString( @"Protect Tab", @"Finalizing Fudge Factor", @"0.2" ), cultureInfo.NumberFormat );
 					}
 					catch ( FormatException ex )
 					{
@@ -1777,10 +1777,10 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 					// estimate is 15,000 + 480,000 = 495,000 ms. At 450 s that gives 450,000 *
 					// 360,000 / 495,000 = 327,273 blocks, clamped to fudgedTotal.
 					TimeSpan timeSinceFirstProgress = DateTime.Now - timeOfFirstProgressNotification;
-					TimeSpan timeFromFirstToSecond100Percents = timeOfFirst100PercentProgressNotification - timeOfFirstProgressNotification;
+					TimeSpan timeFromFirstProgressToFirst100Percent = timeOfFirst100PercentProgressNotification - timeOfFirstProgressNotification;
 					
 					// -- Use the times up to the first 100% notification to predict the rest.
-					int totalTimeEstimate = this.finalizingOverhead * 1000 + (int) decimal.Round( new decimal( timeFromFirstToSecond100Percents.TotalMilliseconds * ( 1 + FinalizingFudgeFactor ) ), 0 );
+					int totalTimeEstimate = this.finalizingOverhead * 1000 + (int) decimal.Round( new decimal( timeFromFirstProgressToFirst100Percent.TotalMilliseconds * ( 1 + FinalizingFudgeFactor ) ), 0 );
 					int completedByTime = (int) decimal.Round( new decimal( timeSinceFirstProgress.TotalMilliseconds * fudgedTotal / totalTimeEstimate ), 0 );
 					if ( completedByTime > fudgedTotal )
 						completedByTime = fudgedTotal;
@@ -1860,21 +1860,21 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			if ( e.nCompleted > 0 )
 			{
 				TimeSpan tsSpent = System.DateTime.Now - startedImapiWrite;
-				// Extrapolates total time from elapsed time and bar fraction. msLeft is in seconds
-				// despite its name. For example, max 360,000, value 90,000 and 120 s spent give
-				// msTotal 480,000 and msLeft (480,000 - 120,000) / 1000 = 360.
+				// Extrapolates total time from elapsed time and bar fraction, msTotal in milliseconds
+				// and secondsLeft in seconds. For example, max 360,000, value 90,000 and 120 s spent give
+				// msTotal 480,000 and secondsLeft (480,000 - 120,000) / 1000 = 360.
 				int msTotal = (int) ( this.progressBar1.Maximum * tsSpent.TotalMilliseconds ) / this.progressBar1.Value;
-				int msLeft = (int) ( (double) msTotal - tsSpent.TotalMilliseconds ) / 1000;
-				Trace( @"Time spent so far: {0}, Estimated total time is {1} seconds, Estimated remaining time is {2} seconds.", tsSpent, msTotal/1000, msLeft/1000 );
+				int secondsLeft = (int) ( msTotal - tsSpent.TotalMilliseconds ) / 1000;
+				Trace( @"Time spent so far: {0}, Estimated total time is {1} seconds, Estimated remaining time is {2} seconds.", tsSpent, msTotal/1000, secondsLeft/1000 );
 				Trace( @"Progress bar: value = {0}, max = {1}", progressBar1.Value, progressBar1.Maximum );
 				// A negative remainder means elapsed time has passed the estimate. The magnitude
 				// is shown instead.
-				if ( msLeft < 0 )
+				if ( secondsLeft < 0 )
 				{
 					Trace( @"Time spent is {0}, estimated total time is {1}.", tsSpent, msTotal );
-					msLeft = -msLeft;
+					secondsLeft = -secondsLeft;
 				}
-				labelEstimatedTimeLeft.Text = gstr["Backup .Text.Dialog box screen 4 right side.76"] + @" " + Utils.SecsToHms( msLeft );
+				labelEstimatedTimeLeft.Text = gstr["Backup .Text.Dialog box screen 4 right side.76"] + @" " + Utils.SecsToHms( secondsLeft );
 			}
 			this.Refresh();
 			if ( verbose && ( nextTraceUpdate <= Environment.TickCount || e.nCompleted > e.nTotal - 10 ) )
@@ -2492,18 +2492,18 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			}
 
 			LoadDriveChoicesCombo();
-			int oldCdCnt = 0;
+			int cdsNeeded = 0;
 			int assetCount = 0;
 			long byteCount = 0;
 			if ( backupDisc.Incremental )
 			{
-				oldCdCnt = backupStats.IncrementalBackupCDsNeeded;
+				cdsNeeded = backupStats.IncrementalBackupCDsNeeded;
 				assetCount = backupStats.IncrementalBackupAssetCount;
 				byteCount = backupStats.IncrementalBackupByteCount;
 			}
 			else
 			{
-				oldCdCnt = backupStats.FullBackupCDsNeeded;
+				cdsNeeded = backupStats.FullBackupCDsNeeded;
 				assetCount = backupStats.FullBackupAssetCount;
 				byteCount = backupStats.FullBackupByteCount;
 			}
@@ -2511,7 +2511,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			// A single disc filled to less than 1/1.2 of capacity has its time range scaled by the
 			// fill ratio. For example, 1,175,000,000 of 4,700,000,000 bytes is 0.25, which turns
 			// 29–51 minutes into 7–13.
-			if( oldCdCnt == 1 && byteCount * 1.2 < backupStats.DiscCapacity )
+			if( cdsNeeded == 1 && byteCount * 1.2 < backupStats.DiscCapacity )
 			{
 				float ratio = ( float ) byteCount / ( float ) backupStats.DiscCapacity;
 				minutesPerCd = (int) decimal.Round( new decimal( ratio * minutesPerCd ), 0 );
@@ -2523,7 +2523,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 					maxMinutesPerCd = minutesPerCd + 1;
 			}
 
-			this.labelCDCountEstimate.Text = gstr["Backup .Text.Dialog box screen 2 right side.33", oldCdCnt];
+			this.labelCDCountEstimate.Text = gstr["Backup .Text.Dialog box screen 2 right side.33", cdsNeeded];
 			// Every "6" and every "15" in the resource text is replaced. The text must contain
 			// them only as the two placeholders.
 			this.labelTimeEstimate.Text = gstr["pt.cd time estimate"].Replace( @"6", minutesPerCd.ToString()  ).Replace( @"15", maxMinutesPerCd.ToString() );
