@@ -685,8 +685,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 		{
 			get
 			{
-				bool completed = true;
-				return completed;
+				return true;
 			}
 		}
 
@@ -697,8 +696,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 		{
 			get
 			{
-				bool success = true;
-				return success;
+				return true;
 			}
 		}
 

@@ -419,7 +419,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			FileInfo info = new FileInfo( "c:\\temp\\Protect.log" );
 			// The log is appended only when c:\temp already exists, and that folder is never
 			// created here.
-			if( (info.Directory as DirectoryInfo).Exists )
+			if( info.Directory.Exists )
 			{
 				StreamWriter sw = new StreamWriter( info.FullName, true );
 				sw.WriteLine( now.ToString() + ":" );
@@ -451,7 +451,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 
 				// The previous CD's list must not stand in for this CD's if building it fails.
 				memDiscAssetList = null;
-				ArrayList cdAssetList = (ArrayList)assetsPerCd[currentCd];
+				ArrayList cdAssetList = assetsPerCd[currentCd];
 				// The array element type comes from the first library asset, so an empty library
 				// throws here and the catch below traces it.
 				AssetInfoProxy[] assets = (AssetInfoProxy[])cdAssetList.ToArray( proxy.AllAssets[0].GetType() );
@@ -468,7 +468,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				this.memDiscAssetList = proxy.GetCollection( assets );
 				Trace( "CD {0}: got the proxy.GetCollection() returned a list of {1} assets.", currentCd, memDiscAssetList.Count );
 
-				// This temp path and file name must match the ones AddAncillaryFiles uses at 1288,
+				// This temp path and file name must match the ones AddAncillaryFiles uses,
 				// which copies the same file into /metadata/.
 				string src = Utils.PathJoin( Environment.GetEnvironmentVariable( "temp" ), assetDatafileName );
 				CreateAssetDataFile( assets, src );
@@ -1109,7 +1109,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 						string s = "<unknown>";
 						try
 						{
-							s = Disc.GetErrorCode().ToString() + " (" + ((HPODCoreErrorCode) Disc.GetErrorCode() ).GetTypeCode().ToString() + ")";
+							s = Disc.GetErrorCode().ToString() + " (" + Disc.GetErrorCode().GetTypeCode().ToString() + ")";
 						}
 						catch( Exception e )
 						{
