@@ -79,13 +79,13 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 			bool	retVal = false;
 			// If the blocksize isn't a multiple of the of the size, round it to the
 			// nearest multiple.
-			long	sizeInBlocks = (size / blockSize) * blockSize;
+			long	sizeRoundedToBlocks = (size / blockSize) * blockSize;
 			// Rounds up to whole blocks. For example, 5000 bytes with 2048-byte blocks is 4096
 			// plus one more block, giving 6144. 0 bytes takes no space. A block size of zero
 			// throws in the division above, before the try.
-			if ((size % blockSize) > 0) sizeInBlocks += blockSize;
+			if ((size % blockSize) > 0) sizeRoundedToBlocks += blockSize;
 			// A file that exactly fills the remaining space is accepted.
-			if (sizeInBlocks <= BytesFree)
+			if (sizeRoundedToBlocks <= BytesFree)
 			{
                 try	
 				{
@@ -107,7 +107,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 
                             // Space is charged only after the copy succeeds, so a failed copy
                             // leaves BytesFree unchanged.
-                            this.usedBytes += sizeInBlocks;
+                            this.usedBytes += sizeRoundedToBlocks;
                         }						
 					}
 					// Also reached when the destination already existed; such a file is neither
