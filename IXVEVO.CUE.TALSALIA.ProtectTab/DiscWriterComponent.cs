@@ -169,19 +169,19 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				// not writable.
 				switch (driveStatus) 
 				{
-					case -2147220977:
-					case -2147220954:
-					case -2147220948:
+					case (int) HRESULT.IMAPI_E_MEDIUM_NOTPRESENT:
+					case (int) HRESULT.IMAPI_E_DEVICE_STILL_IN_USE:
+					case (int) HRESULT.IMAPI_E_CANNOT_WRITE_TO_MEDIA:
 					case 0:
 						ret = true;
 						break;
-					case -2147220976:
-					case -2147220975:
-					case -2147220974:
-					case -2147220973:
-					case -2147220972:
-					case -2147220956:
-					case -2147220960:
+					case (int) HRESULT.IMAPI_E_MEDIUM_INVALIDTYPE:
+					case (int) HRESULT.IMAPI_E_DEVICE_NOPROPERTIES:
+					case (int) HRESULT.IMAPI_E_DEVICE_NOTACCESSIBLE:
+					case (int) HRESULT.IMAPI_E_DEVICE_NOTPRESENT:
+					case (int) HRESULT.IMAPI_E_DEVICE_INVALIDTYPE:
+					case (int) HRESULT.IMAPI_E_FILEEXISTS:
+					case (int) HRESULT.IMAPI_E_NOACTIVERECORDER:
 						ret = false;
 						break;
 					case -2147024894:  // File not found, but a drive exists.
