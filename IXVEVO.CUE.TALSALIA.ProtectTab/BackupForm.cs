@@ -1711,8 +1711,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 		{
 			if( !debugging)
 				axDSK_WRIT1.EjectAfterBurn = 1;
-			string tempDir = backupDisc.TempRootDir;
-			axDSK_WRIT1.Folder = tempDir;
+			axDSK_WRIT1.Folder = backupDisc.TempRootDir;
 			axDSK_WRIT1.FileOverwrite = 1;
 			Trace( @"Writing to drive ""{0}"" from ""{1}"" with the new IMAPI control.", axDSK_WRIT1.Drive,  axDSK_WRIT1.Folder );
 		}
