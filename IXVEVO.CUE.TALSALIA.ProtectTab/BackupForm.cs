@@ -1161,11 +1161,11 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				pleaseWaitMessage = Utils.LoadResourceString( @"c:\windows\system32\shell32.dll", 12599 );
 			string message = pleaseWaitMessage + delimiter;
 			message += gstr["Backup .Text.Dialog box screen 4 right side.71"] + delimiter;
-			string thing = gstr["B&R Summary.Text.right side.18"];
+			string vaultName = gstr["B&R Summary.Text.right side.18"];
 			// A trailing colon is trimmed. The string is assumed to be non-empty.
-			if( thing[ thing.Length - 1 ] == ':' )
-				thing = thing.Substring( 0, thing.Length - 1 );
-			message += gstr["bk.editnewtext"] + " " + thing;
+			if( vaultName[ vaultName.Length - 1 ] == ':' )
+				vaultName = vaultName.Substring( 0, vaultName.Length - 1 );
+			message += gstr["bk.editnewtext"] + " " + vaultName;
 			MsgDlg.ShowDlg( message, pleaseWaitMessage, MessageBoxButtons.OK );
 		}
 

@@ -657,13 +657,13 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 
 		private AssetPlusSize[] SortAssetsPlusSizesDescendingBySize( AssetPlusSize[] aps )
 		{
-			ArrayList aAL = new ArrayList();
-			foreach( AssetPlusSize o in aps )
-				aAL.Add( o );
-			aAL.Sort( new AssetSizeComparer() );
+			ArrayList list = new ArrayList();
+			foreach( AssetPlusSize asset in aps )
+				list.Add( asset );
+			list.Sort( new AssetSizeComparer() );
 			int i = 0;
-			foreach( AssetPlusSize api in aAL )
-				aps[i++] = api;
+			foreach( AssetPlusSize asset in list )
+				aps[i++] = asset;
 			return aps;
 		}
 
