@@ -23,7 +23,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 		
 		#region Shared Code for reading and writing the writable drives to the registry.
 		private static string keyName = @"SOFTWARE\MellaDor\DigitalImaging\Plus\DiscWriter";
-		private static string writblesItemName = "writables";  // The registry key name to store written string values
+		private static string writablesItemName = "writables";  // The registry key name to store written string values
 		/// <summary>
 		/// Reads the semicolon-separated drive list written by SaveWritablesToReg.
 		/// </summary>
@@ -36,7 +36,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(keyName);
 				if (regKey != null) 
 				{
-					WritableDrives = regKey.GetValue(writblesItemName, "") as string; 
+					WritableDrives = regKey.GetValue(writablesItemName, "") as string; 
 					regKey.Close();
 				}
 			}
@@ -60,7 +60,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 					{
 						// Uses the same separator that GetWritablesFromReg splits on.
 						string writables = Utils.JoinString(writersArray, ";");
-						regKey.SetValue(writblesItemName, writables);
+						regKey.SetValue(writablesItemName, writables);
 						regKey.Close();
 					}
 				}
@@ -169,19 +169,19 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				// not writable.
 				switch (driveStatus) 
 				{
-					case -2147220977:
-					case -2147220954:
-					case -2147220948:
+					case (int) HRESULT.IMAPI_E_MEDIUM_NOTPRESENT:
+					case (int) HRESULT.IMAPI_E_DEVICE_STILL_IN_USE:
+					case (int) HRESULT.IMAPI_E_CANNOT_WRITE_TO_MEDIA:
 					case 0:
 						ret = true;
 						break;
-					case -2147220976:
-					case -2147220975:
-					case -2147220974:
-					case -2147220973:
-					case -2147220972:
-					case -2147220956:
-					case -2147220960:
+					case (int) HRESULT.IMAPI_E_MEDIUM_INVALIDTYPE:
+					case (int) HRESULT.IMAPI_E_DEVICE_NOPROPERTIES:
+					case (int) HRESULT.IMAPI_E_DEVICE_NOTACCESSIBLE:
+					case (int) HRESULT.IMAPI_E_DEVICE_NOTPRESENT:
+					case (int) HRESULT.IMAPI_E_DEVICE_INVALIDTYPE:
+					case (int) HRESULT.IMAPI_E_FILEEXISTS:
+					case (int) HRESULT.IMAPI_E_NOACTIVERECORDER:
 						ret = false;
 						break;
 					case -2147024894:  // File not found, but a drive exists.
@@ -300,7 +300,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 				RegistryKey regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(keyName);
 				if (regKey != null)
 				{
-					t = (DateTime)regKey.GetValue(DiscWriterComponent.writblesItemName, DateTime.MinValue);
+					t = (DateTime)regKey.GetValue(DiscWriterComponent.writablesItemName, DateTime.MinValue);
 					regKey.Close();
 				}
 			}
