@@ -299,7 +299,7 @@ namespace IXVEVO.CUE.TALSALIA
                         default:
                             // A source of 0 adds no spot, but k still advances so the two arrays
                             // stay aligned.
-                            if (source != 0)
+                            if (source != IMS_NONE)
                             {
                                 axMAP_WRAP1.AddSpot( 1, gpsa[k].RawValue);
                             }
