@@ -977,9 +977,9 @@ namespace IXVEVO.CUE.TALSALIA
 			this.trackBarZoom.Value = (int)(axMAP_WRAP1.Zoom * this.trackBarZoom.Maximum);
 			// The main map's position is pushed to the locator so both maps stay in sync; the
 			// locator's own update handler pushes back the other way.
-			ulong size = (ulong)axMAP_WRAP1.GetGPSLocation();
+			ulong location = (ulong)axMAP_WRAP1.GetGPSLocation();
 
-			axMAP_WRAP2.SetGPSLocation(size);
+			axMAP_WRAP2.SetGPSLocation(location);
 		}
 
 		private void axMAP_WRAP2_Locator_Updated(object sender, System.EventArgs e)
@@ -987,9 +987,9 @@ namespace IXVEVO.CUE.TALSALIA
 
 			// The locator's position is copied to the main map, mirroring the main map's update
 			// handler.
-			ulong size = (ulong)axMAP_WRAP2.GetGPSLocation();
+			ulong location = (ulong)axMAP_WRAP2.GetGPSLocation();
 
-			axMAP_WRAP1.SetGPSLocation(size);
+			axMAP_WRAP1.SetGPSLocation(location);
 
 		}
 
@@ -1079,9 +1079,9 @@ namespace IXVEVO.CUE.TALSALIA
 				DialogResult	dlgResult = dlgCfm.ShowDialog();
 				if (DialogResult.OK == dlgResult) {
 					// Construct a GPSPoint object from the xy location of the GPS Location box.
-					ulong size = (ulong)axMAP_WRAP1.GetGPSLocation();
-					GPSPoint gpsPoint = new GPSPoint(size);
-					Trace.WriteLine("ulLong: " + size.ToString());
+					ulong location = (ulong)axMAP_WRAP1.GetGPSLocation();
+					GPSPoint gpsPoint = new GPSPoint(location);
+					Trace.WriteLine("ulLong: " + location.ToString());
 					Trace.WriteLine("GPS.RawValue: " + gpsPoint.RawValue.ToString());
 					// The spot is drawn and the controller notified before the selected assets are
 					// updated; the refresh makes the new spot visible at once.
