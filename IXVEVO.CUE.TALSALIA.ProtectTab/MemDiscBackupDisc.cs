@@ -1109,7 +1109,7 @@ namespace IXVEVO.CUE.TALSALIA.ProtectTab
 						string s = "<unknown>";
 						try
 						{
-							s = Disc.GetErrorCode().ToString() + " (" + Disc.GetErrorCode().GetTypeCode().ToString() + ")";
+							s = Disc.GetErrorCode().ToString() + " (" + ((HPODCoreErrorCode) Disc.GetErrorCode() ).GetTypeCode().ToString() + ")";
 						}
 						catch( Exception e )
 						{
